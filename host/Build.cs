@@ -1,0 +1,55 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Host
+{
+    /// <summary>
+    /// Small helpers to lay out scene objects: a named object under a parent, UI texts, images and buttons.
+    /// </summary>
+    public static class Build
+    {
+        public static GameObject Go(string name, Transform parent = null, bool active = true)
+        {
+            var go = new GameObject(name);
+            if (parent != null) go.transform.SetParent(parent, false);
+            if (!active) go.SetActive(false);
+            return go;
+        }
+
+        public static T Add<T>(string name, Transform parent = null, bool active = true) where T : Component
+        {
+            return Go(name, parent, active).AddComponent<T>();
+        }
+
+        public static GameObject Ui(string name, Transform parent = null, bool active = true)
+        {
+            var go = Go(name, parent, active);
+            go.AddComponent<RectTransform>();
+            return go;
+        }
+
+        public static Text Text(string name, Transform parent, string text = "", bool active = true)
+        {
+            var t = Ui(name, parent, active).AddComponent<Text>();
+            t.text = text;
+            return t;
+        }
+
+        public static Image Image(string name, Transform parent, bool active = true)
+        {
+            return Ui(name, parent, active).AddComponent<Image>();
+        }
+
+        public static Button Button(string name, Transform parent, bool active = true)
+        {
+            var go = Ui(name, parent, active);
+            go.AddComponent<Image>();
+            return go.AddComponent<Button>();
+        }
+
+        public static AnimationEvent Ev(float time, string function)
+        {
+            return new AnimationEvent { time = time, functionName = function };
+        }
+    }
+}
