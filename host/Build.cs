@@ -47,6 +47,18 @@ namespace Host
             return go.AddComponent<Button>();
         }
 
+        /// <summary>An inactive image: a hint hand, a popup, a badge until the scripts show it.</summary>
+        public static GameObject Hidden(string name, Transform parent)
+        {
+            return Image(name, parent, false).gameObject;
+        }
+
+        /// <summary>A text under its own image (a panel row or a button label).</summary>
+        public static Text Label(string name, Transform parent, string text = "")
+        {
+            return Text("Text", Image(name, parent).transform, text);
+        }
+
         public static AnimationEvent Ev(float time, string function)
         {
             return new AnimationEvent { time = time, functionName = function };

@@ -3,7 +3,11 @@ using UnityEngine;
 namespace Host
 {
     /// <summary>
-    /// Registers the prefabs that scripts load by path, with their animation clips and events.
+    /// Registers the prefabs that scripts load by path, with their animation clips and events:
+    /// Enemies/* (Prefabs.Enemies.cs, Prefabs.Dojo.cs), Objects/* and Particle/* (Prefabs.Objects.cs),
+    /// Armory/Weapon/* (Prefabs.Armory.cs). Scene builders take from here what a scene refers to:
+    /// Objects/Bag{Normal,Rare,Encanted,Damned,Divine} and Objects/PotionDrop for ChestController,
+    /// Particle/DamageNumber for a Character's _DamageNumb, and ParticleRig for the ParticleController.
     /// </summary>
     public static partial class Prefabs
     {
@@ -14,9 +18,31 @@ namespace Host
             if (registered) return;
             registered = true;
             Engine.BeginBuild();
-            RegisterDojo();
+            RegisterObjects();
             RegisterDungeon();
+            RegisterDojo();
+            RegisterArmory();
+            RegisterLobby();
             Engine.EndBuild();
+        }
+
+        static partial void RegisterLobby();
+
+        static GameObject Asset(string path, GameObject go)
+        {
+            Engine.MakePrefab(go);
+            Resources.Register(path, go);
+            return go;
+        }
+
+        static ParticleSystem Ps(string name, Transform parent)
+        {
+            return Build.Add<ParticleSystem>(name, parent);
+        }
+
+        static AnimationEvent Ev(float time, string function)
+        {
+            return Build.Ev(time, function);
         }
     }
 }

@@ -1,0 +1,58 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace Host
+{
+    /// <summary>
+    /// Starts the game as the Unity player would: save folders, the game server stand-in, the scene
+    /// builder, the prefabs, then the boot scene run until it hands over to the lobby.
+    /// </summary>
+    public static class Game
+    {
+        /// <summary>The game server stand-in, started once per process.</summary>
+        public static GameServer.Server Server { get; private set; }
+
+        /// <summary>The address the boot scene gives WebServiceController.</summary>
+        public static string BaseUrl { get; private set; }
+
+        public static void Start(string saveFolder, bool serverUp = true)
+        {
+            Engine.Reset();
+            Directory.CreateDirectory(saveFolder);
+            PlayerPrefs.Folder = saveFolder;
+            GooglePlayGames.Native.NativeClient.SaveFolder = Path.Combine(saveFolder, "cloud");
+            if (Server == null) Server = GameServer.Server.Start();
+            BaseUrl = serverUp ? Server.BaseUrl : ClosedUrl();
+            Engine.SceneBuilder = Scenes.Build;
+            Prefabs.RegisterAll();
+            Engine.LoadFirstScene(Scenes.Boot);
+            // The lobby asks for the map as it starts: let that answer arrive too.
+            if (RunUntil(() => SceneManager.GetActiveScene().name != Scenes.Boot, 10f)) Engine.Run(0.5f);
+        }
+
+        /// <summary>Runs frames until cond holds or maxSeconds of frame time passed; returns cond.</summary>
+        public static bool RunUntil(Func<bool> cond, float maxSeconds)
+        {
+            for (float t = 0; t < maxSeconds; t += Engine.FrameTime)
+            {
+                if (cond()) return true;
+                Engine.Step();
+            }
+            return cond();
+        }
+
+        // A port on 127.0.0.1 that nothing listens on.
+        static string ClosedUrl()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            return "http://127.0.0.1:" + port + "/";
+        }
+    }
+}

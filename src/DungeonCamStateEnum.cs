@@ -1,0 +1,8 @@
+/// <summary>
+/// Minimap camera state (DungeonCamera).
+/// </summary>
+public enum DungeonCamStateEnum
+{
+    STOP,
+    MOVING
+}

@@ -1,0 +1,137 @@
+// Part of the plain stand-in for the Unity engine: Animator playing host-given clips that send animation events.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public sealed class AnimationEvent
+    {
+        public float time;
+        public string functionName;
+        public int intParameter;
+        public float floatParameter;
+        public string stringParameter;
+        public Object objectReferenceParameter;
+    }
+
+    public struct AnimatorStateInfo
+    {
+        internal string name;
+        public bool IsName(string n) { return string.Equals(n, name, name == "Idle" ? StringComparison.OrdinalIgnoreCase : StringComparison.Ordinal); }
+    }
+
+    public sealed class Animator : Behaviour
+    {
+        sealed class Clip { public float length; public bool loop; public AnimationEvent[] events; }
+
+        Dictionary<string, Clip> clips = new Dictionary<string, Clip>();
+        Dictionary<string, bool> bools = new Dictionary<string, bool>();
+        string state;           // clip playing or last played; null = the default Idle state
+        bool playing;
+        float clipTime, firedUpTo;
+
+        public float speed = 1f;
+
+        /// <summary>Host extra: a clip of this animator, started by SetBool(name, true) or Play(name).</summary>
+        public void AddClip(string name, float length, bool loop, params AnimationEvent[] events)
+        {
+            var ev = (AnimationEvent[])events.Clone();
+            Array.Sort(ev, (a, b) => a.time.CompareTo(b.time));
+            clips[name] = new Clip { length = length, loop = loop, events = ev };
+        }
+
+        public void SetBool(string name, bool value)
+        {
+            bools.TryGetValue(name, out var old);
+            bools[name] = value;
+            if (value && !old && clips.ContainsKey(name)) Start(name, 0f);
+        }
+
+        public bool GetBool(string name) { return bools.TryGetValue(name, out var v) && v; }
+
+        public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
+        {
+            Start(stateName, float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime);
+        }
+
+        void Start(string name, float normalizedTime)
+        {
+            state = name;
+            clips.TryGetValue(name, out var c);
+            playing = c != null;
+            clipTime = c == null ? 0f : normalizedTime * c.length;
+            firedUpTo = clipTime > 0f ? clipTime : -1f;
+        }
+
+        public void Rebind()
+        {
+            bools.Clear();
+            state = null;
+            playing = false;
+            clipTime = 0f;
+        }
+
+        public float playbackTime { get { return clipTime; } set { clipTime = value; firedUpTo = value; } }
+
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+        {
+            return new AnimatorStateInfo { name = state ?? "Idle" };
+        }
+
+        internal override void OnCloned()
+        {
+            clips = new Dictionary<string, Clip>(clips);
+            bools = new Dictionary<string, bool>();
+            state = null;
+            playing = false;
+        }
+
+        // Called by the frame loop: moves the clip on and sends the events whose time has come.
+        internal void Advance(float dt)
+        {
+            if (!playing || speed == 0f) return;
+            var c = clips[state];
+            string playingState = state;
+            clipTime += dt * speed;
+            while (true)
+            {
+                float upTo = Math.Min(clipTime, c.length);
+                foreach (var e in c.events)
+                {
+                    if (e.time <= firedUpTo || e.time > upTo) continue;
+                    firedUpTo = e.time;
+                    Fire(e);
+                    if (!IsAlive || !playing || state != playingState || clips[state] != c) return;
+                }
+                firedUpTo = upTo;
+                if (clipTime < c.length) return;
+                if (!c.loop || c.length <= 0f) { clipTime = c.length; playing = false; return; }
+                clipTime -= c.length;
+                firedUpTo = -1f;
+            }
+        }
+
+        void Fire(AnimationEvent e)
+        {
+            bool received = false;
+            if (gameObject.activeInHierarchy)
+                foreach (var comp in gameObject.components.ToArray())
+                {
+                    if (!(comp is MonoBehaviour) || comp.destroyed) continue;
+                    var mi = Engine.Method(comp.GetType(), e.functionName, -1);
+                    if (mi == null) continue;
+                    received = true;
+                    object[] args = null;
+                    if (mi.GetParameters().Length == 1)
+                    {
+                        var p = mi.GetParameters()[0].ParameterType;
+                        object v = p == typeof(int) ? e.intParameter : p == typeof(float) ? e.floatParameter : p == typeof(string) ? e.stringParameter
+                            : p == typeof(AnimationEvent) ? e : p.IsEnum ? Enum.ToObject(p, e.intParameter) : (object)e.objectReferenceParameter;
+                        args = new[] { v };
+                    }
+                    Engine.Invoke(comp, mi, args);
+                }
+            if (!received) Console.WriteLine("error: AnimationEvent '" + e.functionName + "' on animator " + name + " has no receiver!");
+        }
+    }
+}
