@@ -172,16 +172,20 @@ namespace Host
             string line = new string(' ', 2 * depth) + t.name;
             var text = t.GetComponent<Text>();
             if (text != null && text.enabled && text.text != "") line += ": \"" + text.text.Replace("\n", "\\n") + "\"";
+            else if (text != null && t.childCount == 0) return; // an empty label shows nothing
             var image = t.GetComponent<Image>();
+            var sprite = image != null ? image.sprite : t.GetComponent<SpriteRenderer>()?.sprite;
+            if (sprite != null) line += " (" + sprite.name + ")";
             if (image != null && image.fillAmount != 1f) line += " [fill " + image.fillAmount.ToString("0.##", CultureInfo.InvariantCulture) + "]";
             Console.WriteLine(line);
             for (int i = 0; i < t.childCount; i++) Print(t.GetChild(i), depth + 1);
         }
 
-        // Nothing but transforms below (markers, bones): not worth a line.
+        // Nothing below but transforms (markers, bones) and 3D props (meshes, particles): not worth a line.
         static bool Bare(Transform t)
         {
-            if (t.GetComponents<Component>().Any(c => !(c is Transform))) return false;
+            bool prop = t.childCount == 0 && !(t is RectTransform);
+            if (t.GetComponents<Component>().Any(c => !(c is Transform) && !(prop && (c is Renderer || c is MeshFilter || c is ParticleSystem)))) return false;
             for (int i = 0; i < t.childCount; i++) if (!Bare(t.GetChild(i))) return false;
             return true;
         }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Make = Host.Build;
 
 namespace Host
 {
@@ -14,25 +15,25 @@ namespace Host
             var rig = CombatRig.Make();
             var c = rig.Canvas.transform;
 
-            var dojo = Build.Ui("Dojo", c).AddComponent<DojoController>();
-            dojo.BasicPanel = Build.Ui("BasicTutorial", dojo.transform, false);
-            dojo.TextStep = Build.Text("Step", dojo.BasicPanel.transform);
-            dojo.FCPanel = Build.Ui("FullCounterMission", dojo.transform, false);
-            Build.Text("Mission", dojo.FCPanel.transform, "Hit the puncher with full counters");
-            dojo.TextHitFC = Build.Text("Hits", dojo.FCPanel.transform);
-            dojo.ExitButton = Build.Label("ExitButton", dojo.transform, "Exit").transform.parent.gameObject;
+            var dojo = Make.Ui("Dojo", c).AddComponent<DojoController>();
+            dojo.BasicPanel = Make.Ui("BasicTutorial", dojo.transform, false);
+            dojo.TextStep = Make.Text("Step", dojo.BasicPanel.transform);
+            dojo.FCPanel = Make.Ui("FullCounterMission", dojo.transform, false);
+            Make.Text("Mission", dojo.FCPanel.transform, "Hit the puncher with full counters");
+            dojo.TextHitFC = Make.Text("Hits", dojo.FCPanel.transform);
+            dojo.ExitButton = Make.Label("ExitButton", dojo.transform, "Exit").transform.parent.gameObject;
             dojo.ExitButton.SetActive(false);
 
             // Last: its Awake starts the basic or full-counter tutorial on the objects above.
-            var tc = Build.Add<TutorialController>("Tutorial");
-            tc.PopUpText = Build.Ui("PopUpText", c, false);
-            Build.Text("Title", tc.PopUpText.transform, "Full Counter");
-            Build.Text("Text", tc.PopUpText.transform, "Tap to block just before the punch lands");
-            Build.Label("OK", tc.PopUpText.transform, "OK");
-            tc.PopUpStay = Build.Ui("PopUpStay", c, false);
-            Build.Text("Text", tc.PopUpStay.transform, "Mission complete");
-            Build.Label("Continue", tc.PopUpStay.transform, "Stay");
-            Build.Label("Exit", tc.PopUpStay.transform, "Exit");
+            var tc = Make.Add<TutorialController>("Tutorial");
+            tc.PopUpText = Make.Ui("PopUpText", c, false);
+            Make.Text("Title", tc.PopUpText.transform, "Full Counter");
+            Make.Text("Text", tc.PopUpText.transform, "Tap to block just before the punch lands");
+            Make.Label("OK", tc.PopUpText.transform, "OK");
+            tc.PopUpStay = Make.Ui("PopUpStay", c, false);
+            Make.Text("Text", tc.PopUpStay.transform, "Mission complete");
+            Make.Label("Continue", tc.PopUpStay.transform, "Stay");
+            Make.Label("Exit", tc.PopUpStay.transform, "Exit");
         }
     }
 }

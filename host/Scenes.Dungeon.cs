@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using Make = Host.Build;
 
 namespace Host
 {
@@ -20,13 +21,13 @@ namespace Host
             dcc.PositionScenario = new Transform[4];
             for (int i = 0; i < 4; i++)
             {
-                dcc.PositionScenario[i] = Build.Go("Position" + (DungeonCamDirEnum)i, dcc.transform).transform;
+                dcc.PositionScenario[i] = Make.Go("Position" + (DungeonCamDirEnum)i, dcc.transform).transform;
                 dcc.PositionScenario[i].localPosition = offsets[i];
             }
             dcc.Scenario1 = Backdrop("Scenario1");
             dcc.Scenario2 = Backdrop("Scenario2");
 
-            var cc = Build.Add<ChestController>("ChestController");
+            var cc = Make.Add<ChestController>("ChestController");
             cc.ChestNormal = Resources.Load<GameObject>("Objects/BagNormal");
             cc.ChestRare = Resources.Load<GameObject>("Objects/BagRare");
             cc.ChestEncanted = Resources.Load<GameObject>("Objects/BagEncanted");
@@ -48,12 +49,12 @@ namespace Host
             dcc._CC = cc;
 
             // The shopkeeper stands by the player in every room (it moves with the game controller).
-            var shop = Build.Go("Shopkeeper", rig.CGC.transform);
+            var shop = Make.Go("Shopkeeper", rig.CGC.transform);
             shop.transform.localPosition = new Vector3(2f, 0f, 3f);
             shop.AddComponent<BoxCollider>().size = new Vector3(1f, 2f, 1f);
             shop.AddComponent<Shopkeeper>();
 
-            var dc = Build.Add<DungeonController>("DungeonController");
+            var dc = Make.Add<DungeonController>("DungeonController");
             dc.DCC = dcc;
             dc.currentDungeon = dc.gameObject.AddComponent<Dungeon>();
             dc.Assets = new List<int>();
@@ -61,25 +62,25 @@ namespace Host
             dc._HUDCooldownAttack = rig.Hud.Find("Bars").gameObject;
 
             // The minimap: its clips give navigation input once shown and the HUD back once hidden.
-            var minimap = Build.Ui("MiniMap", rig.Canvas.transform);
+            var minimap = Make.Ui("MiniMap", rig.Canvas.transform);
             minimap.AddComponent<MiniMap>();
             var anim = minimap.AddComponent<Animator>();
-            anim.AddClip("Activate", 0.5f, false, Build.Ev(0.5f, "ActiveMiniMap"));
-            anim.AddClip("Desactivate", 0.3f, false, Build.Ev(0.3f, "OffMiniMap"));
+            anim.AddClip("Activate", 0.5f, false, Make.Ev(0.5f, "ActiveMiniMap"));
+            anim.AddClip("Desactivate", 0.3f, false, Make.Ev(0.3f, "OffMiniMap"));
             dc._MiniMap = minimap;
-            var map = Build.Ui("Map", minimap.transform);
+            var map = Make.Ui("Map", minimap.transform);
             dc.CanvasPosition = map;
-            dc.PositionCanvas = Build.Ui("Origin", map.transform);
-            Build.Ui("Rooms", map.transform);
-            var close = Build.Button("CloseButton", minimap.transform).gameObject;
+            dc.PositionCanvas = Make.Ui("Origin", map.transform);
+            Make.Ui("Rooms", map.transform);
+            var close = Make.Button("CloseButton", minimap.transform).gameObject;
 
-            var mapCam = Build.Go("MiniMapCamera");
+            var mapCam = Make.Go("MiniMapCamera");
             mapCam.AddComponent<Camera>();
             dc.camera = mapCam.AddComponent<DungeonCamera>();
             rig.CGC.DCamera = dc.camera;
 
-            var doorV = Build.Image("DoorVertical", null).gameObject.AddComponent<DungeonDoor>();
-            var doorH = Build.Image("DoorHorizontal", null).gameObject.AddComponent<DungeonDoor>();
+            var doorV = Make.Image("DoorVertical", null).gameObject.AddComponent<DungeonDoor>();
+            var doorH = Make.Image("DoorHorizontal", null).gameObject.AddComponent<DungeonDoor>();
             Engine.MakePrefab(doorV.gameObject);
             Engine.MakePrefab(doorH.gameObject);
             dc.dungeonRoomStartPrefab = Room<DungeonRoomStart>("RoomStart", doorV, doorH);
@@ -88,21 +89,21 @@ namespace Host
             dc.dungeonRoomBossPrefab = Room<DungeonRoomBoss>("RoomBoss", doorV, doorH);
 
             // Last: its Awake starts the scene's tutorial step on the objects above.
-            var tc = Build.Add<TutorialController>("Tutorial");
-            tc.NavigationMap = Build.Hidden("HintNavigation", minimap.transform);
+            var tc = Make.Add<TutorialController>("Tutorial");
+            tc.NavigationMap = Make.Hidden("HintNavigation", minimap.transform);
             tc.CloseButton = close;
-            tc.PressPotion = Build.Hidden("HintPressPotion", rig.Canvas.transform.Find("Inventory"));
+            tc.PressPotion = Make.Hidden("HintPressPotion", rig.Canvas.transform.Find("Inventory"));
         }
 
         /// <summary>A backdrop: its child 3 holds the five decoration sets a room may show.</summary>
         static GameObject Backdrop(string name)
         {
-            var b = Build.Go(name);
-            Build.Go("Floor", b.transform);
-            Build.Go("Walls", b.transform);
-            Build.Go("Ceiling", b.transform);
-            var assets = Build.Go("Assets", b.transform);
-            for (int i = 0; i < 5; i++) Build.Go("Assets" + i, assets.transform, false);
+            var b = Make.Go(name);
+            Make.Go("Floor", b.transform);
+            Make.Go("Walls", b.transform);
+            Make.Go("Ceiling", b.transform);
+            var assets = Make.Go("Assets", b.transform);
+            for (int i = 0; i < 5; i++) Make.Go("Assets" + i, assets.transform, false);
             return b;
         }
 
@@ -117,13 +118,13 @@ namespace Host
         /// </summary>
         static T Room<T>(string name, DungeonDoor vertical, DungeonDoor horizontal) where T : DungeonRoom
         {
-            var room = Build.Image(name, null).gameObject.AddComponent<T>();
+            var room = Make.Image(name, null).gameObject.AddComponent<T>();
             string[] sides = { "Left", "Top", "Right", "Bottom" };
             Vector3[] at = { new Vector3(-25f, 0f, 0f), new Vector3(0f, 25f, 0f), new Vector3(25f, 0f, 0f), new Vector3(0f, -25f, 0f) };
             room.transformList = new Transform[4];
             for (int i = 0; i < 4; i++)
             {
-                room.transformList[i] = Build.Ui(sides[i], room.transform).transform;
+                room.transformList[i] = Make.Ui(sides[i], room.transform).transform;
                 room.transformList[i].localPosition = at[i];
             }
             room.dungeonDoorPrefabVertical = vertical;

@@ -98,8 +98,8 @@ namespace Host
             scc.landPs = Effect("LandPS");
             scc.openPs = Effect("OpenPS");
             scc.dissolve = Shader.Find("Custom/Dissolve");
-            scc.burnMapTex = new Texture2D { name = "BurnMap" };
-            scc.sliceGuideTex = new Texture2D { name = "SliceGuide" };
+            scc.burnMapTex = new Texture { name = "BurnMap" };
+            scc.sliceGuideTex = new Texture { name = "SliceGuide" };
             scc.itemsSprites = new Sprite[0];
             scc.backgroundsSprites = new Sprite[0];
 

@@ -333,7 +333,7 @@ public class CanvasDungeonController : MonoBehaviour {
     IEnumerator CooldownLeave()
     {
         yield return new WaitForSeconds(0.25f);
-        CombatGameController.instance.SetStateDungeon((int)3);
+        CombatGameController.instance.SetStateDungeon((int)0);
     }
     /// <summary>
     /// Advances Speed XP per second. EXPCounter is capped by the gain left and by the room left in
@@ -476,7 +476,7 @@ public class CanvasDungeonController : MonoBehaviour {
         PauseGameObject.SetActive(false);
         CombatGameController.instance.Paused = false;
         CombatGameController.instance.EndDungeon = true;
-        CombatGameController.instance.SetStateDungeon(2);
+        CombatGameController.instance.SetStateDungeon(4);
 
     }
 

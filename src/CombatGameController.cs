@@ -352,7 +352,7 @@ public class CombatGameController : MonoBehaviour
     }
     /// <summary>
     /// Runs 1.5 s after CheckIsRoomBoss. On a boss room that is not the last floor in floor_list,
-    /// the player is asked about the final floor; on the last floor the dungeon ends as Leave (4).
+    /// the player is asked about the final floor; on the last floor the dungeon ends as Winner (2).
     /// </summary>
     private void CooldownCheckisBoss()
     {
@@ -365,7 +365,7 @@ public class CombatGameController : MonoBehaviour
             }
             else
             {
-                SetStateDungeon(4);
+                SetStateDungeon(2);
             }
         }
     }

@@ -88,9 +88,9 @@ public class DojoController : MonoBehaviour
             step++;
             if (step == AskedSlashes.Length)
             {
-                // The pole goes; the puncher comes once it is gone.
+                // The pole goes (1.5 s); the puncher comes once it is gone.
                 finishBasic = true;
-                Invoke("SpawnPunch", 2f);
+                Invoke("SpawnPunch", 1.6f);
             }
         }
         ShowStep();
@@ -118,11 +118,11 @@ public class DojoController : MonoBehaviour
 
     public void RespawnPoleStick()
     {
-        // The broken pole is removed after 1.5 s; the new one comes after it.
+        // The broken pole is removed after 1.5 s; the new one comes right after it.
         if (!poleComing)
         {
             poleComing = true;
-            Invoke("SpawnPole", 2f);
+            Invoke("SpawnPole", 1.6f);
         }
     }
 
@@ -154,8 +154,8 @@ public class DojoController : MonoBehaviour
 
     public void InvokePunch()
     {
-        // The beaten puncher is removed after 2 s; the next one comes after it.
-        Invoke("SpawnPunch", 2.5f);
+        // The beaten puncher is removed after 2 s; the next one comes right after it.
+        Invoke("SpawnPunch", 2.1f);
     }
 
     void SpawnPunch()

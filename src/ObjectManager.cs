@@ -35,7 +35,7 @@ public class ObjectManager : MonoBehaviour {
 
     public bool IsInventoryFull()
     {
-        if (AppController.instance.GetInventoryActive().Length >= 4)
+        if (System.Array.IndexOf(AppController.instance.GetInventoryActive(), null) < 0)
         {
             return true;
         }

@@ -26,7 +26,7 @@ public class StoreObjectManager : MonoBehaviour {
 	/// Four slots match the size of Used.
 	/// </summary>
 	public bool IsInventoryFull(){
-		return AppController.instance.GetInventoryActive () .Length >= 4 ? true : false;
+		return System.Array.IndexOf(AppController.instance.GetInventoryActive (), null) < 0;
 	}
 
 	/// <summary>

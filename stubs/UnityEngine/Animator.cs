@@ -26,7 +26,7 @@ namespace UnityEngine
 
         Dictionary<string, Clip> clips = new Dictionary<string, Clip>();
         Dictionary<string, bool> bools = new Dictionary<string, bool>();
-        string state;           // clip playing or last played; null = the default Idle state
+        string state;           // clip playing; null = back in the default Idle state
         bool playing;
         float clipTime, firedUpTo;
 
@@ -105,7 +105,7 @@ namespace UnityEngine
                 }
                 firedUpTo = upTo;
                 if (clipTime < c.length) return;
-                if (!c.loop || c.length <= 0f) { clipTime = c.length; playing = false; return; }
+                if (!c.loop || c.length <= 0f) { clipTime = c.length; playing = false; state = null; return; }
                 clipTime -= c.length;
                 firedUpTo = -1f;
             }

@@ -85,7 +85,7 @@ namespace UnityEngine
             pendingBuild.Clear();
             foreach (var c in list) c.pending = false;
             list = list.Where(c => c.IsAlive && !c.gameObject.isAsset && c.gameObject.activeInHierarchy).ToList();
-            foreach (var c in list) if (!c.awoken && c.IsAlive) { c.awoken = true; Call(c, "Awake"); }
+            foreach (var c in list) if (!c.awoken && c.IsAlive && c.gameObject.activeInHierarchy) { c.awoken = true; Call(c, "Awake"); }
             foreach (var c in list) if (c.IsAlive && c.gameObject.activeInHierarchy) Enable(c);
         }
 
@@ -427,6 +427,11 @@ namespace UnityEngine
         internal static void DestroyNow(Object obj)
         {
             if (ReferenceEquals(obj, null) || !obj.IsAlive) return;
+            if ((obj as GameObject ?? (obj as Component)?.gameObject)?.isAsset == true)
+            {
+                Console.WriteLine("error: Destroying assets is not permitted to avoid data loss.");
+                return;
+            }
             if (obj is GameObject go)
             {
                 var all = Tree(go, false);

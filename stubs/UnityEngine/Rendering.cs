@@ -26,6 +26,7 @@ namespace UnityEngine
     }
 
     public class Texture : Object { }
+    public class Texture2D : Texture { }
     public class Sprite : Object { }
 
     public class Material : Object
@@ -55,6 +56,8 @@ namespace UnityEngine
         // Like Unity, reading material(s) gives this renderer its own copies of the shared ones.
         public Material material { get { Own(); return _materials[0]; } set { sharedMaterial = value; instanced = true; } }
         public Material[] materials { get { Own(); return (Material[])_materials.Clone(); } set { _materials = (Material[])value.Clone(); instanced = true; } }
+
+        internal override void OnCloned() { instanced = false; }
 
         void Own()
         {
