@@ -118,7 +118,7 @@ namespace Host
 
             animator.AddClip("InitBlocking", 0.1f, false, Build.Ev(0.1f, "EndStartAnimBlock"));
             animator.AddClip("isBlocking", 1f, true);
-            animator.AddClip("EndBlocking", 0.2f, false, Build.Ev(0.2f, "CooldownEndBlocking"), Build.Ev(0.2f, "EndAnimBlock"));
+            animator.AddClip("EndBlocking", 0.2f, false, Build.Ev(0.18f, "CooldownEndBlocking"), Build.Ev(0.2f, "EndAnimBlock"));
             animator.AddClip("isHitBlock", 0.3f, false, Build.Ev(0.3f, "EndAnimHitBlock"));
             animator.AddClip("Hit", 0.5f, false, Build.Ev(0.5f, "EndHitAnim"));
             animator.AddClip("isDeath", 1.5f, false, Build.Ev(1.5f, "DeathFalse"));

@@ -176,7 +176,8 @@ namespace Host
             var image = t.GetComponent<Image>();
             var sprite = image != null ? image.sprite : t.GetComponent<SpriteRenderer>()?.sprite;
             if (sprite != null) line += " (" + sprite.name + ")";
-            if (image != null && image.fillAmount != 1f) line += " [fill " + image.fillAmount.ToString("0.##", CultureInfo.InvariantCulture) + "]";
+            string fill = image != null ? image.fillAmount.ToString("0.##", CultureInfo.InvariantCulture) : "1";
+            if (fill != "1") line += " [fill " + fill + "]";
             Console.WriteLine(line);
             for (int i = 0; i < t.childCount; i++) Print(t.GetChild(i), depth + 1);
         }

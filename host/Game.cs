@@ -26,6 +26,7 @@ namespace Host
             PlayerPrefs.Folder = saveFolder;
             GooglePlayGames.Native.NativeClient.SaveFolder = Path.Combine(saveFolder, "cloud");
             if (Server == null) Server = GameServer.Server.Start();
+            Server.Failing = false;
             BaseUrl = serverUp ? Server.BaseUrl : ClosedUrl();
             Engine.SceneBuilder = Scenes.Build;
             Prefabs.RegisterAll();

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Make = Host.Build;
 
 namespace Host
 {
@@ -23,11 +22,11 @@ namespace Host
                 for (int set = 1; set <= 2; set++)
                 {
                     var piece = new GameObject(kinds[type] + "SET" + set);
-                    var mesh = Make.Add<SkinnedMeshRenderer>("Mesh", piece.transform);
+                    var mesh = Build.Add<SkinnedMeshRenderer>("Mesh", piece.transform);
                     mesh.sharedMesh = new Mesh { name = piece.name };
-                    var skeleton = Make.Go("Skeleton", piece.transform).transform;
+                    var skeleton = Build.Go("Skeleton", piece.transform).transform;
                     var bound = new Transform[bones[type].Length];
-                    for (int b = 0; b < bound.Length; b++) bound[b] = Make.Go(bones[type][b], skeleton).transform;
+                    for (int b = 0; b < bound.Length; b++) bound[b] = Build.Go(bones[type][b], skeleton).transform;
                     mesh.bones = bound;
                     Engine.MakePrefab(piece);
                     armour[type * 2 + set - 1] = new EquipController.DatabaseElements { ID = type * 10 + set, Element = piece };

@@ -341,6 +341,7 @@ public class DemoStoreController : MonoBehaviour {
 			SpawnObject ();
 			// The third item always rolls at least Rare.
 			SpawnObjectGuaranted ();
+			AnalyticsData.instance.BoughtChest++;
 			Element[] elements = new Element[3];
 			for (int i = 0; i < elements.Length; i++) {
 				// Relies on _DropedElements holding exactly these three new items, which is why it
