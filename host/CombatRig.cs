@@ -75,6 +75,12 @@ namespace Host
             return rig;
         }
 
+        /// <summary>A named placeholder sprite (the art is not here; `look` shows the name).</summary>
+        public static Sprite Sprite(string name)
+        {
+            return Resources.Load<Sprite>("Canvas/" + name);
+        }
+
         static GameObject Camera(string name, bool active)
         {
             var cam = Build.Go(name, null, active);
@@ -102,7 +108,6 @@ namespace Host
             player._ab = new Ability();
             player._DamageNumb = Resources.Load<GameObject>("Particle/DamageNumber");
             Build.Go("DamageNumbPos", go.transform).transform.localPosition = new Vector3(0f, 2.5f, 0f);
-            player.PosParticleCombo = Build.Go("PosParticleCombo", go.transform);
             // Projectiles (ProjLoop) fly along -X at the enemy's chest height into this box.
             var box = Build.Add<BoxCollider>("PlayerCollision", go.transform);
             box.gameObject.tag = "PlayerCollision";
@@ -170,6 +175,20 @@ namespace Host
             var cdc = canvas.AddComponent<CanvasDungeonController>();
             ui.CDC = cdc;
             rig.CGC._UICController = ui;
+            ui.BarRed = Sprite("BarRed");
+            ui.BarGrey = Sprite("BarGrey");
+            ui.BarBlue = Sprite("BarBlue");
+            ui.BarOrange = Sprite("BarOrange");
+            ui.LogoBase = Sprite("LogoBase");
+            ui.LogoBaseFC = Sprite("LogoBaseFC");
+            ui.LogoFullBase = Sprite("LogoFullBase");
+            ui.LogoFullFC = Sprite("LogoFullFC");
+            ui.BagNormal = Sprite("BagNormal");
+            ui.BagRare = Sprite("BagRare");
+            ui.BagEncanted = Sprite("BagEncanted");
+            ui.BagDamned = Sprite("BagDamned");
+            cdc.LootDiedImage = Sprite("LootDied");
+            cdc.LootFleeImage = Sprite("LootFlee");
             var c = canvas.transform;
 
             // The combat HUD.
@@ -187,12 +206,9 @@ namespace Host
             ui._CooldownAttack1 = Build.Image("CooldownAttack1", bars.transform);
             ui._CooldownAttack2 = Build.Image("CooldownAttack2", bars.transform);
             ui._CooldownCombo = Build.Image("CooldownCombo", bars.transform);
-            ui._FeedbackFail = Build.Hidden("FeedbackFail", bars.transform);
-            ui._FeedbackCanAttack = Build.Hidden("FeedbackCanAttack", bars.transform);
             ui._MoneyGamePlay = Build.Text("Money", hud, "0");
             cdc.CoinPosition = ui._MoneyGamePlay.transform;
             ui.InitialPosition = (RectTransform)Build.Ui("Bags", hud).transform;
-            cdc.BagPosition = ui.InitialPosition;
             ui.newBag = Build.Image("Bag", hud, false);
             ui.CanvasDEBUG = Build.Ui("OverlayPosition", hud).gameObject;
             combo.CanvasArrow = Build.Ui("ComboArrows", hud).gameObject;
@@ -231,7 +247,6 @@ namespace Host
             cdc.GoHomeButton = Build.Button("GoHomeButton", stay);
             Build.Text("Text", cdc.GoHomeButton.transform, "Go home");
 
-            cdc.YouDied = Build.Ui("YouDied", c, false);
             cdc.PauseGameObject = Build.Ui("Pause", c, false);
             Build.Label("Continue", cdc.PauseGameObject.transform, "Continue");
             Build.Label("Escape", cdc.PauseGameObject.transform, "Escape");

@@ -33,12 +33,12 @@ namespace Host
                 Clip("Evade", 0.6f, Ev(0.6f, "EndEvade")));
             Asset("Enemies/Ningyo", ningyo.gameObject);
 
-            var paya = Enemy<PayaSako>("PayaSako", Stats(170, 650, 45, 16, 330, 7));
+            var paya = Enemy<PayaSako>("PayaSako", Stats(130, 500, 45, 12, 260, 7));
             Clips(paya, Attack(1.5f),
                 Clip("isWeak", 3f, Ev(0.3f, "SetWeakTrue"), Ev(2.7f, "SetWeakFalse"), Ev(3f, "endWeak")));
             Asset("Enemies/PayaSako", paya.gameObject);
 
-            var ranpu = Enemy<Ranpu>("Ranpu", Stats(150, 600, 40, 15, 320, 6), "Confuse", 15);
+            var ranpu = Enemy<Ranpu>("Ranpu", Stats(130, 600, 40, 13, 320, 6), "Confuse", 15);
             Clips(ranpu, Attack(1.5f), Clip("Bright", 1.5f, Ev(0.5f, "Bright"), Ev(1.5f, "EndBrightAnim")));
             Asset("Enemies/Ranpu", ranpu.gameObject);
 
@@ -59,7 +59,7 @@ namespace Host
 
             // The boss: shielded (blocked hits only chip) except in the window of its wind-up,
             // which it plays at half speed.
-            var boss = Enemy<Tsukurite>("Tsukurite", Stats(180, 2000, 150, 18, 800, 25), "Stun", 10);
+            var boss = Enemy<Tsukurite>("Tsukurite", Stats(180, 1500, 130, 18, 600, 10), "Stun", 10);
             boss.Attack = Ps("PSAttack", boss.transform);
             boss.Attack.gameObject.SetActive(false);
             boss.Stun = Build.Go("Stun", boss.transform, false);

@@ -34,6 +34,7 @@ namespace Host
             Make.Text("Text", tc.PopUpStay.transform, "Mission complete");
             Make.Label("Continue", tc.PopUpStay.transform, "Stay");
             Make.Label("Exit", tc.PopUpStay.transform, "Exit");
+            TutorialHints(tc);
         }
     }
 }

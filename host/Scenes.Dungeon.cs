@@ -57,9 +57,8 @@ namespace Host
             var dc = Make.Add<DungeonController>("DungeonController");
             dc.DCC = dcc;
             dc.currentDungeon = dc.gameObject.AddComponent<Dungeon>();
-            dc.Assets = new List<int>();
-            dc.CeilAssets = new List<int>();
             dc._HUDCooldownAttack = rig.Hud.Find("Bars").gameObject;
+            dc.ActualDungeon = CombatRig.Sprite("Current");
 
             // The minimap: its clips give navigation input once shown and the HUD back once hidden.
             var minimap = Make.Ui("MiniMap", rig.Canvas.transform);
@@ -83,16 +82,17 @@ namespace Host
             var doorH = Make.Image("DoorHorizontal", null).gameObject.AddComponent<DungeonDoor>();
             Engine.MakePrefab(doorV.gameObject);
             Engine.MakePrefab(doorH.gameObject);
-            dc.dungeonRoomStartPrefab = Room<DungeonRoomStart>("RoomStart", doorV, doorH);
-            dc.dungeonRoomEnemyPrefab = Room<DungeonRoomEnemy>("RoomEnemy", doorV, doorH);
-            dc.dungeonRoomItemPrefab = Room<DungeonRoomItem>("RoomItem", doorV, doorH);
-            dc.dungeonRoomBossPrefab = Room<DungeonRoomBoss>("RoomBoss", doorV, doorH);
+            dc.dungeonRoomStartPrefab = Room<DungeonRoomStart>("RoomStart", "Start", doorV, doorH);
+            dc.dungeonRoomEnemyPrefab = Room<DungeonRoomEnemy>("RoomEnemy", "Enemy", doorV, doorH);
+            dc.dungeonRoomItemPrefab = Room<DungeonRoomItem>("RoomItem", "Item", doorV, doorH);
+            dc.dungeonRoomBossPrefab = Room<DungeonRoomBoss>("RoomBoss", "Boss", doorV, doorH);
 
             // Last: its Awake starts the scene's tutorial step on the objects above.
             var tc = Make.Add<TutorialController>("Tutorial");
             tc.NavigationMap = Make.Hidden("HintNavigation", minimap.transform);
             tc.CloseButton = close;
             tc.PressPotion = Make.Hidden("HintPressPotion", rig.Canvas.transform.Find("Inventory"));
+            TutorialHints(tc);
         }
 
         /// <summary>A backdrop: its child 3 holds the five decoration sets a room may show.</summary>
@@ -113,12 +113,16 @@ namespace Host
         }
 
         /// <summary>
-        /// A minimap room prefab: its image and the four side markers (LEFT, TOP, RIGHT, BOTTOM)
-        /// that size the room and place its doors.
+        /// A minimap room prefab: its image (unknown until it neighbours the current room, then
+        /// its kind's sprite) and the four side markers (LEFT, TOP, RIGHT, BOTTOM) that size the
+        /// room and place its doors.
         /// </summary>
-        static T Room<T>(string name, DungeonDoor vertical, DungeonDoor horizontal) where T : DungeonRoom
+        static T Room<T>(string name, string kind, DungeonDoor vertical, DungeonDoor horizontal) where T : DungeonRoom
         {
-            var room = Make.Image(name, null).gameObject.AddComponent<T>();
+            var image = Make.Image(name, null);
+            image.sprite = CombatRig.Sprite("Unknown");
+            var room = image.gameObject.AddComponent<T>();
+            room.RoomSprite = CombatRig.Sprite(kind);
             string[] sides = { "Left", "Top", "Right", "Bottom" };
             Vector3[] at = { new Vector3(-25f, 0f, 0f), new Vector3(0f, 25f, 0f), new Vector3(25f, 0f, 0f), new Vector3(0f, -25f, 0f) };
             room.transformList = new Transform[4];

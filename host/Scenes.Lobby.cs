@@ -234,7 +234,9 @@ namespace Host
 
             // The popup of one slot: pages of ten item buttons side by side.
             ts.PopUpScroll = Make.Image("PopUpScroll", t, false).gameObject;
-            ts.PopUpScroll.AddComponent<Animator>();
+            // Its closing animation hides it at the end (Activate.Desactivate as the clip's event).
+            ts.PopUpScroll.AddComponent<Activate>();
+            ts.PopUpScroll.AddComponent<Animator>().AddClip("Desactivate", 0.2f, false, Make.Ev(0.2f, "Desactivate"));
             ts.HSSContent = Make.Ui("HSSContent", ts.PopUpScroll.transform);
             ts.HSS = ts.HSSContent.AddComponent<HorizontalScrollSnap>();
             ts.Content = Make.Ui("Content", ts.HSSContent.transform);
@@ -242,8 +244,9 @@ namespace Host
             ts.Page = TavernPage();
             ts.ElementButton = TavernItemButton();
 
-            ts.PopUpInfo = Make.Hidden("PopUpInfo", t);
-            var info = Make.Image("EquipmentStats", ts.PopUpInfo.transform, false).transform;
+            // The shown item's stats sit in the popup beside the equipped item's backdrop (PopUpInfo).
+            ts.PopUpInfo = Make.Hidden("PopUpInfo", ts.PopUpScroll.transform);
+            var info = Make.Image("EquipmentStats", ts.PopUpScroll.transform, false).transform;
             ts.EquipmentStatsGO = info.gameObject;
             ts.ElementImage = Make.Image("ElementImage", info);
             ts.ElementMarkerImage = Make.Image("ElementMarker", info);

@@ -1,0 +1,70 @@
+using System.Linq;
+using Xunit;
+using UnityEngine;
+
+namespace Tests
+{
+    public class SaveTests
+    {
+        // All that a saved item holds, read from the live objects.
+        static string Items()
+        {
+            var app = AppController.instance;
+            return string.Join("\n", app._Inventory.Concat(app.InventoryPotions).Select(e =>
+            {
+                var p = e as EquipableObject;
+                return $"{e.GetType().Name} {e.ID} {e.IDObject} {e._Name} {e._Rarity} lv{e._LVL} set{e.SET} {e.DMG}/{e.DEFBase}/{e.VITExtra} eq={e._Equipped} new={e.IsNew}"
+                    + (p == null ? "" : $" {p._function} {p.PW} at{p._position}");
+            }));
+        }
+
+        static string State()
+        {
+            var app = AppController.instance;
+            var s = app.PlayerStats;
+            return Items() + "\nslots " + string.Join(",", app._Elements.Select(e => e._Equipped ? e.ID : 0))
+                + "\nbar " + string.Join(",", app.GetInventoryActive().Select(p => p == null ? 0 : p.ID))
+                + $"\nlv{s._LVL} exp{s._CURREXPLEVEL}/{s._EXPTOTAL} gold{app._MoneyTotal} ids{app.IDObject}/{app.IDPotion} {app.GS} tutorial{PlayerPrefs.GetInt("Tutorial")}";
+        }
+
+        [Fact]
+        public void ASessionIsTheSameAfterARestart()
+        {
+            string folder = Play.Start();
+            var app = AppController.instance;
+            // The first tutorial is over and the player has the gold for a chest.
+            PlayerPrefs.SetInt("Tutorial", 1);
+            app.GS = GameState.Normal;
+            app.AddMoney(3000);
+
+            Play.Do("click CanvasLobby GotoTavernScreen", "click TavernCanvas ShowEquipStats 5",
+                "tap Slot1/ItemButton(Clone)", "click TavernCanvas EquipEspecific", "click CanvasLobby GoMapScreen",
+                "click CanvasLobby GoToStore", "click DemoStore Buy3Objects", "click CanvasStore GoToLobbyScene");
+            Assert.Equal(5, app._Inventory.Count);
+            Assert.Equal(500, app._MoneyTotal);
+
+            string before = State(); System.IO.File.WriteAllText("/tmp/h5/state.txt", before + "\n----\n" + Play.Log);
+            Play.Start(folder);
+            Assert.Equal(before, State());
+        }
+
+        [Fact]
+        public void ANewFolderIsANewGame()
+        {
+            Play.Start();
+            Play.Do("click CanvasLobby GotoTavernScreen", "click TavernCanvas ShowEquipStats 5",
+                "tap Slot1/ItemButton(Clone)", "click TavernCanvas EquipEspecific", "click CanvasLobby GoMapScreen");
+            AppController.instance.AddMoney(100);
+
+            Play.Start();
+            var app = AppController.instance;
+            Assert.Equal(1, app.PlayerStats._LVL);
+            Assert.Equal(0, app._MoneyTotal);
+            Assert.Equal(GameState.MapDojo, app.GS);
+            Assert.Equal("Bokken", app._Elements[5]._Name);
+            Assert.True(app._Elements[5]._Equipped);
+            Assert.Equal(1, app._Inventory.Count(e => e._Equipped));
+            Assert.Empty(app.InventoryPotions);
+        }
+    }
+}
