@@ -422,6 +422,7 @@ public class CanvasDungeonController : MonoBehaviour {
         EXPNextLVL = CombatGameController.instance._player.GetComponent<Character>().Stats.CalculateNextLevelExp(LVLActual);
         _ExpBarFinishNew.fillAmount = (float)CURREXP / EXPNextLVL;
         _ExpBarFinishOld.fillAmount = (float)CURREXP / EXPNextLVL;
+        ButtonContinue.SetActive(true);
     }
 
     /// <summary>

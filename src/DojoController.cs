@@ -31,6 +31,7 @@ public class DojoController : MonoBehaviour
     int blocks;
     string lastInput;
     bool poleComing;
+    bool punchComing;
 
     void Awake()
     {
@@ -154,12 +155,18 @@ public class DojoController : MonoBehaviour
 
     public void InvokePunch()
     {
-        // The beaten puncher is removed after 2 s; the next one comes right after it.
-        Invoke("SpawnPunch", 2.1f);
+        // The beaten puncher is removed after 2 s (hits on it meanwhile call this again); the
+        // next one comes right after it.
+        if (!punchComing)
+        {
+            punchComing = true;
+            Invoke("SpawnPunch", 2.1f);
+        }
     }
 
     void SpawnPunch()
     {
+        punchComing = false;
         DungeonCombatController.instance.SpawnEnemy("Enemies/PoleStickPunch");
     }
 

@@ -23,7 +23,7 @@ namespace Tests
             var app = AppController.instance;
             var s = app.PlayerStats;
             return Items() + "\nslots " + string.Join(",", app._Elements.Select(e => e._Equipped ? e.ID : 0))
-                + "\nbar " + string.Join(",", app.GetInventoryActive().Select(p => p == null ? 0 : p.ID))
+                + "\nbar " + string.Join(",", app.GetInventoryActive().Select(p => p == null ? 0 : p.IDObject))
                 + $"\nlv{s._LVL} exp{s._CURREXPLEVEL}/{s._EXPTOTAL} gold{app._MoneyTotal} ids{app.IDObject}/{app.IDPotion} {app.GS} tutorial{PlayerPrefs.GetInt("Tutorial")}";
         }
 

@@ -96,10 +96,12 @@ namespace UnityEngine
             while (true)
             {
                 float upTo = Math.Min(clipTime, c.length);
-                foreach (var e in c.events)
+                for (int i = 0; i < c.events.Length; i++)
                 {
+                    var e = c.events[i];
                     if (e.time <= firedUpTo || e.time > upTo) continue;
-                    firedUpTo = e.time;
+                    // events sharing this time all fire before firedUpTo moves past it
+                    if (i + 1 == c.events.Length || c.events[i + 1].time != e.time) firedUpTo = e.time;
                     Fire(e);
                     if (!IsAlive || !playing || state != playingState || clips[state] != c) return;
                 }

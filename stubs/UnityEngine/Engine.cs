@@ -253,11 +253,11 @@ namespace UnityEngine
         internal static MethodInfo Method(Type type, string name, int args)
         {
             if (methods.TryGetValue((type, name, args), out var mi)) return mi;
-            if (args < 0) mi = Method(type, name, 1) ?? Method(type, name, 0);
-            else
-                for (var t = type; t != null && t.Assembly != typeof(Engine).Assembly && mi == null; t = t.BaseType)
-                    mi = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                        .FirstOrDefault(m => m.Name == name && m.GetParameters().Length == args);
+            // args < 0: the most derived declaration, with no parameter or one.
+            for (var t = type; t != null && t.Assembly != typeof(Engine).Assembly && mi == null; t = t.BaseType)
+                mi = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                    .Where(m => m.Name == name && (args < 0 ? m.GetParameters().Length <= 1 : m.GetParameters().Length == args))
+                    .OrderBy(m => m.GetParameters().Length).FirstOrDefault();
             return methods[(type, name, args)] = mi;
         }
 
