@@ -68,7 +68,7 @@ namespace Host
                     Ev(1f, "FalseCanCancel"), Ev(1f, "AugmentSpeed"), Ev(1.1f, "ApplyDmg"), Ev(1.6f, "EndAttack")),
                 Clip("FastAttack", 1.2f, Ev(0.3f, "ActiveCanCancel"), Ev(0.3f, "CanHit"), Ev(0.6f, "FalseCanCancel"),
                     Ev(0.7f, "ApplyDmg"), Ev(1.2f, "EndAttack")),
-                Clip("isHit", 0.5f, Ev(0.5f, "GoToIDLEStun")),
+                Clip("isHit", 0.5f, Ev(0f, "AugmentSpeed"), Ev(0.5f, "GoToIDLEStun")),
                 Loop("isStun", 1f),
                 Clip("FakeIDLEDeath", 3f, Ev(3f, "EndIDLEDeath")),
                 Clip("SpecialAttack", 2f, Ev(1.2f, "SpecialAtck"), Ev(2f, "EndSpecialAttack")),

@@ -8,6 +8,7 @@ namespace Host
     /// Armory/Weapon/* (Prefabs.Armory.cs). Scene builders take from here what a scene refers to:
     /// Objects/Bag{Normal,Rare,Encanted,Damned,Divine} and Objects/PotionDrop for ChestController,
     /// Particle/DamageNumber for a Character's _DamageNumb, and ParticleRig for the ParticleController.
+    /// Objects/ChestDamned (the cursed chest) is registered too, though no script loads it yet.
     /// </summary>
     public static partial class Prefabs
     {

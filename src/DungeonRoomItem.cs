@@ -16,8 +16,8 @@ public class DungeonRoomItem : DungeonRoom {
 	}
 
 	public override void SpawnElement() {
-			// Range(0,2) yields only 0 or 1, so one of the two branches always runs, and every
-			// path instantiates the same "Objects/Chest".
+			// Range(0,2) yields only 0 or 1, so one of the two branches always runs; one path in four
+			// instantiates the cursed chest.
 			int _rnd = Random.Range(0,2);
 			if(_rnd == 0) {
 				DungeonController.instance.DCC.InstantiateNPC("Objects/Chest");
@@ -26,7 +26,7 @@ public class DungeonRoomItem : DungeonRoom {
 				if(_n == 0) {
 					DungeonController.instance.DCC.InstantiateNPC("Objects/Chest");
 				} else {
-					DungeonController.instance.DCC.InstantiateNPC("Objects/Chest");
+					DungeonController.instance.DCC.InstantiateNPC("Objects/ChestDamned");
 				}
 			}
 	}

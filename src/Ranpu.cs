@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class Ranpu : Enemy {
 
-    private int probabilityAttack = 100;
+    private int probabilityAttack = 50;
 	
 	void Start ()
     {

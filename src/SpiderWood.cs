@@ -70,6 +70,7 @@ public class SpiderWood : Enemy {
         {
             Shooted = false;
             int num = Random.Range(0, 100);
+            if (num < ProbabilityState) _target.GetComponent<Character>().CheckState(ASName);
         }
     }
 

@@ -230,6 +230,7 @@ namespace UnityEngine
                 inFixed = true;
                 foreach (var m in Live<MonoBehaviour>()) if (Running(m)) Call(m, "FixedUpdate");
                 inFixed = false;
+                StepInvokes();  // due invokes also run in the fixed-rate phase, before Update
             }
 
             foreach (var m in Live<MonoBehaviour>()) if (Running(m)) Call(m, "Update");
