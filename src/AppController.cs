@@ -110,26 +110,11 @@ public class AppController : MonoBehaviour {
 
     #region Save
     /// <summary>
-    /// Get: the live state as a save. Set: loads a save into the game; null or an empty inventory
-    /// starts a new game (level 1, first tutorial step, the NewGame items of the item table).
+    /// Loads a save into the game; null or an empty inventory starts a new game (level 1, first
+    /// tutorial step, the NewGame items of the item table).
     /// </summary>
     public SaveData saveData
     {
-        get
-        {
-            SaveData data = new SaveData();
-            data.Inventory = Database.ToSaveItems(_Inventory);
-            data.Potions = Database.ToSaveItems(InventoryPotions);
-            data.IDObject = IDObject;
-            data.IDPotion = IDPotion;
-            data.Level = PlayerStats._LVL;
-            data.CurrentEXP = PlayerStats._CURREXPLEVEL;
-            data.TotalEXP = PlayerStats._EXPTOTAL;
-            data.Money = _MoneyTotal;
-            data.Tutorial = PlayerPrefs.GetInt("Tutorial");
-            data.GS = (int)GS;
-            return data;
-        }
         set
         {
             _Inventory.Clear();

@@ -36,6 +36,7 @@ public class ChestDamned : Chest{
                 Activate = true;
                 CombatGameController.instance.UIDectector.EnableInputFunction(false);
                 Invoke("Destroy", 2);
+                DungeonController.instance.CooldownActivate();
             }
         }
     }

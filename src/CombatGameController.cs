@@ -20,6 +20,7 @@ public class CombatGameController : MonoBehaviour
     [Header("GameObjects")]
     public GameObject _player;
     public GameObject _currentEnemy;
+    string lastEnemyName;
     public GameObject _MainCamera;
     public GameObject _MainCameraParticle;
     public GameObject _MainCameraPostProcesingActive;
@@ -120,6 +121,7 @@ public class CombatGameController : MonoBehaviour
             DungeonController.instance.ShowMiniMap(false);
         }
         _player.GetComponent<Player>().ChangeTarget();
+        lastEnemyName = _currentEnemy.GetComponent<Enemy>().NameEnemy;
     }
     public void AddAction()
     {
@@ -235,8 +237,8 @@ public class CombatGameController : MonoBehaviour
     private void CheckDungeonState()
     {
         AnalyticsData.instance.StopTimeInside();
-        // Every branch calls _currentEnemy when the state is Normal, so an enemy has to be
-        // assigned before an end state is set.
+        // Every branch sends the name of the last enemy met when the state is Normal; that enemy
+        // may already be destroyed.
         switch (_DungeonState)
         {
             case DungeonState.GoHome:
@@ -245,7 +247,7 @@ public class CombatGameController : MonoBehaviour
                 _UICController.CDC.ActiveLoot();
                 if (AppController.instance.GS == GameState.Normal)
                 {
-                    FireBaseAnalyticsController.instance.FinishDungeonEvent(true, AppController.instance.PlayerStats.getCurrentHP(), AppController.instance._DInf._Floor, instance._currentEnemy.GetComponent<Enemy>().NameEnemy);
+                    FireBaseAnalyticsController.instance.FinishDungeonEvent(true, AppController.instance.PlayerStats.getCurrentHP(), AppController.instance._DInf._Floor, lastEnemyName);
                 }
                 break;
             case DungeonState.Dead:                
@@ -262,7 +264,7 @@ public class CombatGameController : MonoBehaviour
                 _UICController.CDC.ActiveLoot();
                 if (AppController.instance.GS == GameState.Normal)
                 {
-                    FireBaseAnalyticsController.instance.FinishDungeonEvent(false, AppController.instance.PlayerStats.getCurrentHP(), AppController.instance._DInf._Floor, instance._currentEnemy.GetComponent<Enemy>().NameEnemy);
+                    FireBaseAnalyticsController.instance.FinishDungeonEvent(false, AppController.instance.PlayerStats.getCurrentHP(), AppController.instance._DInf._Floor, lastEnemyName);
                 }
                 break;
             case DungeonState.Winner:
@@ -270,7 +272,7 @@ public class CombatGameController : MonoBehaviour
                 _UICController.CDC.ActiveLoot();
                 if (AppController.instance.GS == GameState.Normal)
                 {
-                    FireBaseAnalyticsController.instance.FinishDungeonEvent(false, AppController.instance.PlayerStats.getCurrentHP(), AppController.instance._DInf._Floor, instance._currentEnemy.GetComponent<Enemy>().NameEnemy);
+                    FireBaseAnalyticsController.instance.FinishDungeonEvent(false, AppController.instance.PlayerStats.getCurrentHP(), AppController.instance._DInf._Floor, lastEnemyName);
                 }
                 break;
             // Leaving grants no experience, and ResetData also keeps its money out of the total.
@@ -279,7 +281,7 @@ public class CombatGameController : MonoBehaviour
                 _UICController.CDC.ActiveLoot();
                 if (AppController.instance.GS == GameState.Normal)
                 {
-                    FireBaseAnalyticsController.instance.FinishDungeonEvent(true, AppController.instance.PlayerStats.getCurrentHP(), AppController.instance._DInf._Floor, instance._currentEnemy.GetComponent<Enemy>().NameEnemy);
+                    FireBaseAnalyticsController.instance.FinishDungeonEvent(true, AppController.instance.PlayerStats.getCurrentHP(), AppController.instance._DInf._Floor, lastEnemyName);
                 }
                 break;
             default:

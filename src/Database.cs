@@ -206,7 +206,7 @@ public class Database : MonoBehaviour {
         PlayerPrefs.SetString("EXP", exp.ToJson());
     }
 
-    public static List<SaveItem> ToSaveItems<T>(List<T> list) where T : Element
+    static List<SaveItem> ToSaveItems<T>(List<T> list) where T : Element
     {
         List<SaveItem> result = new List<SaveItem>();
         for (int i = 0; i < list.Count; i++)

@@ -32,6 +32,7 @@ public class DialogueMaster : MonoBehaviour {
             EquipableObject O = new EquipableObject();
             O._Name = name;
             O.PW = DS.GetPowerObject(name);
+            O.IDObject = AppController.instance.IDPotion++;
             ObjectManager.instance.AddObject(O);
             CombatGameController.instance.OnceShoopKeeper = true;
         }

@@ -30,20 +30,31 @@ namespace Tests
         [Fact]
         public void ASessionIsTheSameAfterARestart()
         {
-            string folder = Play.Start();
-            var app = AppController.instance;
-            // The first tutorial is over and the player has the gold for a chest.
+            // Home from the second floor of dungeon 1 (its start chest holds a potion), past the first tutorial.
+            Crawl.Enter(4, 1);
+            string folder = PlayerPrefs.Folder;
             PlayerPrefs.SetInt("Tutorial", 1);
-            app.GS = GameState.Normal;
-            app.AddMoney(3000);
-
-            Play.Do("click CanvasLobby GotoTavernScreen", "click TavernCanvas ShowEquipStats 5",
-                "tap Slot1/ItemButton(Clone)", "click TavernCanvas EquipEspecific", "click CanvasLobby GoMapScreen",
-                "click CanvasLobby GoToStore", "click DemoStore Buy3Objects", "click CanvasStore GoToLobbyScene");
+            Play.Do("tap ChestStart(Clone)", "wait 5");
+            Crawl.Clear();
+            Play.Do("wait 4", "click CombatCanvas Leave", "wait 6", "click CombatGameController ContinueFleeDungeon", "wait 1");
+            var app = AppController.instance;
+            Assert.Equal(2, app.PlayerStats._LVL);
             Assert.Equal(5, app._Inventory.Count);
-            Assert.Equal(500, app._MoneyTotal);
+            Assert.NotNull(app.GetInventoryActive()[0]);
 
-            string before = State(); System.IO.File.WriteAllText("/tmp/h5/state.txt", before + "\n----\n" + Play.Log);
+            // Gold for a chest and a second potion off the bar; the player swaps it onto slot 0.
+            app.AddMoney(2500);
+            app.InventoryPotions.Add(new EquipableObject { _Name = "UltraPotion", _function = "CureObject", PW = 40, IDObject = app.IDPotion++ });
+            Play.Do("click CanvasLobby GotoTavernScreen", "click TavernCanvas ShowEquipStats 5",
+                "tap Slot1/ItemButton(Clone)", "click TavernCanvas EquipEspecific", "click TavernCanvas ShowEquipStats 3",
+                "tap Slot1/ItemButton(Clone)", "click TavernCanvas EquipEspecific", "click CanvasLobby GoMapScreen",
+                "click CanvasLobby GoToStore", "click DemoStore Buy3Objects", "click CanvasStore GoToLobbyScene",
+                "click MapDungeonList ShowEnterDungeon 1", "click EnterDungeon PressButtonInventory 0", "click EnterDungeon PressButtonPotion UltraPotion");
+            Assert.Equal(8, app._Inventory.Count);
+            Assert.Equal("UltraPotion", app.GetInventoryActive()[0]._Name);
+            Assert.Equal("Katana", app._Elements[5]._Name);
+
+            string before = State();
             Play.Start(folder);
             Assert.Equal(before, State());
         }
