@@ -42,16 +42,16 @@ namespace Tests
             Assert.Equal(5, app._Inventory.Count);
             Assert.NotNull(app.GetInventoryActive()[0]);
 
-            // Gold for a chest and a second potion off the bar; the player swaps it onto slot 0.
+            // Gold for a chest and a second potion off the bar, which the player puts in slot 2.
             app.AddMoney(2500);
             app.InventoryPotions.Add(new EquipableObject { _Name = "UltraPotion", _function = "CureObject", PW = 40, IDObject = app.IDPotion++ });
             Play.Do("click CanvasLobby GotoTavernScreen", "click TavernCanvas ShowEquipStats 5",
                 "tap Slot1/ItemButton(Clone)", "click TavernCanvas EquipEspecific", "click TavernCanvas ShowEquipStats 3",
                 "tap Slot1/ItemButton(Clone)", "click TavernCanvas EquipEspecific", "click CanvasLobby GoMapScreen",
                 "click CanvasLobby GoToStore", "click DemoStore Buy3Objects", "click CanvasStore GoToLobbyScene",
-                "click MapDungeonList ShowEnterDungeon 1", "click EnterDungeon PressButtonInventory 0", "click EnterDungeon PressButtonPotion UltraPotion");
+                "click MapDungeonList ShowEnterDungeon 1", "click EnterDungeon PressButtonInventory 2", "click EnterDungeon PressButtonPotion UltraPotion");
             Assert.Equal(8, app._Inventory.Count);
-            Assert.Equal("UltraPotion", app.GetInventoryActive()[0]._Name);
+            Assert.Equal("UltraPotion", app.GetInventoryActive()[2]._Name);
             Assert.Equal("Katana", app._Elements[5]._Name);
 
             string before = State();
