@@ -40,9 +40,9 @@ public class MapDungeonListController : MonoBehaviour {
                 }
             }
 
-            // In Normal and TutorialFullCounter only dungeon 5 stays visible, because every other
+            // In MapDojo and TutorialFullCounter only dungeon 5 stays visible, because every other
             // marker is hidden.
-            if (AppController.instance.GS == GameState.Normal || AppController.instance.GS == GameState.TutorialFullCounter)
+            if (AppController.instance.GS == GameState.MapDojo || AppController.instance.GS == GameState.TutorialFullCounter)
             {
                 for (int i = 0; i < mapMarkerList.Length; i++)
                 {

@@ -104,7 +104,7 @@ public class Tsukurite : Enemy {
             Stuned = false;
             GetComponent<Animator>().SetBool("isStun", false);
             Stun.SetActive(false);
-            StopUpdate = false;
+            StopUpdate = isinIDLEFakeDeath;
             Stats._isBlocking = true;
             // Re-made the CheckVirtualDeath in case Player dont hit the enemy before he stand up
             if(Stats.getCurrentHP() <= 0.0f)

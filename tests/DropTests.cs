@@ -20,8 +20,7 @@ namespace Tests
         /// <summary>Enters on a 0-based floor, after what the lobby step does; the seed draws the floor's layout.</summary>
         public static void Enter(int seed, int floor = 0, Action lobby = null)
         {
-            Play.Start();
-            AppController.instance.GS = GameState.Normal;
+            Play.StartPastTutorial();
             Play.Do("click MapMarker0 OnClickMarker");
             lobby?.Invoke();
             AppController.instance._DInf._Floor = floor;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using Host;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -205,13 +204,15 @@ namespace Tests
             var boss = (Tsukurite)Meet("Tsukurite", 2);
             HitInWindow(boss);
             boss.Stats._CRRHP = 1;
-            Play.Do("wait 0.6", "swipe up");
+            // Late in the stun: its end must not wake the "dead" boss before phase two.
+            Play.Do("wait 3.3", "swipe up");
             Assert.True(Is(boss, "FakeIDLEDeath"));
             Assert.False(boss.getDeath());
+            float life = Hp(Player);
             Play.Do("wait 7.5");
             Assert.True(Game.RunUntil(() => boss.Fase2, 1));
+            Assert.Equal(life, Hp(Player));
             Assert.Equal(boss.Stats._VT * 0.1f, Hp(boss), 2);
-            float life = Hp(Player);
             Assert.True(Is(boss, "SpecialAttack"));
             Play.Do("wait 1.3");
             Assert.True(Hp(Player) < life);

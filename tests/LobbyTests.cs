@@ -38,18 +38,19 @@ namespace Tests
         [Fact]
         public void TheMapShowsTheServerListByTutorialState()
         {
-            Play.Start(); // a new game (MapDojo) shows the whole list
+            Play.Start(); // a new game (MapDojo) fills every marker and shows only the dojo
             var list = Database.instance.dungeonListModel.dungeon_list;
             var markers = Markers();
             Assert.Equal(8, list.Count);
             for (int i = 0; i < markers.Length; i++)
             {
-                Assert.True(markers[i].gameObject.activeSelf);
+                Assert.Equal(list[i].id == 5, markers[i].gameObject.activeSelf);
                 Assert.Equal(list[i].id, markers[i].idDungeon);
                 Assert.Equal(list[i].level.ToString(), markers[i].transform.GetChild(0).GetComponent<Text>().text);
             }
 
-            Assert.Equal(new[] { 5 }, ShownIn(GameState.Normal));
+            Assert.Equal(new[] { 1, 2, 3, 4, 5, 7, 8 }, ShownIn(GameState.Normal));
+            Assert.Equal(new[] { 5 }, ShownIn(GameState.TutorialFullCounter));
             Assert.Equal(new[] { 6 }, ShownIn(GameState.MapGoFirstDungeon));
             Assert.Empty(ShownIn(GameState.MapGoTavern));
             Assert.Equal(new[] { 1 }, ShownIn(GameState.SecondDungeon));
@@ -59,7 +60,7 @@ namespace Tests
         [Fact]
         public void AMapErrorShowsThePopupAndReConectRetries()
         {
-            Play.Start();
+            Play.StartPastTutorial();
             Play.Do("server fail");
             SceneManager.LoadScene("ProvesChin");
             Play.Do("wait 1", "click DemoLoading ReConect");
@@ -69,13 +70,13 @@ namespace Tests
             Play.Do("server ok", "click DemoLoading ReConect");
             Assert.Null(Play.Find("DemoLoading"));
             Assert.Equal("1", Text("MapMarker0/Level"));
-            Assert.Equal(4, Regex.Matches(Play.Log, @"GET \S+/dungeons\?").Count);
+            Assert.Equal(5, Regex.Matches(Play.Log, @"GET \S+/dungeons\?").Count);
         }
 
         [Fact]
         public void EnterShowsTheDungeonSavesThePotionBarAndLoadsIt()
         {
-            string folder = Play.Start();
+            string folder = Play.StartPastTutorial();
             var app = AppController.instance;
             app.InventoryPotions.AddRange(new[] { Potion("Potion", 1), Potion("Potion", 2), Potion("UltraPotion", 3) });
             Database.instance.SaveAllInventory(); // a saved game that owns potions
@@ -114,7 +115,7 @@ namespace Tests
         [Fact]
         public void EnterErrorsRetryAndTheDojo()
         {
-            Play.Start();
+            Play.StartPastTutorial();
             Play.Do("click CanvasLobby GOTODUNGEONDEBUG"); // no dungeon chosen: id -1, unknown to the server
             Assert.Contains("dungeons/-1", Play.Log);
             Assert.NotNull(Play.Find("DemoLoading/ErrorPopup"));

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using Host;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
@@ -31,6 +32,17 @@ namespace Tests
             UnityEngine.Random.InitState(7);
             if (Game.Server != null) Game.Server.Failing = false;
             Game.Start(folder, serverUp);
+            return folder;
+        }
+
+        /// <summary>Starts a new game and returns to the lobby as a game past the tutorial shows it.</summary>
+        public static string StartPastTutorial()
+        {
+            string folder = Start();
+            PlayerPrefs.SetInt("Tutorial", 1);
+            AppController.instance.GS = GameState.Normal;
+            SceneManager.LoadScene("ProvesChin");
+            Do("wait 1");
             return folder;
         }
 

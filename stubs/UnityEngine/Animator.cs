@@ -44,7 +44,8 @@ namespace UnityEngine
         {
             bools.TryGetValue(name, out var old);
             bools[name] = value;
-            if (value && !old && clips.ContainsKey(name)) Start(name, 0f);
+            // a bool still true starts its clip again once the animator is back in Idle
+            if (value && (!old || state == null) && clips.ContainsKey(name)) Start(name, 0f);
         }
 
         public bool GetBool(string name) { return bools.TryGetValue(name, out var v) && v; }
