@@ -4,7 +4,8 @@ using UnityEngine.UI;
 namespace Host
 {
     /// <summary>
-    /// Small helpers to lay out scene objects: a named object under a parent, UI texts, images and buttons.
+    /// Small helpers to lay out scene objects: a named object under a parent, UI texts, images and buttons,
+    /// placeholder sprites, item pages.
     /// </summary>
     public static class Build
     {
@@ -53,10 +54,27 @@ namespace Host
             return Image(name, parent, false).gameObject;
         }
 
-        /// <summary>A text under its own image (a panel row or a button label).</summary>
-        public static Text Label(string name, Transform parent, string text = "")
+        /// <summary>An inactive image with its text: a banner or title until the scripts show it.</summary>
+        public static GameObject Label(string name, Transform parent, string text)
         {
-            return Text("Text", Image(name, parent).transform, text);
+            var go = Hidden(name, parent);
+            Text("Text", go.transform, text);
+            return go;
+        }
+
+        /// <summary>A named placeholder sprite (the art is not here; `look` shows the name).</summary>
+        public static Sprite Sprite(string name)
+        {
+            return Resources.Load<Sprite>("Canvas/" + name);
+        }
+
+        /// <summary>A page prefab of an item list: the slots its item buttons are put in.</summary>
+        public static GameObject Page(int slots)
+        {
+            var page = Ui("Page");
+            for (int i = 0; i < slots; i++) Ui("Slot" + i, page.transform);
+            Engine.MakePrefab(page);
+            return page;
         }
 
         public static AnimationEvent Ev(float time, string function)

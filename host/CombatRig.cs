@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
 using UnityEngine.UI.Extensions;
 
 namespace Host
@@ -15,12 +14,10 @@ namespace Host
     {
         public CombatGameController CGC;
         public DungeonCombatController DCC;
-        public Player Player;
         public GameObject Canvas;
-        public Transform Hud;
 
-        /// <summary>The player stands at the origin facing the enemy's spawn point along +X.</summary>
-        public static readonly Vector3 EnemySpawn = new Vector3(4f, 0f, 0f);
+        /// <summary>Effects on the player that ParticleController.ExecuteParticle plays by name.</summary>
+        static readonly string[] PlayerParticles = { "Damage", "Miss", "MissEnemy", "CriticalEnemy", "CriticalPlayer", "Potion", "Shreathre", "SlashUp", "SlashCenter", "SlashDown" };
 
         public static CombatRig Make()
         {
@@ -38,8 +35,9 @@ namespace Host
             cgc._MainCameraPostProcesingActive = postCam;
 
             var dcc = rig.DCC = Build.Add<DungeonCombatController>("DungeonCombatController");
+            // The player stands at the origin facing the enemy's spawn point along +X.
             var spawn = Build.Go("SpawnEnemyPos");
-            spawn.transform.position = EnemySpawn;
+            spawn.transform.position = new Vector3(4f, 0f, 0f);
             dcc._spawnEnemyPosition = spawn.transform;
             dcc.SpawnEnemyPos = spawn;
             dcc.Cam = cam;
@@ -48,15 +46,14 @@ namespace Host
             dcc.GameController = cgc.gameObject;
             cgc.DCC = dcc;
 
-            var player = rig.Player = MakePlayer();
+            var player = MakePlayer();
             dcc.Player = player.gameObject;
             cgc._player = player.gameObject;
 
-            cgc.PC = Prefabs.ParticleRig(null);
+            cgc.PC = ParticleRig();
 
             var combo = Build.Add<ComboSystem>("ComboSystem");
             combo.AC_Controller = Build.Add<AbilityComboController>("AbilityComboController");
-            combo.AC_Controller.PCC = cgc.PC;
             // IDs equal their index; only combo 0 (Thunder) has an ability with damage.
             combo._ComboList = new[]
             {
@@ -75,18 +72,28 @@ namespace Host
             return rig;
         }
 
-        /// <summary>A named placeholder sprite (the art is not here; `look` shows the name).</summary>
-        public static Sprite Sprite(string name)
-        {
-            return Resources.Load<Sprite>("Canvas/" + name);
-        }
-
+        /// <summary>A camera tagged MainCamera: Camera.main (the first active one) is what a hit shakes.</summary>
         static GameObject Camera(string name, bool active)
         {
             var cam = Build.Go(name, null, active);
             cam.AddComponent<Camera>();
             cam.tag = "MainCamera";
             return cam;
+        }
+
+        /// <summary>
+        /// The ParticleController: one particle system per name of PlayerParticles, the slashes on
+        /// the enemy (EnemySlash0..3 by hit type) and the full counter's FinalHit.
+        /// </summary>
+        static ParticleController ParticleRig()
+        {
+            var pc = Build.Add<ParticleController>("ParticleController");
+            pc.Particles = new ParticleSystem[PlayerParticles.Length];
+            for (int i = 0; i < PlayerParticles.Length; i++) pc.Particles[i] = Build.Add<ParticleSystem>(PlayerParticles[i], pc.transform);
+            pc.EnemyParticles = new ParticleSystem[4];
+            for (int i = 0; i < 4; i++) pc.EnemyParticles[i] = Build.Add<ParticleSystem>("EnemySlash" + i, pc.transform);
+            pc.FinalHit = Build.Add<ParticleSystem>("FinalHit", pc.transform);
+            return pc;
         }
 
         static ComboSystem._Combos Combo(int id, string name, params ComboSystem.SwipeDirection[] swipes)
@@ -170,29 +177,28 @@ namespace Host
         {
             var canvas = rig.Canvas = Build.Go("CombatCanvas");
             canvas.tag = "CombatCanvas";
-            canvas.AddComponent<Canvas>();
             var ui = canvas.AddComponent<UICombatController>();
             var cdc = canvas.AddComponent<CanvasDungeonController>();
             ui.CDC = cdc;
             rig.CGC._UICController = ui;
-            ui.BarRed = Sprite("BarRed");
-            ui.BarGrey = Sprite("BarGrey");
-            ui.BarBlue = Sprite("BarBlue");
-            ui.BarOrange = Sprite("BarOrange");
-            ui.LogoBase = Sprite("LogoBase");
-            ui.LogoBaseFC = Sprite("LogoBaseFC");
-            ui.LogoFullBase = Sprite("LogoFullBase");
-            ui.LogoFullFC = Sprite("LogoFullFC");
-            ui.BagNormal = Sprite("BagNormal");
-            ui.BagRare = Sprite("BagRare");
-            ui.BagEncanted = Sprite("BagEncanted");
-            ui.BagDamned = Sprite("BagDamned");
-            cdc.LootDiedImage = Sprite("LootDied");
-            cdc.LootFleeImage = Sprite("LootFlee");
+            ui.BarRed = Build.Sprite("BarRed");
+            ui.BarGrey = Build.Sprite("BarGrey");
+            ui.BarBlue = Build.Sprite("BarBlue");
+            ui.BarOrange = Build.Sprite("BarOrange");
+            ui.LogoBase = Build.Sprite("LogoBase");
+            ui.LogoBaseFC = Build.Sprite("LogoBaseFC");
+            ui.LogoFullBase = Build.Sprite("LogoFullBase");
+            ui.LogoFullFC = Build.Sprite("LogoFullFC");
+            ui.BagNormal = Build.Sprite("BagNormal");
+            ui.BagRare = Build.Sprite("BagRare");
+            ui.BagEncanted = Build.Sprite("BagEncanted");
+            ui.BagDamned = Build.Sprite("BagDamned"); // ActualizeBags reads Bag<rarity> by reflection
+            cdc.LootDiedImage = Build.Sprite("LootDied");
+            cdc.LootFleeImage = Build.Sprite("LootFlee");
             var c = canvas.transform;
 
             // The combat HUD.
-            var hud = rig.Hud = Build.Ui("Combat", c).transform;
+            var hud = Build.Ui("Combat", c).transform;
             cdc.Combat = hud.gameObject;
             ui._Life = Build.Ui("Life", hud).gameObject;
             ui.LifeRed = Build.Image("LifeRed", ui._Life.transform);
@@ -229,12 +235,9 @@ namespace Host
             cdc.NPCDialog = Build.Ui("NPCDialog", c, false);
             var dm = cdc.NPCDialog.AddComponent<DialogueMaster>();
             dm.DS = cdc.NPCDialog.AddComponent<DungeonStore>();
-            Build.Label("Potion", cdc.NPCDialog.transform, "Potion 20");
-            Build.Label("UltraPotion", cdc.NPCDialog.transform, "UltraPotion 35");
-            Build.Label("HiperPotion", cdc.NPCDialog.transform, "HiperPotion 50");
-            Build.Label("Exit", cdc.NPCDialog.transform, "Exit");
 
-            Build.Label("Banner", c, "This chest is cursed").transform.parent.gameObject.SetActive(false);
+            // The cursed chest's warning.
+            Build.Label("Banner", c, "This chest is cursed");
 
             // End of a floor: stay for the next one or go home before the countdown ends.
             cdc.Header = Build.Ui("Header", c, false);
@@ -243,13 +246,10 @@ namespace Host
             cdc._LVLStay = Build.Text("FloorText", stay);
             cdc.CounterStay = Build.Ui("CounterStay", stay).gameObject;
             cdc._TextCountdown = Build.Text("Countdown", cdc.CounterStay.transform);
-            Build.Label("Stay", stay, "Stay");
             cdc.GoHomeButton = Build.Button("GoHomeButton", stay);
             Build.Text("Text", cdc.GoHomeButton.transform, "Go home");
 
             cdc.PauseGameObject = Build.Ui("Pause", c, false);
-            Build.Label("Continue", cdc.PauseGameObject.transform, "Continue");
-            Build.Label("Escape", cdc.PauseGameObject.transform, "Escape");
 
             MakeLoot(cdc, c);
         }
@@ -264,17 +264,14 @@ namespace Host
             var r = cdc.Reward.transform;
             cdc.TextTitle = Build.Text("Title", r);
             Build.Hidden("RewardIcon", Build.Image("RewardImage", r).transform);
-            cdc.TitleGoHome = Build.Label("TitleGoHome", r, "Back home").transform.parent.gameObject;
-            cdc.TitleGoHome.SetActive(false);
-            cdc.TitleDungeonClear = Build.Label("TitleDungeonClear", r, "Dungeon clear").transform.parent.gameObject;
-            cdc.TitleDungeonClear.SetActive(false);
+            cdc.TitleGoHome = Build.Label("TitleGoHome", r, "Back home");
+            cdc.TitleDungeonClear = Build.Label("TitleDungeonClear", r, "Dungeon clear");
             cdc.Gold = Build.Text("Gold", r);
             cdc.CrossGold = Build.Hidden("CrossGold", r);
             cdc.CrossBonus = Build.Hidden("CrossBonus", r);
             cdc._ExpBarFinishOld = Build.Image("ExpBarOld", r);
             cdc._ExpBarFinishNew = Build.Image("ExpBarNew", r);
             cdc._LVLLoot = Build.Text("Level", r);
-            cdc.LVLFinish = cdc._LVLLoot;
             cdc.EXPUPText = Build.Text("EXPUP", r);
             cdc.PosCanvasPSLvlUP = Build.Ui("LevelUpPosition", r).transform;
             cdc.ButtonContinue = Build.Button("ButtonContinue", r, false).gameObject;
@@ -286,10 +283,7 @@ namespace Host
             cdc.Content = Build.Ui("Content", hss.transform).gameObject;
             cdc.HSS.content = cdc.Content.transform;
             cdc.ListPages = new List<GameObject>();
-            var page = Build.Ui("Page");
-            for (int i = 0; i < 8; i++) Build.Ui("Slot" + i, page.transform);
-            Engine.MakePrefab(page);
-            cdc.Page = page;
+            cdc.Page = Build.Page(8);
             var button = Build.Image("ElementButton", null);
             Build.Image("Icon", button.transform);
             Build.Hidden("Lost", button.transform);
@@ -298,7 +292,7 @@ namespace Host
 
             cdc.PopUpLoot = Build.Ui("PopUpLoot", c, false);
             var p = cdc.PopUpLoot.transform;
-            Build.Label("Close", p, "Close");
+            Build.Image("Close", p);
             Build.Image("Rarity", p);
             var item = Build.Ui("Item", p).transform;
             Build.Image("Icon", item);

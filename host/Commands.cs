@@ -15,7 +15,7 @@ namespace Host
     public static class Commands
     {
         /// <summary>Game time run after each input, as the player watches the answer.</summary>
-        public const float AfterInput = 0.5f;
+        const float AfterInput = 0.5f;
 
         static readonly Vector2 ScreenCentre = new Vector2(540, 960);
         const float SwipeLength = 200f;
@@ -160,7 +160,7 @@ namespace Host
         }
 
         /// <summary>The scene's name and its active objects as a tree, with texts and partial fills.</summary>
-        public static void Look()
+        static void Look()
         {
             Console.WriteLine("scene " + SceneManager.GetActiveScene().name);
             foreach (var go in Engine.Objects.Where(g => g.transform.parent == null)) Print(go.transform, 1);

@@ -1,7 +1,5 @@
 using System;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -27,7 +25,7 @@ namespace Host
             GooglePlayGames.Native.NativeClient.SaveFolder = Path.Combine(saveFolder, "cloud");
             if (Server == null) Server = GameServer.Server.Start();
             Server.Failing = false;
-            BaseUrl = serverUp ? Server.BaseUrl : ClosedUrl();
+            BaseUrl = serverUp ? Server.BaseUrl : GameServer.Server.FreeUrl();
             Engine.SceneBuilder = Scenes.Build;
             Prefabs.RegisterAll();
             Engine.LoadFirstScene(Scenes.Boot);
@@ -44,16 +42,6 @@ namespace Host
                 Engine.Step();
             }
             return cond();
-        }
-
-        // A port on 127.0.0.1 that nothing listens on.
-        static string ClosedUrl()
-        {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            return "http://127.0.0.1:" + port + "/";
         }
     }
 }

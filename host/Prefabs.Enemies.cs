@@ -4,10 +4,6 @@ namespace Host
 {
     public static partial class Prefabs
     {
-        // Children every enemy has, by index: 0 PSGuard (block spark / Ranpu's glow), 1 PSHit,
-        // 2 Skeleton, 3 PSShield (PayaSako's guard), 4 SkeletonBurn, 5 DamageNumbPos, 6 ParticlePosition.
-        static readonly AnimationEvent[] NoEvents = new AnimationEvent[0];
-
         static void RegisterDungeon()
         {
             // Stats per enemy: strength, vitality, defence and their growth per dungeon level;
@@ -49,7 +45,6 @@ namespace Host
 
             var yurei = Enemy<Yurei>("Yurei", Stats(150, 600, 40, 15, 320, 6), "Poison", 25);
             // Two material slots, dissolved together when it dies.
-            yurei.Skeleton.GetComponent<SkinnedMeshRenderer>().sharedMaterials = new Material[2];
             yurei.SkeletonBurn.GetComponent<SkinnedMeshRenderer>().sharedMaterials = new Material[2];
             Shooter(yurei, out yurei.Bullet, out yurei.BulletPos);
             Clips(yurei, Clip("isAttacking", 1.5f, Ev(0.9f, "SetCancel"), Ev(1f, "MakeApplyDmg"), Ev(1.5f, "EndShootAnim")),
@@ -69,7 +64,7 @@ namespace Host
                 Clip("FastAttack", 1.2f, Ev(0.3f, "ActiveCanCancel"), Ev(0.3f, "CanHit"), Ev(0.6f, "FalseCanCancel"),
                     Ev(0.7f, "ApplyDmg"), Ev(1.2f, "EndAttack")),
                 Clip("isHit", 0.5f, Ev(0f, "AugmentSpeed"), Ev(0.5f, "GoToIDLEStun")),
-                Loop("isStun", 1f),
+                ("isStun", 1f, true, new AnimationEvent[0]),
                 Clip("FakeIDLEDeath", 3f, Ev(3f, "EndIDLEDeath")),
                 Clip("SpecialAttack", 2f, Ev(1.2f, "SpecialAtck"), Ev(2f, "EndSpecialAttack")),
                 Clip("isDeath", 1f));
@@ -86,7 +81,11 @@ namespace Host
             };
         }
 
-        /// <summary>An enemy root tagged Enemy with the children listed above, its Animator and AlteredStates.</summary>
+        /// <summary>
+        /// An enemy root tagged Enemy, its Animator and AlteredStates, and its children by index:
+        /// 0 PSGuard (block spark / Ranpu's glow), 1 PSHit, 2 Skeleton, 3 PSShield (PayaSako's guard),
+        /// 4 SkeletonBurn, 5 DamageNumbPos, 6 ParticlePosition.
+        /// </summary>
         static T Enemy<T>(string name, CharacterStats stats, string state = "", int stateChance = 0) where T : Enemy
         {
             var go = new GameObject(name) { tag = "Enemy" };
@@ -104,7 +103,7 @@ namespace Host
             var enemy = go.AddComponent<T>();
             enemy._AS = go.AddComponent<AlteredStates>();
             enemy.Stats = stats;
-            enemy._DamageNumb = damageNumber;
+            enemy._DamageNumb = Resources.Load<GameObject>("Particle/DamageNumber");
             enemy.Skeleton = skeleton;
             enemy.SkeletonBurn = burn;
             enemy.ParticlePosition = particles;
@@ -127,7 +126,6 @@ namespace Host
             box.isTrigger = true;
             box.size = new Vector3(0.4f, 0.4f, 0.4f);
             bullet.AddComponent<ProjLoop>();
-            Ps("Trail", bullet.transform);
             Engine.MakePrefab(bullet);
         }
 
@@ -144,11 +142,6 @@ namespace Host
         static (string, float, bool, AnimationEvent[]) Clip(string name, float length, params AnimationEvent[] events)
         {
             return (name, length, false, events);
-        }
-
-        static (string, float, bool, AnimationEvent[]) Loop(string name, float length)
-        {
-            return (name, length, true, NoEvents);
         }
 
         /// <summary>The given clips plus the plain hit and death clips unless given.</summary>

@@ -4,20 +4,18 @@ namespace Host
 {
     public static partial class Prefabs
     {
-        static EquipController.DatabaseElements[] armour;
-
         /// <summary>
         /// The skinned armour pieces of the tavern's EquipController list, ID = type * 10 + SET
         /// (types 0..4, sets 1 and 2 as in the item table): child 0 the skinned mesh, bound to the
         /// bones of the avatar that the piece covers (found by name when stitched).
         /// </summary>
-        public static EquipController.DatabaseElements[] ArmourPieces()
+        public static EquipController.DatabaseElements[] Armour { get; private set; }
+
+        static void RegisterLobby()
         {
-            if (armour != null) return armour;
             string[] kinds = { "Breastplate", "Helmet", "Trousers", "Legs", "Forearm" };
             string[][] bones = { new[] { "Spine", "Chest" }, new[] { "Head" }, new[] { "Hips" }, new[] { "LegL", "LegR" }, new[] { "ArmL", "ArmR" } };
-            armour = new EquipController.DatabaseElements[kinds.Length * 2];
-            Engine.BeginBuild();
+            Armour = new EquipController.DatabaseElements[kinds.Length * 2];
             for (int type = 0; type < kinds.Length; type++)
                 for (int set = 1; set <= 2; set++)
                 {
@@ -29,10 +27,8 @@ namespace Host
                     for (int b = 0; b < bound.Length; b++) bound[b] = Build.Go(bones[type][b], skeleton).transform;
                     mesh.bones = bound;
                     Engine.MakePrefab(piece);
-                    armour[type * 2 + set - 1] = new EquipController.DatabaseElements { ID = type * 10 + set, Element = piece };
+                    Armour[type * 2 + set - 1] = new EquipController.DatabaseElements { ID = type * 10 + set, Element = piece };
                 }
-            Engine.EndBuild();
-            return armour;
         }
     }
 }

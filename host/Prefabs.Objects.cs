@@ -8,11 +8,6 @@ namespace Host
         /// <summary>Overlay effects that OverlayParticles shows by name (UI and player combo clips).</summary>
         static readonly string[] Overlays = { "LevelUP", "Ready", "StartFC", "LeftBar", "RightBar", "IdleFC", "ComboUp", "ComboCenter", "ComboDown" };
 
-        /// <summary>Effects on the player that ParticleController.ExecuteParticle plays by name.</summary>
-        static readonly string[] PlayerParticles = { "Damage", "Miss", "MissEnemy", "CriticalEnemy", "CriticalPlayer", "Potion", "Shreathre", "SlashUp", "SlashCenter", "SlashDown" };
-
-        static GameObject damageNumber;
-
         static void RegisterObjects()
         {
             // Damage numbers over a fighter (Character._DamageNumb).
@@ -20,7 +15,7 @@ namespace Host
             number.AddComponent<RectTransform>();
             number.AddComponent<Text>();
             number.AddComponent<MovingText>();
-            damageNumber = Asset("Particle/DamageNumber", number);
+            Asset("Particle/DamageNumber", number);
 
             foreach (string name in Overlays)
             {
@@ -56,7 +51,6 @@ namespace Host
             foreach (string rarity in new[] { "Normal", "Rare", "Encanted", "Damned", "Divine" })
             {
                 var bag = new GameObject("Bag" + rarity);
-                bag.AddComponent<MeshRenderer>();
                 bag.AddComponent<bagmovement>().rarity = rarity;
                 Asset("Objects/Bag" + rarity, bag);
             }
@@ -76,21 +70,6 @@ namespace Host
             chest.AddComponent<Animator>().AddClip("Open", 1.5f, false, Ev(1f, "DropElements"), Ev(1.5f, "StopAnimation"));
             chest.AddComponent<T>().type = type;
             return chest;
-        }
-
-        /// <summary>
-        /// The combat scene's ParticleController: one particle system per name of PlayerParticles,
-        /// the slashes on the enemy (EnemySlash0..3 by hit type) and the full counter's FinalHit.
-        /// </summary>
-        public static ParticleController ParticleRig(Transform parent)
-        {
-            var pc = Build.Add<ParticleController>("ParticleController", parent);
-            pc.Particles = new ParticleSystem[PlayerParticles.Length];
-            for (int i = 0; i < PlayerParticles.Length; i++) pc.Particles[i] = Ps(PlayerParticles[i], pc.transform);
-            pc.EnemyParticles = new ParticleSystem[4];
-            for (int i = 0; i < 4; i++) pc.EnemyParticles[i] = Ps("EnemySlash" + i, pc.transform);
-            pc.FinalHit = Ps("FinalHit", pc.transform);
-            return pc;
         }
     }
 }

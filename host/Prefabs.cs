@@ -7,8 +7,7 @@ namespace Host
     /// Enemies/* (Prefabs.Enemies.cs, Prefabs.Dojo.cs), Objects/* and Particle/* (Prefabs.Objects.cs),
     /// Armory/Weapon/* (Prefabs.Armory.cs). Scene builders take from here what a scene refers to:
     /// Objects/Bag{Normal,Rare,Encanted,Damned,Divine} and Objects/PotionDrop for ChestController,
-    /// Particle/DamageNumber for a Character's _DamageNumb, and ParticleRig for the ParticleController.
-    /// Objects/ChestDamned (the cursed chest) is registered too, though no script loads it yet.
+    /// Particle/DamageNumber for the player's _DamageNumb, and the tavern's Armour (Prefabs.Lobby.cs).
     /// </summary>
     public static partial class Prefabs
     {
@@ -27,13 +26,10 @@ namespace Host
             Engine.EndBuild();
         }
 
-        static partial void RegisterLobby();
-
-        static GameObject Asset(string path, GameObject go)
+        static void Asset(string path, GameObject go)
         {
             Engine.MakePrefab(go);
             Resources.Register(path, go);
-            return go;
         }
 
         static ParticleSystem Ps(string name, Transform parent)

@@ -11,7 +11,6 @@ namespace Host
         /// </summary>
         static void BuildBoot()
         {
-            Make.Add<Camera>("Main Camera").tag = "MainCamera";
             var app = Make.Go("AppController");
             app.AddComponent<GPSController>();
             PlayerBaseStats(app.AddComponent<AppController>().PlayerStats);
@@ -21,7 +20,6 @@ namespace Host
             Make.Add<AnalyticsData>("AnalyticsData");
             Make.Add<FireBaseAnalyticsController>("FireBaseAnalyticsController");
             Make.Add<MainLoadingController>("MainLoadingController");
-            Make.Text("Loading", Make.Add<Canvas>("CanvasLoading").transform, "Loading...");
         }
 
         /// <summary>
@@ -29,7 +27,7 @@ namespace Host
         /// them (every scene's player uses AppController.PlayerStats). Agility, precision and
         /// evasion are on the 0..2560 scale of CharacterStats.
         /// </summary>
-        public static void PlayerBaseStats(CharacterStats s)
+        static void PlayerBaseStats(CharacterStats s)
         {
             s._STRB = 60; s._GROWSTR = 12;
             s._VTB = 1000; s._GROWVT = 150;

@@ -33,7 +33,6 @@ namespace Host
             cc.ChestEncanted = Resources.Load<GameObject>("Objects/BagEncanted");
             cc.ChestDamned = Resources.Load<GameObject>("Objects/BagDamned");
             cc.ChestLegendary = Resources.Load<GameObject>("Objects/BagDivine");
-            cc.Bag = cc.ChestNormal;
             cc.Potion = Resources.Load<GameObject>("Objects/PotionDrop");
             // Item kinds by level and set; every dungeon level's window [level-2, level] meets one.
             cc._SpawnablesList = new[]
@@ -57,8 +56,8 @@ namespace Host
             var dc = Make.Add<DungeonController>("DungeonController");
             dc.DCC = dcc;
             dc.currentDungeon = dc.gameObject.AddComponent<Dungeon>();
-            dc._HUDCooldownAttack = rig.Hud.Find("Bars").gameObject;
-            dc.ActualDungeon = CombatRig.Sprite("Current");
+            dc._HUDCooldownAttack = rig.CGC._UICController.Bars;
+            dc.ActualDungeon = Make.Sprite("Current");
 
             // The minimap: its clips give navigation input once shown and the HUD back once hidden.
             var minimap = Make.Ui("MiniMap", rig.Canvas.transform);
@@ -73,10 +72,7 @@ namespace Host
             Make.Ui("Rooms", map.transform);
             var close = Make.Button("CloseButton", minimap.transform).gameObject;
 
-            var mapCam = Make.Go("MiniMapCamera");
-            mapCam.AddComponent<Camera>();
-            dc.camera = mapCam.AddComponent<DungeonCamera>();
-            rig.CGC.DCamera = dc.camera;
+            dc.camera = Make.Add<DungeonCamera>("MiniMapCamera");
 
             var doorV = Make.Image("DoorVertical", null).gameObject.AddComponent<DungeonDoor>();
             var doorH = Make.Image("DoorHorizontal", null).gameObject.AddComponent<DungeonDoor>();
@@ -120,9 +116,9 @@ namespace Host
         static T Room<T>(string name, string kind, DungeonDoor vertical, DungeonDoor horizontal) where T : DungeonRoom
         {
             var image = Make.Image(name, null);
-            image.sprite = CombatRig.Sprite("Unknown");
+            image.sprite = Make.Sprite("Unknown");
             var room = image.gameObject.AddComponent<T>();
-            room.RoomSprite = CombatRig.Sprite(kind);
+            room.RoomSprite = Make.Sprite(kind);
             string[] sides = { "Left", "Top", "Right", "Bottom" };
             Vector3[] at = { new Vector3(-25f, 0f, 0f), new Vector3(0f, 25f, 0f), new Vector3(25f, 0f, 0f), new Vector3(0f, -25f, 0f) };
             room.transformList = new Transform[4];

@@ -16,11 +16,9 @@ namespace Host
         /// </summary>
         static void BuildLobby()
         {
-            Make.Add<Camera>("Main Camera").tag = "MainCamera";
             var tc = Make.Add<TutorialController>("Tutorial");
 
             var canvas = Make.Go("CanvasLobby");
-            canvas.AddComponent<Canvas>();
             var clc = canvas.AddComponent<CanvasLobbyController>();
             clc.TC = tc;
 
@@ -53,12 +51,9 @@ namespace Host
 
             // The loading overlay: active at the start, it asks for the map and hides itself.
             var loading = Make.Image("DemoLoading", canvas.transform);
-            Make.Text("Text", loading.transform, "Loading...");
             var dl = loading.gameObject.AddComponent<DemoLoading>();
             dl.mapDungeonListController = mdlc;
             dl.ErrorPopup = Make.Hidden("ErrorPopup", loading.transform);
-            Make.Text("Text", dl.ErrorPopup.transform, "Connection error");
-            Make.Button("ButtonRetry", dl.ErrorPopup.transform);
             clc.DemoLoadingScreen = loading.gameObject;
 
             var ec = TavernModel(out var tavern3d, out var player, out var positions);
@@ -70,10 +65,11 @@ namespace Host
 
         /// <summary>
         /// Gives every TutorialController field that the scene left empty an object: inactive hint
-        /// images under it, and its own TutorialEquipWeaponController if it has none. A scene sets
-        /// the fields it really has first (the lobby's tavern, store and dojo buttons...).
+        /// images under it, the full-counter popups, and its own TutorialEquipWeaponController if
+        /// it has none. A scene sets the fields it really has first (the lobby's tavern, store and
+        /// dojo buttons...).
         /// </summary>
-        public static void TutorialHints(TutorialController tc)
+        static void TutorialHints(TutorialController tc)
         {
             var t = tc.transform;
             GameObject Or(GameObject set, string name, Transform parent) { return set != null ? set : Make.Hidden(name, parent); }
@@ -88,13 +84,11 @@ namespace Host
             tc.GoFirstDungeon = Or(tc.GoFirstDungeon, "HintGoFirstDungeon", t);
             tc.GoToStore = Or(tc.GoToStore, "HintGoToStore", t);
             tc.IconDojo = Or(tc.IconDojo, "HintIconDojo", t);
-            if (tc.PopUpText == null)
-            {
-                tc.PopUpText = Make.Hidden("PopUpText", t);
-                Make.Text("Title", tc.PopUpText.transform, "Full Counter");
-                Make.Text("Text", tc.PopUpText.transform, "Block at the end of the enemy's attack to Full Counter");
-            }
-            tc.PopUpStay = Or(tc.PopUpStay, "PopUpStay", t);
+            // The full-counter popups; TutorialController rewrites the text (child 1).
+            tc.PopUpText = Make.Hidden("PopUpText", t);
+            Make.Text("Title", tc.PopUpText.transform, "Full Counter");
+            Make.Text("Text", tc.PopUpText.transform, "Block at the end of the enemy's attack to Full Counter");
+            tc.PopUpStay = Make.Hidden("PopUpStay", t);
             tc.CloseStore = Or(tc.CloseStore, "HintCloseStore", t);
             tc.BuyHand = Or(tc.BuyHand, "HintBuy", t);
             tc.TapChestHand = Or(tc.TapChestHand, "HintTapChest", t);
@@ -103,12 +97,11 @@ namespace Host
             if (tc.TEWC == null) tc.TEWC = Make.Add<TutorialEquipWeaponController>("TutorialEquipWeapon", t);
             var w = tc.TEWC.transform;
             tc.TEWC.ExitButton = Or(tc.TEWC.ExitButton, "HintExitButton", w);
-            tc.TEWC.ExitPopUp = Or(tc.TEWC.ExitPopUp, "ExitPopUp", w);
-            if (tc.TEWC.EquipWeaponList == null || tc.TEWC.EquipWeaponList.Length == 0)
-                tc.TEWC.EquipWeaponList = new[] { Make.Hidden("HintStep1", w), Make.Hidden("HintStep2", w), Make.Hidden("HintStep3", w) };
+            tc.TEWC.ExitPopUp = Make.Hidden("ExitPopUp", w);
+            tc.TEWC.EquipWeaponList = new[] { Make.Hidden("HintStep1", w), Make.Hidden("HintStep2", w), Make.Hidden("HintStep3", w) };
         }
 
-        /// <summary>The panel of a chosen dungeon: its texts, the four potion slots and the potion choice popup.</summary>
+        /// <summary>The panel of a chosen dungeon: its texts, the four potion slots, the potion choice popup.</summary>
         static EnterDungeonScreen EnterDungeonPanel(Transform canvas, TutorialController tc)
         {
             var panel = Make.Image("EnterDungeon", canvas, false).transform;
@@ -126,10 +119,7 @@ namespace Host
             eds.HighPotionImage = Make.Image("HiperPotion", panel);
             eds.HighPotionText = Make.Text("Count", eds.HighPotionImage.transform);
             eds.PopUp = Make.Hidden("PotionPopUp", panel);
-            foreach (var p in new[] { "Potion", "UltraPotion", "HiperPotion" }) Make.Button("Button" + p, eds.PopUp.transform);
             eds.ButtonTavern = Make.Button("ButtonGoTavern", panel).gameObject;
-            Make.Button("ButtonEnter", panel);
-            Make.Button("ButtonClose", panel);
             tc.MapDojoEnterDungeon = Make.Hidden("HintEnterDungeon", panel);
             return eds;
         }
@@ -160,11 +150,11 @@ namespace Host
             ec.avatar = avatar;
             ec.Hair = Make.Add<SkinnedMeshRenderer>("Hair", bones["Head"]).gameObject;
             ec.Weapon = Make.Add<MeshFilter>("Weapon", bones["ArmR"]).gameObject;
-            ec.Weapon.AddComponent<MeshRenderer>().sharedMaterials = new Material[2];
+            ec.Weapon.AddComponent<MeshRenderer>();
             ec.Sheath = Make.Add<MeshFilter>("Sheath", bones["Hips"]).gameObject;
             ec.Sheath.AddComponent<MeshRenderer>();
             ec.Elements = new GameObject[6];
-            ec._ElementsList = Prefabs.ArmourPieces();
+            ec._ElementsList = Prefabs.Armour;
 
             positions = new Dictionary<string, Transform>();
             foreach (var (name, angle) in new[] { ("OriginalPosition", 180f), ("HelmetPosition", 160f), ("ArmorPosition", 180f), ("TrousersPosition", 200f), ("WeaponPosition", 90f), ("ForearmPostion", 135f), ("LegPostion", 225f) })
@@ -186,7 +176,6 @@ namespace Host
         {
             var canvas = Make.Go("TavernCanvas", null, false);
             canvas.tag = "TavernCanvas";
-            canvas.AddComponent<Canvas>();
             var ts = canvas.AddComponent<TavernScreen>();
             var t = canvas.transform;
             ts.EC = ec;
@@ -200,11 +189,7 @@ namespace Host
             ts.LegPostion = pos["LegPostion"];
             ts.ListPages = new List<GameObject>();
 
-            var hud = Make.Image("UpperHUD", t).transform;
-            ts.LevelPlayer = Make.Text("LevelPlayer", hud);
-            ts.PlayerExp = Make.Text("PlayerExp", hud);
-            ts.PlayerEXPBar = Make.Image("PlayerEXPBar", hud);
-            ts.Gold = Make.Text("Gold", hud);
+            (ts.LevelPlayer, ts.PlayerExp, ts.PlayerEXPBar, ts.Gold) = PlayerHeader("UpperHUD", t);
             ts._LVLPlayer = Make.Text("LvPlayer", t);
 
             // Slot buttons, index = type id: child 0 the item icon, 1 a frame, 2 the new badge.
@@ -241,7 +226,7 @@ namespace Host
             ts.HSS = ts.HSSContent.AddComponent<HorizontalScrollSnap>();
             ts.Content = Make.Ui("Content", ts.HSSContent.transform);
             ts.HSS.content = ts.Content.transform;
-            ts.Page = TavernPage();
+            ts.Page = Make.Page(10);
             ts.ElementButton = TavernItemButton();
 
             // The shown item's stats sit in the popup beside the equipped item's backdrop (PopUpInfo).
@@ -253,7 +238,7 @@ namespace Host
             Make.Image("Glow", ts.ElementMarkerImage.transform);
             Make.Hidden("RedFrame", ts.ElementMarkerImage.transform);
             ts.ElementTitleImage = Make.Image("ElementTitle", info);
-            ts.TitleSprites = new[] { "Normal", "Rare", "Encanted", "Damned" }.Select(n => new Sprite { name = "Title" + n }).ToArray();
+            ts.TitleSprites = new[] { "Normal", "Rare", "Encanted", "Damned" }.Select(n => Make.Sprite("Title" + n)).ToArray();
             string[] statTexts = { "Name", "Kind", "Level", "Set", "DMG", "DEF", "VIT", "Price", "LevelLabel" };
             ts.EquipStats = new Text[statTexts.Length];
             for (int i = 0; i < statTexts.Length; i++) ts.EquipStats[i] = Make.Text(statTexts[i], info);
@@ -266,8 +251,6 @@ namespace Host
             Make.Text("Price", ts.SellButton.transform);
             ts.PopUpSell = Make.Hidden("PopUpSell", info);
             ts.TextPopUpSell = Make.Text("Text", ts.PopUpSell.transform);
-            Make.Button("ButtonYes", ts.PopUpSell.transform);
-            Make.Button("ButtonNo", ts.PopUpSell.transform);
 
             ts.CloseButton1 = Make.Button("ButtonClose1", t, false).gameObject;
             ts.CloseButton2 = Make.Button("ButtonClose2", t, false).gameObject;
@@ -275,20 +258,11 @@ namespace Host
             ts.ButtonCloseCharacterBig = Make.Button("ButtonCloseCharacterBig", t, false).gameObject;
             ts.CanRotateGameObject = Make.Image("RotateArea", t).gameObject;
 
-            // The way out (back to the map) and the equip-weapon tutorial's steps.
+            // The way out (back to the map), hidden by the equip-weapon tutorial until its last step.
             tc.TEWC = Make.Add<TutorialEquipWeaponController>("TutorialEquipWeapon", t);
             tc.TEWC.ExitButton = Make.Button("ButtonExit", t).gameObject;
             tc.TutorialExitHand = Make.Hidden("HintTavernExit", tc.TEWC.ExitButton.transform);
             return ts;
-        }
-
-        /// <summary>A page of the item popup: ten slots that the item buttons are put in.</summary>
-        static GameObject TavernPage()
-        {
-            var page = Make.Ui("Page");
-            for (int i = 0; i < 10; i++) Make.Ui("Slot" + i, page.transform);
-            Engine.MakePrefab(page);
-            return page;
         }
 
         /// <summary>An item button: 0 rarity frame, 1 item icon, 2 red frame (level too high), 3 new badge.</summary>

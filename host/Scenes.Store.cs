@@ -13,18 +13,12 @@ namespace Host
         /// </summary>
         static void BuildStore()
         {
-            Make.Add<Camera>("Main Camera").tag = "MainCamera";
             var tc = Make.Add<TutorialController>("Tutorial");
 
             var canvas = Make.Go("CanvasStore");
-            canvas.AddComponent<Canvas>();
             var dscc = canvas.AddComponent<DemoStoreCanvasController>();
             var ct = canvas.transform;
-            var header = Make.Image("Header", ct).transform;
-            dscc.LevelPlayer = Make.Text("LevelPlayer", header);
-            dscc.PlayerExp = Make.Text("PlayerExp", header);
-            dscc.PlayerEXPBar = Make.Image("PlayerEXPBar", header);
-            dscc.Gold = Make.Text("Gold", header);
+            (dscc.LevelPlayer, dscc.PlayerExp, dscc.PlayerEXPBar, dscc.Gold) = PlayerHeader("Header", ct);
             dscc.Close = Make.Button("ButtonClose", ct).gameObject;
             tc.CloseStore = dscc.Close;
             tc.ExitHandStore = Make.Hidden("HintExitStore", dscc.Close.transform);
@@ -96,14 +90,18 @@ namespace Host
                 scc.rarityRevealExplosion[i] = Effect("Explosion" + rarities[i]);
             }
             scc.landPs = Effect("LandPS");
-            scc.openPs = Effect("OpenPS");
             scc.dissolve = Shader.Find("Custom/Dissolve");
             scc.burnMapTex = new Texture { name = "BurnMap" };
             scc.sliceGuideTex = new Texture { name = "SliceGuide" };
-            scc.itemsSprites = new Sprite[0];
-            scc.backgroundsSprites = new Sprite[0];
 
             TutorialHints(tc);
+        }
+
+        /// <summary>The player's level, EXP (text and bar) and gold, as the store and the tavern show them.</summary>
+        static (Text, Text, Image, Text) PlayerHeader(string name, Transform parent)
+        {
+            var h = Make.Image(name, parent).transform;
+            return (Make.Text("LevelPlayer", h), Make.Text("PlayerExp", h), Make.Image("PlayerEXPBar", h), Make.Text("Gold", h));
         }
 
         static GameObject Effect(string name)

@@ -58,10 +58,6 @@ public class AppController : MonoBehaviour {
         {
             instance = this;
             gpsController = GetComponent<GPSController>();
-            if (gpsController == null)
-            {
-                gpsController = gameObject.AddComponent<GPSController>();
-            }
             DontDestroyOnLoad(this);
         }
     }
@@ -122,7 +118,7 @@ public class AppController : MonoBehaviour {
             InventoryActive = new EquipableObject[4];
             _Elements = new Element[] { new Breastplate(), new Helmet(), new Trouser(), new Legs(), new Forearm(), new Weapon() };
 
-            if (value == null || value.Inventory == null || value.Inventory.Count == 0)
+            if (value == null || value.Inventory.Count == 0)
             {
                 GS = GameState.MapDojo;
                 PlayerStats._LVL = 1;
@@ -141,7 +137,8 @@ public class AppController : MonoBehaviour {
             }
             else
             {
-                GS = (GameState)value.GS;
+                // Steps inside the first tutorial are not kept: it starts again until it is done.
+                GS = value.Tutorial == 1 ? GameState.Normal : GameState.MapDojo;
                 PlayerStats._LVL = value.Level;
                 PlayerStats._CURREXPLEVEL = value.CurrentEXP;
                 PlayerStats._EXPTOTAL = value.TotalEXP;
@@ -152,13 +149,13 @@ public class AppController : MonoBehaviour {
                 {
                     _Inventory.Add(value.Inventory[i].ToElement());
                 }
-                for (int i = 0; value.Potions != null && i < value.Potions.Count; i++)
+                for (int i = 0; i < value.Potions.Count; i++)
                 {
                     EquipableObject potion = value.Potions[i].ToElement() as EquipableObject;
                     InventoryPotions.Add(potion);
                     if (potion._Equipped)
                     {
-                        InventoryActive[potion._position] = potion;
+                        AddInventoryActive(potion);
                     }
                 }
             }

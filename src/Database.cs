@@ -80,11 +80,8 @@ public class Database : MonoBehaviour {
     /// </summary>
     public EnemyModel GetEnemyModel(string assetName)
     {
-        if (dungeonModel == null || dungeonModel.floor_list == null || dungeonModel.floor_list.Count == 0)
-            return null;
-        int floor = Mathf.Clamp(AppController.instance._DInf._Floor, 0, dungeonModel.floor_list.Count - 1);
-        List<EnemyModel> enemies = dungeonModel.floor_list[floor].enemies;
-        for (int i = 0; enemies != null && i < enemies.Count; i++)
+        List<EnemyModel> enemies = dungeonModel.floor_list[AppController.instance._DInf._Floor].enemies;
+        for (int i = 0; i < enemies.Count; i++)
         {
             if (enemies[i].asset_name == assetName)
                 return enemies[i];
@@ -99,8 +96,6 @@ public class Database : MonoBehaviour {
     /// </summary>
     JsonData GetItem(int id, string type)
     {
-        if (!items.ContainsKey(type))
-            return null;
         foreach (JsonData row in items[type])
         {
             if ((int)row["id"] == id)
@@ -143,13 +138,10 @@ public class Database : MonoBehaviour {
     int RandomID(string type, int set, string rarity)
     {
         List<int> ids = new List<int>();
-        if (items.ContainsKey(type))
+        foreach (JsonData row in items[type])
         {
-            foreach (JsonData row in items[type])
-            {
-                if ((int)row["set"] == set && (rarity == null || (string)row["rarity"] == rarity))
-                    ids.Add((int)row["id"]);
-            }
+            if ((int)row["set"] == set && (rarity == null || (string)row["rarity"] == rarity))
+                ids.Add((int)row["id"]);
         }
         if (ids.Count == 0)
             return -1;

@@ -14,9 +14,9 @@ public class DojoController : MonoBehaviour
     public GameObject BasicPanel;
     public Text TextStep;
     // Swipes asked in order; each must land SlashesByStep times on the pole.
-    public string[] AskedSlashes = { "UP", "RIGHT", "LEFT", "DOWN" };
-    public int SlashesByStep = 2;
-    public int BlocksToDropShield = 3;
+    static readonly string[] AskedSlashes = { "UP", "RIGHT", "LEFT", "DOWN" };
+    const int SlashesByStep = 2;
+    const int BlocksToDropShield = 3;
 
     [Header("FullCounter")]
     public GameObject FCPanel;

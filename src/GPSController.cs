@@ -160,18 +160,7 @@ public class GPSController : MonoBehaviour
 
 	private void ProcessCloudData(byte[] cloudData)
 	{
-		SaveData data = null;
-		if (cloudData.Length > 0)
-		{
-			try
-			{
-				data = LitJson.JsonMapper.ToObject<SaveData>(System.Text.Encoding.UTF8.GetString(cloudData));
-			}
-			catch (System.Exception e)
-			{
-				Debug.Log("GPS: cloud data unreadable: " + e.Message);
-			}
-		}
+		SaveData data = cloudData.Length > 0 ? LitJson.JsonMapper.ToObject<SaveData>(System.Text.Encoding.UTF8.GetString(cloudData)) : null;
 		// An empty inventory is a new game: nothing to restore, the local save stays.
 		if (data == null || data.Inventory.Count == 0)
 		{
@@ -181,7 +170,6 @@ public class GPSController : MonoBehaviour
 		}
 		AppController.instance.saveData = data;
 		Database.instance.SaveAllInventory();
-		Database.instance.SaveUsableItem();
 		Database.instance.SaveEXPDEBUG();
 		PlayerPrefs.SetInt("Money", AppController.instance._MoneyTotal);
 		PlayerPrefs.SetInt("Tutorial", data.Tutorial);

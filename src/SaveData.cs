@@ -20,8 +20,7 @@ public class SaveData
 
     public int Money;
     /// <summary>
-    /// 1 once the first tutorial is done (PlayerPrefs "Tutorial"); GS is the GameState to start in.
+    /// 1 once the first tutorial is done (PlayerPrefs "Tutorial").
     /// </summary>
     public int Tutorial;
-    public int GS;
 }

@@ -47,8 +47,6 @@ public class SaveOfflineController : MonoBehaviour {
         }
         data.Money = PlayerPrefs.GetInt("Money");
         data.Tutorial = PlayerPrefs.GetInt("Tutorial");
-        // Steps inside the first tutorial are not kept: it starts again until it is done.
-        data.GS = (int)(data.Tutorial == 1 ? GameState.Normal : GameState.MapDojo);
         saveData = data;
     }
 }

@@ -6,20 +6,6 @@ using UnityEngine;
 [System.Serializable]
 public class Trouser : Armour
 {
-    public override int getDMG()
-    {
-        return 0;
-    }
-
-    public override int getDEF()
-    {
-        return DEFBase;
-    }
-
-    public override int getVITExtra()
-    {
-        return VITExtra;
-    }
     public override string GetElementType()
     {
         return EquipType.Trousers.ToString();

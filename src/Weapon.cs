@@ -6,11 +6,6 @@ using UnityEngine;
 [System.Serializable]
 public class Weapon : Element
 {
-    public override int getDMG()
-    {
-        return DMG;
-    }
-
     public override int getDEF()
     {
         return 0;

@@ -24,37 +24,36 @@ namespace GameServer
         /// <summary>When true every request gets an error answer.</summary>
         public bool Failing { get; set; }
 
-        Server(string dataFile)
+        Server()
         {
-            dungeons = JsonNode.Parse(File.ReadAllText(dataFile))["dungeons"].AsArray();
+            dungeons = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "dungeons.json")))["dungeons"].AsArray();
         }
 
-        public static Server Start(string dataFile = null)
+        public static Server Start()
         {
-            Server server = new Server(dataFile ?? Path.Combine(AppContext.BaseDirectory, "dungeons.json"));
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            server.BaseUrl = "http://127.0.0.1:" + port + "/";
+            Server server = new Server();
+            server.BaseUrl = FreeUrl();
             server.listener.Prefixes.Add(server.BaseUrl);
             server.listener.Start();
             Task.Run(server.Serve);
             return server;
         }
 
-        public void Stop()
+        /// <summary>An address on 127.0.0.1 at a port that nothing listens on.</summary>
+        public static string FreeUrl()
         {
-            listener.Close();
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            return "http://127.0.0.1:" + port + "/";
         }
 
         async Task Serve()
         {
             while (true)
             {
-                HttpListenerContext context;
-                try { context = await listener.GetContextAsync(); }
-                catch (Exception) { return; } // closed
+                HttpListenerContext context = await listener.GetContextAsync();
                 try { Answer(context); }
                 catch (HttpListenerException) { } // the client went away
             }

@@ -5,14 +5,14 @@ namespace UnityEngine.UI.Extensions
     {
         /// <summary>The object holding the pages (the scroll view's content).</summary>
         public Transform content;
-        public float pageWidth = 1080f;
+        const float PageWidth = 1080f;
 
         /// <summary>Lays the pages out one page width apart, the first at the origin.</summary>
         public void StartScroll()
         {
             for (int i = 0; i < content.childCount; i++)
             {
-                content.GetChild(i).localPosition = new Vector3(i * pageWidth, 0, 0);
+                content.GetChild(i).localPosition = new Vector3(i * PageWidth, 0, 0);
             }
         }
 

@@ -7,9 +7,7 @@ namespace UnityEngine.UI.Extensions
 {
     public class TextPic : Text, IPointerClickHandler
     {
-        public class HrefClickEvent : UnityEvent<string> { }
-
-        public HrefClickEvent onHrefClick = new HrefClickEvent();
+        public UnityEvent<string> onHrefClick = new UnityEvent<string>();
 
         /// <summary>Nothing is laid out here, so a click lands on the text's first link.</summary>
         public void OnPointerClick(PointerEventData eventData)

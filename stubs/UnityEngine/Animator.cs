@@ -9,9 +9,7 @@ namespace UnityEngine
         public float time;
         public string functionName;
         public int intParameter;
-        public float floatParameter;
         public string stringParameter;
-        public Object objectReferenceParameter;
     }
 
     public struct AnimatorStateInfo
@@ -50,10 +48,7 @@ namespace UnityEngine
 
         public bool GetBool(string name) { return bools.TryGetValue(name, out var v) && v; }
 
-        public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
-        {
-            Start(stateName, float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime);
-        }
+        public void Play(string stateName, int layer, float normalizedTime) { Start(stateName, normalizedTime); }
 
         void Start(string name, float normalizedTime)
         {
@@ -114,27 +109,11 @@ namespace UnityEngine
             }
         }
 
+        // The receiving method gets the event's int or string parameter, by its parameter type.
         void Fire(AnimationEvent e)
         {
-            bool received = false;
-            if (gameObject.activeInHierarchy)
-                foreach (var comp in gameObject.components.ToArray())
-                {
-                    if (!(comp is MonoBehaviour) || comp.destroyed) continue;
-                    var mi = Engine.Method(comp.GetType(), e.functionName, -1);
-                    if (mi == null) continue;
-                    received = true;
-                    object[] args = null;
-                    if (mi.GetParameters().Length == 1)
-                    {
-                        var p = mi.GetParameters()[0].ParameterType;
-                        object v = p == typeof(int) ? e.intParameter : p == typeof(float) ? e.floatParameter : p == typeof(string) ? e.stringParameter
-                            : p == typeof(AnimationEvent) ? e : p.IsEnum ? Enum.ToObject(p, e.intParameter) : (object)e.objectReferenceParameter;
-                        args = new[] { v };
-                    }
-                    Engine.Invoke(comp, mi, args);
-                }
-            if (!received) Console.WriteLine("error: AnimationEvent '" + e.functionName + "' on animator " + name + " has no receiver!");
+            if (!Engine.Send(gameObject, e.functionName, p => p == typeof(int) ? e.intParameter : (object)e.stringParameter))
+                Console.WriteLine("error: AnimationEvent '" + e.functionName + "' on animator " + name + " has no receiver!");
         }
     }
 }

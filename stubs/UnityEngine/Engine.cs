@@ -10,7 +10,7 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get { return Engine.inFixed ? fixedDeltaTime : Engine.FrameTime * timeScale; } }
-        public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static float fixedDeltaTime { get; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
         public static float time { get { return (float)Engine.time; } }
     }
@@ -33,7 +33,6 @@ namespace UnityEngine
     {
         internal MonoBehaviour owner;
         internal IEnumerator routine;
-        internal string methodName;
         internal bool done;
         internal object wait;      // what the routine waits for (null: the next frame)
         internal double until;     // WaitForSeconds end (scaled time)
@@ -46,9 +45,8 @@ namespace UnityEngine
     {
         public const float FrameTime = 1f / 30f;
         public static Action<string> SceneBuilder;
-        public static bool Verbose = true;
 
-        internal static double time, unscaledTime, fixedAcc;
+        internal static double time, fixedAcc;
         internal static int frame;
         internal static bool inFixed;
         internal static string pendingScene, sceneName = "";
@@ -57,20 +55,16 @@ namespace UnityEngine
         static readonly List<GameObject> world = new List<GameObject>();
         static readonly List<Component> pendingBuild = new List<Component>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
-        static readonly List<(MonoBehaviour owner, string name, double due, float rate)> invokes = new List<(MonoBehaviour, string, double, float)>();
+        static readonly List<(MonoBehaviour owner, string name, double due)> invokes = new List<(MonoBehaviour, string, double)>();
         static readonly List<(Object obj, double due)> destroyQueue = new List<(Object, double)>();
         static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
         const double Eps = 1e-5;
 
         /// <summary>Every live GameObject (not destroyed, not a prefab asset), in creation order.</summary>
-        public static IEnumerable<GameObject> Objects { get { return world.Where(g => !g.destroyed && !g.isAsset).ToList(); } }
+        public static IEnumerable<GameObject> Objects { get { return world.Where(g => !g.destroyed).ToList(); } }
 
-        static List<T> Live<T>() where T : Component
-        {
-            var l = new List<T>();
-            foreach (var g in world) if (!g.destroyed && !g.isAsset) foreach (var c in g.components) if (c is T t && !c.destroyed) l.Add(t);
-            return l;
-        }
+        // Components of the live objects (the world holds no prefab assets; a destroyed component leaves its object's list).
+        static List<T> Live<T>() { return Objects.SelectMany(g => g.components).OfType<T>().ToList(); }
 
         internal static void Register(GameObject go) { world.Add(go); }
 
@@ -80,11 +74,10 @@ namespace UnityEngine
 
         public static void EndBuild()
         {
-            if (building == 0 || --building > 0) return;
+            if (--building > 0) return;
             var list = pendingBuild.ToList();
             pendingBuild.Clear();
             foreach (var c in list) c.pending = false;
-            list = list.Where(c => c.IsAlive && !c.gameObject.isAsset && c.gameObject.activeInHierarchy).ToList();
             foreach (var c in list) if (!c.awoken && c.IsAlive && c.gameObject.activeInHierarchy) { c.awoken = true; Call(c, "Awake"); }
             foreach (var c in list) if (c.IsAlive && c.gameObject.activeInHierarchy) Enable(c);
         }
@@ -93,11 +86,14 @@ namespace UnityEngine
 
         internal static void Added(Component c)
         {
-            if (c.gameObject.isAsset) return;
-            if (building > 0) { c.pending = true; pendingBuild.Add(c); return; }
-            if (!c.gameObject.activeInHierarchy) return;
-            c.awoken = true;
-            Call(c, "Awake");
+            if (building > 0) { c.pending = true; pendingBuild.Add(c); }
+            else if (c.gameObject.activeInHierarchy) Wake(c);
+        }
+
+        // An object becomes active: Awake (once), then OnEnable if it is still active.
+        static void Wake(Component c)
+        {
+            if (!c.awoken) { c.awoken = true; Call(c, "Awake"); }
             if (c.IsAlive && c.gameObject.activeInHierarchy) Enable(c);
         }
 
@@ -130,27 +126,21 @@ namespace UnityEngine
 
         internal static void ActiveChanged(GameObject go, bool nowActive)
         {
-            if (go.isAsset || !go.IsAlive) return;
             foreach (var c in Tree(go, nowActive))
             {
                 if (Skip(c)) continue;
-                if (nowActive)
-                {
-                    if (!c.gameObject.activeInHierarchy) continue;
-                    if (!c.awoken) { c.awoken = true; Call(c, "Awake"); }
-                    if (c.IsAlive && c.gameObject.activeInHierarchy) Enable(c);
-                }
+                if (nowActive) Wake(c);
                 else
                 {
                     Disable(c);
-                    if (c is MonoBehaviour m) StopCoroutines(m, x => true);
+                    if (c is MonoBehaviour m) StopCoroutines(m);
                 }
             }
         }
 
         internal static void EnabledChanged(Behaviour b)
         {
-            if (ReferenceEquals(b.gameObject, null) || Skip(b) || !b.awoken || !b.gameObject.activeInHierarchy) return;
+            if (Skip(b) || !b.awoken || !b.gameObject.activeInHierarchy) return;
             if (b.enabled) Enable(b); else Disable(b);
         }
 
@@ -167,10 +157,10 @@ namespace UnityEngine
             string name = pendingScene;
             pendingScene = null;
             foreach (var g in world.ToList())
-                if (!g.destroyed && !g.isAsset && ReferenceEquals(g._transform._parent, null) && !g.dontDestroy) DestroyNow(g);
+                if (!g.destroyed && ReferenceEquals(g._transform._parent, null) && !g.dontDestroy) DestroyNow(g);
             sceneName = name;
             sceneLoads++;
-            if (Verbose) Console.WriteLine("scene: " + name);
+            Console.WriteLine("scene: " + name);
             BeginBuild();
             try { SceneBuilder?.Invoke(name); }
             catch (Exception e) { Report(e); }
@@ -198,7 +188,7 @@ namespace UnityEngine
             building = 0;
             pendingScene = null;
             sceneName = "";
-            time = unscaledTime = fixedAcc = 0;
+            time = fixedAcc = 0;
             frame = 0;
             Time.timeScale = 1f;
             Input.Clear();
@@ -215,16 +205,14 @@ namespace UnityEngine
         public static void Step()
         {
             frame++;
-            unscaledTime += FrameTime;
             time += FrameTime * Time.timeScale;
             if (pendingScene != null) LoadPending();
 
-            var scripts = Live<MonoBehaviour>();
-            foreach (var m in scripts)
+            foreach (var m in Live<MonoBehaviour>())
                 if (!Skip(m) && m.awoken && !m.started && m.enabled && m.gameObject.activeInHierarchy) { m.started = true; Call(m, "Start"); }
 
             fixedAcc += FrameTime * Time.timeScale;
-            while (fixedAcc >= Time.fixedDeltaTime - Eps && Time.fixedDeltaTime > 0)
+            while (fixedAcc >= Time.fixedDeltaTime - Eps)
             {
                 fixedAcc -= Time.fixedDeltaTime;
                 inFixed = true;
@@ -249,12 +237,11 @@ namespace UnityEngine
 
         static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
 
-        // The instance method `name` with `args` parameters (-1: the one-parameter one if any, else none),
-        // declared on the runtime type or a script base class, private ones too.
+        // The instance method `name` with `args` parameters (-1: none or one, the fewest), private ones too,
+        // from the most derived script class that declares it.
         internal static MethodInfo Method(Type type, string name, int args)
         {
             if (methods.TryGetValue((type, name, args), out var mi)) return mi;
-            // args < 0: the most derived declaration, with no parameter or one.
             for (var t = type; t != null && t.Assembly != typeof(Engine).Assembly && mi == null; t = t.BaseType)
                 mi = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
                     .Where(m => m.Name == name && (args < 0 ? m.GetParameters().Length <= 1 : m.GetParameters().Length == args))
@@ -265,16 +252,13 @@ namespace UnityEngine
         internal static void Report(Exception e)
         {
             while (e is TargetInvocationException && e.InnerException != null) e = e.InnerException;
-            var at = (e.StackTrace ?? "").Split('\n').FirstOrDefault()?.Trim();
-            Console.WriteLine("Exception: " + e.GetType().Name + ": " + e.Message + (string.IsNullOrEmpty(at) ? "" : " " + at));
+            Console.WriteLine("Exception: " + e.GetType().Name + ": " + e.Message + " " + e.StackTrace.Split('\n')[0].Trim());
         }
 
-        internal static bool Call(Component target, string name)
+        internal static void Call(Component target, string name)
         {
             var mi = Method(target.GetType(), name, 0);
-            if (mi == null) return false;
-            Invoke(target, mi, null);
-            return true;
+            if (mi != null) Invoke(target, mi, null);
         }
 
         internal static void Invoke(Component target, MethodInfo mi, object[] args)
@@ -282,12 +266,14 @@ namespace UnityEngine
             try
             {
                 var r = mi.Invoke(target, args);
-                if (r is IEnumerator e && target is MonoBehaviour m) StartCoroutine(m, e, mi.Name);
+                if (r is IEnumerator e) StartCoroutine((MonoBehaviour)target, e);
             }
             catch (Exception e) { Report(e); }
         }
 
-        internal static void Send(GameObject go, string name, object value, bool hasValue, SendMessageOptions options)
+        // SendMessage and animation events: calls `name` on every script of an active object; a one-parameter
+        // method gets arg(its parameter type). False when no script has the method.
+        internal static bool Send(GameObject go, string name, Func<Type, object> arg)
         {
             bool received = false;
             if (go.activeInHierarchy)
@@ -297,86 +283,54 @@ namespace UnityEngine
                     var mi = Method(c.GetType(), name, -1);
                     if (mi == null) continue;
                     received = true;
-                    object[] args = null;
-                    if (mi.GetParameters().Length == 1)
-                    {
-                        var p = mi.GetParameters()[0].ParameterType;
-                        object v = value;
-                        if (v != null && !p.IsInstanceOfType(v)) v = Convert.ChangeType(v, p);
-                        if (v == null && p.IsValueType) v = Activator.CreateInstance(p);
-                        args = new[] { v };
-                    }
-                    Invoke(c, mi, args);
+                    var ps = mi.GetParameters();
+                    Invoke(c, mi, ps.Length == 1 ? new[] { arg(ps[0].ParameterType) } : null);
                 }
-            if (!received && options == SendMessageOptions.RequireReceiver)
-                Console.WriteLine("error: SendMessage " + name + " has no receiver!");
+            return received;
         }
 
         // ---- Invoke ----
 
-        internal static void AddInvoke(MonoBehaviour m, string name, float delay, float rate)
+        internal static void AddInvoke(MonoBehaviour m, string name, float delay)
         {
-            invokes.Add((m, name, time + delay, rate));
-        }
-
-        internal static void CancelInvoke(MonoBehaviour m, string name)
-        {
-            invokes.RemoveAll(i => ReferenceEquals(i.owner, m) && (name == null || i.name == name));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour m, string name)
-        {
-            return invokes.Any(i => ReferenceEquals(i.owner, m) && (name == null || i.name == name));
+            invokes.Add((m, name, time + delay));
         }
 
         static void StepInvokes()
         {
             invokes.RemoveAll(i => !i.owner.IsAlive);
             var due = invokes.Where(i => i.due <= time + Eps).OrderBy(i => i.due).ToList();
+            invokes.RemoveAll(i => i.due <= time + Eps);
             foreach (var i in due)
-            {
-                int k = invokes.IndexOf(i);
-                if (k < 0) continue; // cancelled meanwhile
-                if (i.rate >= 0) invokes[k] = (i.owner, i.name, i.due + Math.Max(i.rate, FrameTime), i.rate);
-                else invokes.RemoveAt(k);
-                if (!i.owner.IsAlive) continue;
-                var mi = Method(i.owner.GetType(), i.name, 0);
-                if (mi == null) Console.WriteLine("error: Trying to Invoke method: " + i.owner.GetType().Name + "." + i.name + " couldn't be called.");
-                else Invoke(i.owner, mi, null);
-            }
+                if (i.owner.IsAlive) Invoke(i.owner, Method(i.owner.GetType(), i.name, 0), null);
         }
 
         // ---- coroutines ----
 
-        internal static Coroutine StartCoroutine(MonoBehaviour m, IEnumerator routine, string name)
+        internal static Coroutine StartCoroutine(MonoBehaviour m, IEnumerator routine)
         {
-            if (routine == null) return null;
             if (!m.gameObject.activeInHierarchy)
             {
                 Console.WriteLine("error: Coroutine couldn't be started because the the game object '" + m.name + "' is inactive!");
                 return null;
             }
-            var c = new Coroutine { owner = m, routine = routine, methodName = name };
+            var c = new Coroutine { owner = m, routine = routine };
             coroutines.Add(c);
             Resume(c);
             return c;
         }
 
-        internal static Coroutine StartCoroutine(MonoBehaviour m, string name, object value, bool hasValue)
+        // StartCoroutine by name: the iterator method with no parameter or with the one value.
+        internal static Coroutine StartCoroutine(MonoBehaviour m, string name, object value)
         {
-            var mi = Method(m.GetType(), name, hasValue ? 1 : 0) ?? Method(m.GetType(), name, -1);
-            if (mi == null) { Console.WriteLine("error: Coroutine '" + name + "' couldn't be started!"); return null; }
-            object[] args = mi.GetParameters().Length == 1 ? new[] { value } : null;
-            IEnumerator e;
-            try { e = (IEnumerator)mi.Invoke(m, args); }
-            catch (Exception ex) { Report(ex); return null; }
-            return StartCoroutine(m, e, name);
+            var mi = Method(m.GetType(), name, -1);
+            return StartCoroutine(m, (IEnumerator)mi.Invoke(m, mi.GetParameters().Length == 1 ? new[] { value } : null));
         }
 
-        internal static void StopCoroutines(MonoBehaviour m, Func<Coroutine, bool> which)
+        internal static void StopCoroutines(MonoBehaviour m)
         {
             foreach (var c in coroutines.ToArray())
-                if (ReferenceEquals(c.owner, m) && which(c)) { c.done = true; coroutines.Remove(c); }
+                if (ReferenceEquals(c.owner, m)) { c.done = true; coroutines.Remove(c); }
         }
 
         static void Resume(Coroutine c)
@@ -388,7 +342,6 @@ namespace UnityEngine
             c.wait = c.routine.Current;
             c.frame = frame;
             if (c.wait is WaitForSeconds w) c.until = time + w.seconds;
-            else if (c.wait is IEnumerator inner) c.wait = StartCoroutine(c.owner, inner, null);
         }
 
         static void StepCoroutines()
@@ -402,7 +355,6 @@ namespace UnityEngine
                 switch (c.wait)
                 {
                     case WaitForSeconds _: ready = time >= c.until - Eps; break;
-                    case Coroutine inner: ready = inner.done; break;
                     case AsyncOperation op: ready = op.isDone; break;
                     default: ready = true; break;
                 }
@@ -428,20 +380,14 @@ namespace UnityEngine
         internal static void DestroyNow(Object obj)
         {
             if (ReferenceEquals(obj, null) || !obj.IsAlive) return;
-            if ((obj as GameObject ?? (obj as Component)?.gameObject)?.isAsset == true)
-            {
-                Console.WriteLine("error: Destroying assets is not permitted to avoid data loss.");
-                return;
-            }
             if (obj is GameObject go)
             {
                 var all = Tree(go, false);
                 foreach (var c in all) if (!c.destroyed && !c.pending) Disable(c);
-                foreach (var c in all) if (!c.destroyed && c.awoken && !c.pending && !c.gameObject.isAsset) Call(c, "OnDestroy");
+                foreach (var c in all) if (!c.destroyed && c.awoken && !c.pending) Call(c, "OnDestroy");
                 if (!ReferenceEquals(go._transform._parent, null)) go._transform._parent.children.Remove(go._transform);
                 foreach (var c in all) { c.destroyed = true; c.gameObject.destroyed = true; }
             }
-            else if (obj is Transform) Console.WriteLine("error: Destroying the transform component is not permitted.");
             else if (obj is Component c)
             {
                 if (!c.pending) Disable(c);
@@ -456,7 +402,7 @@ namespace UnityEngine
 
         static void StepTriggers()
         {
-            var cols = Live<Collider>().Where(c => c.enabled && c.gameObject.activeInHierarchy).ToList();
+            var cols = Live<BoxCollider>().Where(c => c.gameObject.activeInHierarchy).ToList();
             var boxes = cols.Select(c => c.Box()).ToList();
             var now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < cols.Count; i++)
@@ -470,8 +416,8 @@ namespace UnityEngine
             foreach (var p in now)
                 if (!touching.Contains(p))
                 {
-                    if (p.Item1.IsAlive) Send(p.Item1.gameObject, "OnTriggerEnter", p.Item2, true, SendMessageOptions.DontRequireReceiver);
-                    if (p.Item2.IsAlive) Send(p.Item2.gameObject, "OnTriggerEnter", p.Item1, true, SendMessageOptions.DontRequireReceiver);
+                    if (p.Item1.IsAlive) Send(p.Item1.gameObject, "OnTriggerEnter", t => p.Item2);
+                    if (p.Item2.IsAlive) Send(p.Item2.gameObject, "OnTriggerEnter", t => p.Item1);
                 }
             touching.Clear();
             touching.UnionWith(now);
@@ -479,13 +425,11 @@ namespace UnityEngine
 
         // ---- Instantiate ----
 
-        internal static Object Clone(Object original, Transform parent, bool placed, Vector3? position, Quaternion? rotation)
+        internal static Object Clone(Object original, Transform parent, Vector3? position, Quaternion rotation)
         {
-            if (ReferenceEquals(original, null)) throw new ArgumentException("The Object you want to instantiate is null.");
             if (!(original is GameObject) && !(original is Component))
             {
                 var copy = original.ShallowClone();
-                copy.destroyed = false;
                 copy.name = original.name + "(Clone)";
                 copy.OnCloned();
                 return copy;
@@ -498,31 +442,19 @@ namespace UnityEngine
             var t = go._transform;
             var st = srcGo._transform;
             if (!ReferenceEquals(parent, null)) t.SetParent(parent, false);
-            if (placed) { t.position = position.Value; t.rotation = rotation.Value; }
+            if (position.HasValue) { t.position = position.Value; t.rotation = rotation; }
             else if (ReferenceEquals(parent, null)) { t.localPosition = st.position; t.localRotation = st.rotation; }
             foreach (var (src, dst) in pairs) if (!(dst is Transform)) CopyFields(src, dst, map);
             foreach (var (src, dst) in pairs) if (!(dst is Transform)) dst.OnCloned();
-            var all = pairs.Select(p => p.dst).ToList();
-            if (building > 0) foreach (var c in all) { c.pending = true; pendingBuild.Add(c); }
-            else
-                foreach (var c in all)
-                    if (!(c is Transform) && c.IsAlive && c.gameObject.activeInHierarchy)
-                    {
-                        if (!c.awoken) { c.awoken = true; Call(c, "Awake"); }
-                        if (c.IsAlive && c.gameObject.activeInHierarchy) Enable(c);
-                    }
+            foreach (var (_, c) in pairs) if (!(c is Transform) && c.IsAlive && c.gameObject.activeInHierarchy) Wake(c);
             return original is GameObject ? go : (Object)map[original];
         }
 
         static GameObject CloneTree(GameObject src, Dictionary<object, object> map, List<(Component, Component)> pairs)
         {
-            var go = new GameObject(src.name, false) { tag = src.tag, layer = src.layer, _activeSelf = src._activeSelf };
+            var go = new GameObject(src.name) { tag = src.tag, _activeSelf = src._activeSelf };
             map[src] = go;
-            if (src._transform is RectTransform srt)
-            {
-                var rt = new RectTransform { sizeDelta = srt.sizeDelta };
-                go._transform.ReplaceBy(rt);
-            }
+            if (src._transform is RectTransform) go._transform.ReplaceBy(new RectTransform());
             var t = go._transform;
             t.localPosition = src._transform.localPosition;
             t.localRotation = src._transform.localRotation;
@@ -533,7 +465,7 @@ namespace UnityEngine
             {
                 if (c is Transform || c.destroyed) continue;
                 var d = (Component)c.ShallowClone();
-                d.destroyed = false; d.awoken = d.started = d.enableCalled = d.pending = false;
+                d.awoken = d.started = d.enableCalled = d.pending = false;
                 go.Attach(d);
                 map[c] = d;
                 pairs.Add((c, d));
@@ -570,34 +502,24 @@ namespace UnityEngine
 
         static readonly MethodInfo memberwise = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
 
-        // Inner references point to the copy; arrays, lists and [Serializable] data are copied as Unity's serialiser does.
+        // Inner references point to the copy; arrays and the scripts' structs and [Serializable] classes are copied as Unity's serialiser does.
         static object Remap(object v, Dictionary<object, object> map)
         {
             if (v == null || v is string || v is Delegate) return v;
             var type = v.GetType();
             if (type.IsPrimitive || type.IsEnum) return v;
             if (v is Object o) return map.TryGetValue(o, out var m) ? m : v;
-            if (map.TryGetValue(v, out var done)) return done;
             if (v is Array a)
             {
                 var na = (Array)a.Clone();
-                map[v] = na;
                 if (!type.GetElementType().IsPrimitive)
                     for (int i = 0; i < na.Length; i++) na.SetValue(Remap(a.GetValue(i), map), i);
                 return na;
-            }
-            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
-            {
-                var nl = (IList)Activator.CreateInstance(type);
-                map[v] = nl;
-                foreach (var e in (IList)v) nl.Add(Remap(e, map));
-                return nl;
             }
             bool bcl = type.Assembly == typeof(object).Assembly;
             if (type.IsValueType ? !bcl && type.Assembly != typeof(Engine).Assembly : !bcl && type.IsDefined(typeof(SerializableAttribute), false))
             {
                 var copy = memberwise.Invoke(v, null);
-                if (!type.IsValueType) map[v] = copy;
                 for (var t = type; t != null && t != typeof(object); t = t.BaseType)
                     foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     {

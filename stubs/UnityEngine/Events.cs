@@ -8,15 +8,6 @@ namespace UnityEngine.Events
     public delegate void UnityAction<T0>(T0 arg0);
 
     [Serializable]
-    public class UnityEvent
-    {
-        List<UnityAction> listeners = new List<UnityAction>();
-        public void AddListener(UnityAction call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction call) { listeners.Remove(call); }
-        public void Invoke() { foreach (var l in listeners.ToArray()) l(); }
-    }
-
-    [Serializable]
     public class UnityEvent<T0>
     {
         List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
@@ -29,5 +20,5 @@ namespace UnityEngine.Events
 namespace UnityEngine.Analytics
 {
     // Player.cs imports this namespace; nothing of it is called.
-    public enum AnalyticsResult { Ok }
+    public enum AnalyticsResult { }
 }

@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -13,18 +14,8 @@ namespace UnityEngine
         internal Transform _transform;
         internal bool _activeSelf = true, isAsset, dontDestroy;
         public string tag = "Untagged";
-        public int layer;
 
-        public GameObject() : this("New Game Object") { }
-
-        public GameObject(string name, params Type[] components)
-        {
-            _name = name;
-            _transform = new Transform();
-            Attach(_transform);
-            Engine.Register(this);
-            foreach (var t in components) AddComponent(t);
-        }
+        public GameObject(string name) : this(name, false) { }
 
         internal GameObject(string name, bool asset)
         {
@@ -57,16 +48,14 @@ namespace UnityEngine
             components.Add(c);
         }
 
-        public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
-
-        public Component AddComponent(Type type)
+        public T AddComponent<T>() where T : Component
         {
-            if (type == typeof(RectTransform) || type == typeof(Transform))
+            if (typeof(T) == typeof(RectTransform))
             {
-                if (type == typeof(RectTransform) && !(_transform is RectTransform)) _transform.ReplaceBy(new RectTransform());
-                return _transform;
+                _transform.ReplaceBy(new RectTransform());
+                return (T)(Component)_transform;
             }
-            var c = (Component)Activator.CreateInstance(type, true);
+            var c = (T)Activator.CreateInstance(typeof(T), true);
             Attach(c);
             Engine.Added(c);
             return c;
@@ -87,63 +76,33 @@ namespace UnityEngine
             return l.ToArray();
         }
 
-        public T GetComponentInChildren<T>(bool includeInactive = false)
-        {
-            var a = GetComponentsInChildren<T>(includeInactive);
-            return a.Length > 0 ? a[0] : default(T);
-        }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+        // The active ones only.
+        public T[] GetComponentsInChildren<T>()
         {
             var l = new List<T>();
-            Collect(this, includeInactive, l);
+            Collect(this, l);
             return l.ToArray();
         }
 
-        static void Collect<T>(GameObject go, bool inactive, List<T> l)
+        static void Collect<T>(GameObject go, List<T> l)
         {
-            if (!inactive && !go.activeInHierarchy) return;
-            foreach (var c in go.components) if (c is T t && !c.destroyed) l.Add(t);
-            foreach (var ch in go._transform.children) Collect(ch.gameObject, inactive, l);
+            if (!go.activeInHierarchy) return;
+            l.AddRange(go.GetComponents<T>());
+            foreach (var ch in go._transform.children) Collect(ch.gameObject, l);
         }
 
-        public void SendMessage(string methodName) { Engine.Send(this, methodName, null, false, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, object value) { Engine.Send(this, methodName, value, true, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, SendMessageOptions options) { Engine.Send(this, methodName, null, false, options); }
-        public void SendMessage(string methodName, object value, SendMessageOptions options) { Engine.Send(this, methodName, value, true, options); }
+        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
+        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 
-        public static GameObject Find(string name)
+        void SendMessage(string methodName, object value, SendMessageOptions options)
         {
-            foreach (var go in Engine.Objects)
-            {
-                if (!go.activeInHierarchy) continue;
-                if (name.Contains("/"))
-                {
-                    var path = name.TrimStart('/');
-                    int i = path.IndexOf('/');
-                    if (ReferenceEquals(go._transform.parent, null) && go.name == path.Substring(0, i))
-                    {
-                        var t = go._transform.Find(path.Substring(i + 1));
-                        if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
-                    }
-                }
-                else if (go.name == name) return go;
-            }
-            return null;
+            if (!Engine.Send(this, methodName, t => value) && options == SendMessageOptions.RequireReceiver)
+                Console.WriteLine("error: SendMessage " + methodName + " has no receiver!");
         }
 
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            foreach (var go in Engine.Objects) if (go.tag == tag && go.activeInHierarchy) return go;
-            return null;
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            var l = new List<GameObject>();
-            foreach (var go in Engine.Objects) if (go.tag == tag && go.activeInHierarchy) l.Add(go);
-            return l.ToArray();
-        }
+        public static GameObject Find(string name) { return Engine.Objects.FirstOrDefault(go => go.name == name && go.activeInHierarchy); }
+        public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
+        public static GameObject[] FindGameObjectsWithTag(string tag) { return Engine.Objects.Where(go => go.tag == tag && go.activeInHierarchy).ToArray(); }
     }
 
     public class Component : Object
@@ -159,12 +118,7 @@ namespace UnityEngine
         public T GetComponent<T>() { return _go.GetComponent<T>(); }
         public Component GetComponent(Type type) { return _go.GetComponent(type); }
         public T[] GetComponents<T>() { return _go.GetComponents<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive = false) { return _go.GetComponentInChildren<T>(includeInactive); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return _go.GetComponentsInChildren<T>(includeInactive); }
-
-        public void SendMessage(string methodName) { _go.SendMessage(methodName); }
-        public void SendMessage(string methodName, object value) { _go.SendMessage(methodName, value); }
-        public void SendMessage(string methodName, object value, SendMessageOptions options) { _go.SendMessage(methodName, value, options); }
+        public T[] GetComponentsInChildren<T>() { return _go.GetComponentsInChildren<T>(); }
     }
 
     public class Behaviour : Component
@@ -174,12 +128,7 @@ namespace UnityEngine
         public bool enabled
         {
             get { return _enabled; }
-            set
-            {
-                if (_enabled == value) return;
-                _enabled = value;
-                Engine.EnabledChanged(this);
-            }
+            set { _enabled = value; Engine.EnabledChanged(this); }
         }
 
         public bool isActiveAndEnabled { get { return _enabled && _go.activeInHierarchy; } }
@@ -187,20 +136,11 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1f); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
-        public void CancelInvoke() { Engine.CancelInvoke(this, null); }
-        public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
-        public bool IsInvoking() { return Engine.IsInvoking(this, null); }
-        public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
+        public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time); }
 
-        public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
-        public Coroutine StartCoroutine(string methodName) { return Engine.StartCoroutine(this, methodName, null, false); }
-        public Coroutine StartCoroutine(string methodName, object value) { return Engine.StartCoroutine(this, methodName, value, true); }
-        public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, c => c == routine); }
-        public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, c => c.routine == routine); }
-        public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, c => c.methodName == methodName); }
-        public void StopAllCoroutines() { Engine.StopCoroutines(this, c => true); }
+        public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
+        public Coroutine StartCoroutine(string methodName) { return Engine.StartCoroutine(this, methodName, null); }
+        public Coroutine StartCoroutine(string methodName, object value) { return Engine.StartCoroutine(this, methodName, value); }
 
         public static void print(object message) { Debug.Log(message); }
     }

@@ -12,7 +12,7 @@ namespace UnityEngine.Networking
 
     public sealed class UnityWebRequestAsyncOperation : AsyncOperation { }
 
-    public sealed class UnityWebRequest : IDisposable
+    public sealed class UnityWebRequest
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(20) };
         Task task;
@@ -23,7 +23,6 @@ namespace UnityEngine.Networking
         public string error { get; private set; }
         public bool isNetworkError { get; private set; }
         public bool isHttpError { get { return responseCode >= 400; } }
-        public bool isDone { get { return task != null && task.IsCompleted; } }
 
         public static UnityWebRequest Get(string uri) { return new UnityWebRequest { url = uri }; }
 
@@ -32,7 +31,7 @@ namespace UnityEngine.Networking
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
             task = Task.Run(Send);
-            return new UnityWebRequestAsyncOperation { done = () => task.Wait(TimeSpan.FromSeconds(30)) || true };
+            return new UnityWebRequestAsyncOperation { done = () => { task.Wait(); return true; } };
         }
 
         async Task Send()
@@ -52,7 +51,5 @@ namespace UnityEngine.Networking
                 error = e is TaskCanceledException ? "Request timeout" : "Cannot connect to destination host";
             }
         }
-
-        public void Dispose() { }
     }
 }

@@ -13,8 +13,7 @@ namespace UnityEngine
             get
             {
                 foreach (var go in Engine.Objects)
-                    if (go.tag == "MainCamera" && go.activeInHierarchy)
-                        foreach (var c in go.components) if (c is Camera cam && cam.enabled && !c.destroyed) return cam;
+                    if (go.tag == "MainCamera" && go.activeInHierarchy && go.GetComponent<Camera>() is Camera cam && cam.enabled) return cam;
                 return null;
             }
         }
@@ -26,16 +25,14 @@ namespace UnityEngine
     }
 
     public class Texture : Object { }
-    public class Texture2D : Texture { }
     public class Sprite : Object { }
 
     public class Material : Object
     {
         public Shader shader;
-        public Color color = Color.white;
         Dictionary<string, object> props = new Dictionary<string, object>();
 
-        public Material(Material source) { name = source.name; shader = source.shader; color = source.color; props = new Dictionary<string, object>(source.props); }
+        public Material(Material source) { name = source.name; shader = source.shader; props = new Dictionary<string, object>(source.props); }
         internal Material() { }
 
         public void SetFloat(string name, float value) { props[name] = value; }
@@ -46,22 +43,20 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        public bool enabled = true;
         Material[] _materials = new Material[1];
         bool instanced;
 
-        public Material sharedMaterial { get { return _materials.Length > 0 ? _materials[0] : null; } set { if (_materials.Length == 0) _materials = new Material[1]; _materials[0] = value; instanced = false; } }
+        public Material sharedMaterial { get { return _materials[0]; } set { _materials[0] = value; instanced = false; } }
         public Material[] sharedMaterials { get { return (Material[])_materials.Clone(); } set { _materials = (Material[])value.Clone(); instanced = false; } }
 
         // Like Unity, reading material(s) gives this renderer its own copies of the shared ones.
-        public Material material { get { Own(); return _materials[0]; } set { sharedMaterial = value; instanced = true; } }
+        public Material material { get { Own(); return _materials[0]; } }
         public Material[] materials { get { Own(); return (Material[])_materials.Clone(); } set { _materials = (Material[])value.Clone(); instanced = true; } }
 
         internal override void OnCloned() { instanced = false; }
 
         void Own()
         {
-            if (_materials.Length == 0) _materials = new Material[1];
             if (instanced) return;
             for (int i = 0; i < _materials.Length; i++)
                 _materials[i] = _materials[i] == null ? new Material { name = name } : new Material(_materials[i]);
@@ -94,13 +89,7 @@ namespace UnityEngine
         public float weight0, weight1, weight2, weight3;
     }
 
-    public struct SkeletonBone
-    {
-        public string name;
-        public Vector3 position;
-        public Quaternion rotation;
-        public Vector3 scale;
-    }
+    public struct SkeletonBone { }
 
     public sealed class Mesh : Object
     {
@@ -167,13 +156,13 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>No physics: forces are only recorded.</summary>
+    /// <summary>No physics: the forces are only added up (nothing turns, so torque is dropped).</summary>
     public sealed class Rigidbody : Component
     {
         public bool isKinematic;
-        public Vector3 force, torque;
+        public Vector3 force;
         public void AddForce(Vector3 f) { force += f; }
-        public void AddTorque(Vector3 t) { torque += t; }
+        public void AddTorque(Vector3 t) { }
 
         // Recorded as a push away from the centre, fading to nothing at the radius.
         public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius)
@@ -186,14 +175,13 @@ namespace UnityEngine
 
     public class Collider : Component
     {
-        public bool enabled = true, isTrigger;
-        internal virtual (Vector3 min, Vector3 max) Box() { var p = transform.position; return (p, p); }
+        public bool isTrigger;
     }
 
     public sealed class BoxCollider : Collider
     {
         public Vector3 center, size = Vector3.one;
-        internal override (Vector3 min, Vector3 max) Box()
+        internal (Vector3 min, Vector3 max) Box()
         {
             var c = transform.position + center;
             var h = Vector3.Scale(size, transform.lossyScale) * 0.5f;
@@ -202,24 +190,9 @@ namespace UnityEngine
         }
     }
 
-    public sealed class SphereCollider : Collider
-    {
-        public Vector3 center;
-        public float radius = 0.5f;
-        internal override (Vector3 min, Vector3 max) Box()
-        {
-            var s = transform.lossyScale;
-            float r = radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z)));
-            var c = transform.position + center;
-            var h = new Vector3(r, r, r);
-            return (c - h, c + h);
-        }
-    }
-
     public class TextAsset : Object
     {
         public string text { get; }
         public TextAsset(string text) { this.text = text; }
-        public TextAsset() : this("") { }
     }
 }

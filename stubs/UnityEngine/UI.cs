@@ -1,35 +1,19 @@
 // Part of the plain stand-in for the Unity engine: the UI components and pointer events (no drawing).
-using UnityEngine.Events;
 using UnityEngine.EventSystems;
-
-namespace UnityEngine
-{
-    public sealed class Canvas : Behaviour { }
-}
 
 namespace UnityEngine.EventSystems
 {
-    public abstract class UIBehaviour : MonoBehaviour { }
-
-    public class EventSystem : UIBehaviour
+    public class EventSystem : MonoBehaviour
     {
-        public static EventSystem current { get; set; }
+        public static EventSystem current { get; }
     }
 
-    public class BaseEventData
+    public class PointerEventData
     {
-        public BaseEventData(EventSystem eventSystem) { }
+        public PointerEventData(EventSystem eventSystem) { }
     }
 
-    public class PointerEventData : BaseEventData
-    {
-        public Vector2 position;
-        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
-    }
-
-    public interface IEventSystemHandler { }
-
-    public interface IPointerClickHandler : IEventSystemHandler
+    public interface IPointerClickHandler
     {
         void OnPointerClick(PointerEventData eventData);
     }
@@ -37,41 +21,31 @@ namespace UnityEngine.EventSystems
 
 namespace UnityEngine.UI
 {
-    public abstract class Graphic : UIBehaviour
+    public abstract class Graphic : MonoBehaviour
     {
         public Color color = Color.white;
-        /// <summary>Alpha the last CrossFadeAlpha asked for (no tween: nothing is drawn).</summary>
-        public float crossFadeAlpha = 1f;
 
         public RectTransform rectTransform { get { return transform as RectTransform; } }
 
-        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { crossFadeAlpha = alpha; }
+        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { } // nothing is drawn
     }
 
-    public abstract class MaskableGraphic : Graphic { }
-
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         public string text = "";
         public int fontSize = 14;
     }
 
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
         public Sprite sprite;
         public float fillAmount = 1f;
     }
 
-    public abstract class Selectable : UIBehaviour
+    public abstract class Selectable : MonoBehaviour
     {
         public bool interactable = true;
     }
 
-    public class Button : Selectable
-    {
-        public ButtonClickedEvent onClick = new ButtonClickedEvent();
-
-        [System.Serializable]
-        public class ButtonClickedEvent : UnityEvent { }
-    }
+    public class Button : Selectable { }
 }

@@ -12,9 +12,8 @@ namespace GooglePlayGames.Native
 {
     public class NativeClient : IPlayGamesClient, ISavedGameClient
     {
-        /// <summary>The saved games' folder (the host sets it); null = a temporary folder of this process.</summary>
+        /// <summary>The saved games' folder (the host sets it).</summary>
         public static string SaveFolder;
-        static string tempFolder;
 
         readonly PlayGamesClientConfiguration config;
         readonly AndroidClient device;
@@ -26,7 +25,7 @@ namespace GooglePlayGames.Native
             this.device = device;
         }
 
-        static string Folder => Directory.CreateDirectory(SaveFolder ?? (tempFolder ??= Directory.CreateTempSubdirectory("gpgs").FullName)).FullName;
+        static string Folder => Directory.CreateDirectory(SaveFolder).FullName;
 
         static string DataPath(string filename) => Path.Combine(Folder, filename + ".sav");
 
