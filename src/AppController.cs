@@ -9,7 +9,11 @@ public class AppController : MonoBehaviour {
 
     public static AppController instance;
 
-    public GameState GS = GameState.MapDojo;
+    GameState gs = GameState.MapDojo;
+    /// <summary>
+    /// Kept in PlayerPrefs "GameState" as it changes, so a restart goes on from the same step.
+    /// </summary>
+    public GameState GS { get { return gs; } set { gs = value; PlayerPrefs.SetInt("GameState", (int)value); } }
     /// <summary>
     /// Base values and growth are set on the boot scene's object; level and EXP come from the save.
     /// </summary>
@@ -118,9 +122,10 @@ public class AppController : MonoBehaviour {
             InventoryActive = new EquipableObject[4];
             _Elements = new Element[] { new Breastplate(), new Helmet(), new Trouser(), new Legs(), new Forearm(), new Weapon() };
 
+            GS = value != null && value.State >= 0 ? (GameState)value.State
+                : value != null && value.Tutorial == 1 ? GameState.Normal : GameState.MapDojo;
             if (value == null || value.Inventory.Count == 0)
             {
-                GS = GameState.MapDojo;
                 PlayerStats._LVL = 1;
                 PlayerStats._CURREXPLEVEL = 0;
                 PlayerStats._EXPTOTAL = 0;
@@ -137,8 +142,6 @@ public class AppController : MonoBehaviour {
             }
             else
             {
-                // Steps inside the first tutorial are not kept: it starts again until it is done.
-                GS = value.Tutorial == 1 ? GameState.Normal : GameState.MapDojo;
                 PlayerStats._LVL = value.Level;
                 PlayerStats._CURREXPLEVEL = value.CurrentEXP;
                 PlayerStats._EXPTOTAL = value.TotalEXP;

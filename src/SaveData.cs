@@ -23,4 +23,8 @@ public class SaveData
     /// 1 once the first tutorial is done (PlayerPrefs "Tutorial").
     /// </summary>
     public int Tutorial;
+    /// <summary>
+    /// The GameState (PlayerPrefs "GameState"); -1 when none was kept.
+    /// </summary>
+    public int State = -1;
 }

@@ -47,6 +47,7 @@ public class SaveOfflineController : MonoBehaviour {
         }
         data.Money = PlayerPrefs.GetInt("Money");
         data.Tutorial = PlayerPrefs.GetInt("Tutorial");
+        data.State = PlayerPrefs.GetInt("GameState", -1);
         saveData = data;
     }
 }

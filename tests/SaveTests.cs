@@ -77,5 +77,18 @@ namespace Tests
             Assert.Equal(1, app._Inventory.Count(e => e._Equipped));
             Assert.Empty(app.InventoryPotions);
         }
+
+        [Fact]
+        public void ATutorialStepSurvivesARestart()
+        {
+            string folder = Play.Start();
+            TutorialController.instance.EndTutorialBasic(); // the dojo's first tutorial is done
+            Assert.Equal(GameState.MapGoTavern, AppController.instance.GS);
+
+            Play.Start(folder);
+            Assert.Equal(GameState.MapGoTavern, AppController.instance.GS);
+            Assert.NotNull(Play.Find("HintEquip"));
+            Assert.Equal("Bokken", AppController.instance._Elements[5]._Name);
+        }
     }
 }
