@@ -10,7 +10,7 @@ namespace Host
     public static partial class Scenes
     {
         /// <summary>
-        /// The lobby (`ProvesChin`, loaded as `Dungeon` by the boot): the map with its markers, the
+        /// The lobby (`ProvesChin`): the map with its markers, the
         /// dungeon entry panel with the potion bar, the tavern (3D player and its canvas), the
         /// tutorial hints and the loading overlay that asks the server for the map.
         /// </summary>

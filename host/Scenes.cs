@@ -15,8 +15,7 @@ namespace Host
             switch (name)
             {
                 case Boot: BuildBoot(); break;
-                case "ProvesChin":
-                case "Dungeon": BuildLobby(); break;
+                case "ProvesChin": BuildLobby(); break;
                 case "DemoStore": BuildStore(); break;
                 case "Dojo": BuildDojo(); break;
                 case "DungeonSimulator": BuildDungeonSimulator(); break;

@@ -124,6 +124,10 @@ public class AppController : MonoBehaviour {
 
             GS = value != null && value.State >= 0 ? (GameState)value.State
                 : value != null && value.Tutorial == 1 ? GameState.Normal : GameState.MapDojo;
+            // A step played inside the dojo, tavern or store starts again from the map step just
+            // before it in GameState.
+            if (GS == GameState.TutorialBasic || GS == GameState.TutorialEquipWeapon || GS == GameState.TutorialStore)
+                GS = GS - 1;
             if (value == null || value.Inventory.Count == 0)
             {
                 PlayerStats._LVL = 1;

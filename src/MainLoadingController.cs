@@ -4,7 +4,7 @@ using UnityEngine.Events;
 
 /// <summary>
 /// Drives the startup sequence through named events: time fetch, then local load and social login,
-/// then online data load, then the Dungeon scene.
+/// then online data load, then the lobby scene (ProvesChin).
 /// </summary>
 public class MainLoadingController : MonoBehaviour {
     
@@ -89,19 +89,19 @@ public class MainLoadingController : MonoBehaviour {
     }
 
     /// <summary>
-    /// Both outcomes of the data load enter the Dungeon scene; only success sets bFirstLoad.
+    /// Both outcomes of the data load enter the lobby scene; only success sets bFirstLoad.
     /// </summary>
     void SuccessLoadData()
     {
         Debug.Log("SuccessLoadData");
         AppController.instance.bFirstLoad = true;
-        SceneManager.LoadScene("Dungeon");
+        SceneManager.LoadScene("ProvesChin");
     }
 
     void FailLoadData()
     {
         Debug.Log("FailLoadData");
-        SceneManager.LoadScene("Dungeon");
+        SceneManager.LoadScene("ProvesChin");
     }
 
     /// <summary>
@@ -115,7 +115,7 @@ public class MainLoadingController : MonoBehaviour {
     }
 
     /// <summary>
-    /// Nothing is done after a failed login, so the Dungeon scene is not loaded from this path.
+    /// Nothing is done after a failed login, so the lobby scene is not loaded from this path.
     /// </summary>
     void FailLogin()
     {

@@ -90,5 +90,28 @@ namespace Tests
             Assert.NotNull(Play.Find("HintEquip"));
             Assert.Equal("Bokken", AppController.instance._Elements[5]._Name);
         }
+
+        [Fact]
+        public void ARestartInsideAStepOpensTheLobbyAtItsMapStep()
+        {
+            // Quit inside the dojo's first tutorial: the map offers the dojo again.
+            string folder = Play.Start();
+            Play.Do("click CanvasLobby GoToDojo", "wait 2");
+            Assert.Equal(GameState.TutorialBasic, AppController.instance.GS);
+            Play.Start(folder);
+            Assert.Equal(GameState.MapDojo, AppController.instance.GS);
+            Assert.NotNull(Play.Find("HintMapDojo"));
+            Assert.Equal(new[] { 5 }, Play.Find("MapDungeonList").GetComponent<MapDungeonListController>().mapMarkerList
+                .Where(m => m.gameObject.activeSelf).Select(m => m.idDungeon));
+
+            // Quit inside the full-counter training: the lobby's own redirect leads to the dojo again.
+            PlayerPrefs.SetInt("Tutorial", 1);
+            PlayerPrefs.SetInt("FullCounter5", 1);
+            AppController.instance.GS = GameState.TutorialFullCounter;
+            Play.Start(folder);
+            Assert.Equal(GameState.TutorialFullCounter, AppController.instance.GS);
+            Assert.NotNull(Play.Find("HintMapDojo"));
+            Assert.DoesNotContain("Exception", Play.Log);
+        }
     }
 }

@@ -10,10 +10,10 @@ namespace Tests
         public void BootRunsItsChainToTheLobby()
         {
             Play.Start();
-            Assert.Equal("Dungeon", SceneManager.GetActiveScene().name);
+            Assert.Equal("ProvesChin", SceneManager.GetActiveScene().name);
             string log = Play.Log;
             int time = log.IndexOf("SuccessGetTime"), login = log.IndexOf("SucccesLogin");
-            int cloud = log.IndexOf("GPS: reading savegame"), data = log.IndexOf("FailLoadData"), lobby = log.IndexOf("scene: Dungeon");
+            int cloud = log.IndexOf("GPS: reading savegame"), data = log.IndexOf("FailLoadData"), lobby = log.IndexOf("scene: ProvesChin");
             Assert.True(0 < time && time < login && login < cloud && cloud < data && data < lobby, log);
             // No cloud save yet: the offline one (a new game) stays, and the lobby got its map.
             Assert.False(AppController.instance.bFirstLoad);
