@@ -81,6 +81,28 @@ namespace Tests
         }
 
         [Fact]
+        public void AQuickSecondMoveLeavesThePlayerAbleToFight()
+        {
+            int e = -1;
+            for (int seed = 1; e < 0; seed++) { Crawl.Enter(seed); e = Crawl.Next().FirstOrDefault(r => r >= 0 && Crawl.Rooms[r] is DungeonRoomEnemy, -1); }
+            var cgc = CombatGameController.instance;
+            Go(e);
+            cgc._currentEnemy.GetComponent<Enemy>().Stats._CRRHP = 1;
+            Play.Do("swipe up");
+            for (int i = 0; i < 100 && !Crawl.CanMove; i++) Play.Do("wait 0.05");
+
+            // Back to the start room and at once back again: the second move cuts the player's Enter clip off.
+            int back = Array.IndexOf(Crawl.Next(), 0);
+            Play.Do("swipe " + SwipeFor[back], "wait 0.3", "swipe " + SwipeFor[(back + 2) % 4], "wait 2");
+            Go(Crawl.Next().First(r => r >= 0 && Crawl.Rooms[r] is DungeonRoomEnemy && r != e));
+            Assert.False(cgc.Transition);
+            var foe = cgc._currentEnemy.GetComponent<Enemy>().Stats;
+            float life = foe._CRRHP;
+            Play.Do("swipe up", "wait 1");
+            Assert.True(foe._CRRHP < life);
+        }
+
+        [Fact]
         public void FloorsFollowTheDungeonModel()
         {
             Enter(3);

@@ -25,6 +25,7 @@ namespace UnityEngine
         Dictionary<string, Clip> clips = new Dictionary<string, Clip>();
         Dictionary<string, bool> bools = new Dictionary<string, bool>();
         string state;           // clip playing; null = back in the default Idle state
+        string cut;             // the clip another cut off before its end: it plays again from Idle while its bool is true
         bool playing;
         float clipTime, firedUpTo;
 
@@ -52,6 +53,7 @@ namespace UnityEngine
 
         void Start(string name, float normalizedTime)
         {
+            if (playing && state != name && clipTime < clips[state].length) cut = state;
             state = name;
             clips.TryGetValue(name, out var c);
             playing = c != null;
@@ -62,7 +64,7 @@ namespace UnityEngine
         public void Rebind()
         {
             bools.Clear();
-            state = null;
+            state = cut = null;
             playing = false;
             clipTime = 0f;
         }
@@ -78,7 +80,7 @@ namespace UnityEngine
         {
             clips = new Dictionary<string, Clip>(clips);
             bools = new Dictionary<string, bool>();
-            state = null;
+            state = cut = null;
             playing = false;
         }
 
@@ -103,7 +105,13 @@ namespace UnityEngine
                 }
                 firedUpTo = upTo;
                 if (clipTime < c.length) return;
-                if (!c.loop || c.length <= 0f) { clipTime = c.length; playing = false; state = null; return; }
+                if (!c.loop || c.length <= 0f)
+                {
+                    clipTime = c.length; playing = false; state = null;
+                    string again = cut; cut = null;
+                    if (again != null && again != playingState && GetBool(again)) Start(again, 0f);
+                    return;
+                }
                 clipTime -= c.length;
                 firedUpTo = -1f;
             }
