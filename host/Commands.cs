@@ -38,19 +38,15 @@ namespace Host
                     else Tap(w[1]);
                     break;
                 case "swipe":
-                    Vector2 dir;
-                    switch (w.Length > 1 ? w[1] : "")
-                    {
-                        case "up": dir = Vector2.up; break;
-                        case "down": dir = Vector2.down; break;
-                        case "left": dir = Vector2.left; break;
-                        case "right": dir = Vector2.right; break;
-                        default: Console.WriteLine("usage: swipe up|down|left|right"); return true;
-                    }
-                    Finger(dir * SwipeLength);
+                    // One swipe, or several in a row as fast as a thumb makes them: swipe left right left right.
+                    var dirs = line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries).Skip(1).Select(Direction).ToArray();
+                    if (dirs.Length == 0 || dirs.Any(d => d == Vector2.zero)) { Console.WriteLine("usage: swipe up|down|left|right [...]"); return true; }
+                    foreach (var d in dirs) Finger(d * SwipeLength);
+                    Engine.Run(AfterInput);
                     break;
                 case "touch":
                     Finger(Vector2.zero);
+                    Engine.Run(AfterInput);
                     break;
                 case "wait":
                     float s;
@@ -140,7 +136,18 @@ namespace Host
             }
             Put(pos, Vector2.zero, TouchPhase.Ended);
             Input.SetTouches();
-            Engine.Run(AfterInput);
+        }
+
+        static Vector2 Direction(string word)
+        {
+            switch (word)
+            {
+                case "up": return Vector2.up;
+                case "down": return Vector2.down;
+                case "left": return Vector2.left;
+                case "right": return Vector2.right;
+                default: return Vector2.zero;
+            }
         }
 
         static void Put(Vector2 pos, Vector2 delta, TouchPhase phase)
@@ -178,6 +185,9 @@ namespace Host
             if (sprite != null) line += " (" + sprite.name + ")";
             string fill = image != null ? image.fillAmount.ToString("0.##", CultureInfo.InvariantCulture) : "1";
             if (fill != "1") line += " [fill " + fill + "]";
+            var anim = t.GetComponent<Animator>();
+            if (anim != null && anim.clip != null)
+                line += string.Format(CultureInfo.InvariantCulture, " [{0} {1:0.00}/{2:0.00} s]", anim.clip, anim.playbackTime, anim.clipLength);
             Console.WriteLine(line);
             for (int i = 0; i < t.childCount; i++) Print(t.GetChild(i), depth + 1);
         }

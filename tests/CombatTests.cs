@@ -121,6 +121,25 @@ namespace Tests
         }
 
         [Fact]
+        public void FourQuickSwipesInAFullCounterMakeTornado()
+        {
+            var e = Fight();
+            Player.Stats._PR = 0;
+            UnityEngine.Random.InitState(1);
+            UntilEnemyAttacks(e);
+            Play.Do("wait 0.72", "touch", "look");
+            Assert.True(CGC.CSystem.Active);
+            Assert.Contains("  Player [isCombo 0.", Play.Log); // the counter's stance, as the screen shows it
+
+            float hp = e.Stats._CRRHP;
+            Play.Do("swipe left right left right");
+            Assert.Equal(new[] { 1 }, CGC.CSystem.ListComboExecuted); // Tornado
+            Play.Do("wait 4");
+            // Tornado adds no damage of its own: the four swipes' rolls land as one blow.
+            Assert.InRange(hp - e.Stats._CRRHP, 4 * Hit(e) * 0.99f, 4 * Hit(e) * 1.01f);
+        }
+
+        [Fact]
         public void CombosAreMatchedInTheirOrder()
         {
             DungeonFloorTests.Enter(1);

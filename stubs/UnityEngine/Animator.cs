@@ -69,6 +69,10 @@ namespace UnityEngine
             clipTime = 0f;
         }
 
+        /// <summary>Host extra: the clip playing (null back in Idle) and its length, for the host's look.</summary>
+        public string clip { get { return playing ? state : null; } }
+        public float clipLength { get { return playing ? clips[state].length : 0f; } }
+
         public float playbackTime { get { return clipTime; } set { clipTime = value; firedUpTo = value; } }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
