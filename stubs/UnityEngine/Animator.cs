@@ -113,7 +113,7 @@ namespace UnityEngine
                 {
                     clipTime = c.length; playing = false; state = null;
                     string again = cut; cut = null;
-                    if (again != null && again != playingState && GetBool(again)) Start(again, 0f);
+                    if (again != null && GetBool(again)) Start(again, 0f);
                     return;
                 }
                 clipTime -= c.length;
