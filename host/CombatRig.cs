@@ -193,6 +193,7 @@ namespace Host
             ui.BagRare = Build.Sprite("BagRare");
             ui.BagEncanted = Build.Sprite("BagEncanted");
             ui.BagDamned = Build.Sprite("BagDamned"); // ActualizeBags reads Bag<rarity> by reflection
+            ui.BagDivine = Build.Sprite("BagDivine");
             cdc.LootDiedImage = Build.Sprite("LootDied");
             cdc.LootFleeImage = Build.Sprite("LootFlee");
             var c = canvas.transform;

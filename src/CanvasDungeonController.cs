@@ -48,7 +48,7 @@ public class CanvasDungeonController : MonoBehaviour {
     private int EXP;
 
     private int ACTEXP;
-    private int Speed;
+    private float Speed;
     private float EXPCounter;
 
     private int EXPNextLVL;
@@ -103,9 +103,9 @@ public class CanvasDungeonController : MonoBehaviour {
     /// </summary>
     void InitPages()
     {
-        // Six elements per page: 8 elements need Ceil(8/6f) = 2 pages; an empty drop list creates
-        // none.
-        int pages = (int)Mathf.Ceil(numberElements / 6f); //calculates how many pages you need
+        // Eight elements per page, as InitButtons fills them: 9 elements need Ceil(9/8f) = 2 pages;
+        // an empty drop list creates none.
+        int pages = (int)Mathf.Ceil(numberElements / 8f); //calculates how many pages you need
 
         for (int i = 0; i < pages; i++)
         {
@@ -401,8 +401,8 @@ public class CanvasDungeonController : MonoBehaviour {
         // The float cast avoids integer division: 30 of 120 fills 0.25 instead of 0.
         _ExpBarFinishNew.fillAmount = (float)CURREXP / EXPNextLVL;
         _ExpBarFinishOld.fillAmount = (float)CURREXP / EXPNextLVL;
-        // Integer division: 200 XP over 4 seconds gives 50 XP per second.
-        Speed =EXP/ Seconds;
+        // 200 XP over 4 seconds gives 50 XP per second; 2 XP gives 0.5.
+        Speed =(float)EXP/ Seconds;
         // No gain, or already at level 10: no animation, and Continue shows at once.
         if (EXP > 0&& LVLActual<10)
         {

@@ -21,8 +21,8 @@ public class ChestController : MonoBehaviour {
     private int ProbabilityEncanted = 15;
     private int ProbabilityDamned = 5;
     /// <summary>
-    /// Weights sum past 100, but after Start turns them into cumulative bounds (50, 80, 95, 100,
-    /// 120) a roll of 0–99 never reaches the legendary branch's own bound.
+    /// Start turns the weights into cumulative bounds (50, 80, 95, 100, 120); this last one is the
+    /// total that a bag's roll is drawn under.
     /// </summary>
     private int ProbabilityLegendary = 20;
     private int ProbabilityEquipment = 10;
@@ -67,7 +67,7 @@ public class ChestController : MonoBehaviour {
         ProbabilityLegendary = ProbabilityLegendary + ProbabilityDamned;
 
         // Allowed item level window is [level-2, level], capped at 40, with level 1 widened to
-        // 1–2. Example: level 5 gives 3–5.
+        // 1–2. Example: level 5 gives 3–5, level 43 gives 40–40.
         int Max = Database.instance.dungeonModel.level;
         
         if (Max > 40)
@@ -82,6 +82,10 @@ public class ChestController : MonoBehaviour {
         if (Min < 1)
         {
             Min = 1;
+        }
+        if (Min > Max)
+        {
+            Min = Max;
         }
         AddObjectsSpawn(Min,Max);
     }
@@ -116,9 +120,9 @@ public class ChestController : MonoBehaviour {
 
     void ChangeMaterialBag()
     {
-        // Roll 0–99 against the cumulative bounds: 0–49 Normal, 50–79 Rare, 80–94 Encanted, 95–99
-        // Damned.
-        int Rand = Random.Range(0, 100);
+        // Roll 0–119 against the cumulative bounds: 0–49 Normal, 50–79 Rare, 80–94 Encanted, 95–99
+        // Damned, 100–119 Divine.
+        int Rand = Random.Range(0, ProbabilityLegendary);
         string rarity;
         if (Rand < ProbabilityNormal)
         {

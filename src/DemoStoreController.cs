@@ -34,7 +34,8 @@ public class DemoStoreController : MonoBehaviour {
 	private int ProbabilityEncanted = 9;
 	private int ProbabilityDamned = 1;
     /// <summary>
-    /// Only a weight here; after Start it becomes the running total, 70+20+9+1+20 = 120.
+    /// Only a weight here; after Start it becomes the running total, 70+20+9+1+20 = 120, that
+    /// the rolls are drawn under.
     /// </summary>
     private int ProbabilityLegendary = 20;
 
@@ -72,7 +73,7 @@ public class DemoStoreController : MonoBehaviour {
 	void Start () {
 		EnterAnalytics ();
 		// Must run once only: after these sums the thresholds are Normal 70, Rare 90, Encanted 99,
-		// Damned 100, so a roll of 0 to 99 never reaches the last branch.
+		// Damned 100, and the rolls go up to the total, 120, so 100 to 119 is the last branch.
 		ProbabilityRare += ProbabilityNormal;
 		ProbabilityEncanted += ProbabilityRare;
 		ProbabilityDamned += ProbabilityEncanted;
@@ -384,7 +385,7 @@ public class DemoStoreController : MonoBehaviour {
 	}
 
 	void SpawnObject(){
-		int r = UnityEngine.Random.Range (0, 100);
+		int r = UnityEngine.Random.Range (0, ProbabilityLegendary);
 		if (r < ProbabilityNormal) {
 			ChooseElementbyType ("Normal");
 		} else if (r < ProbabilityRare) {
@@ -399,7 +400,7 @@ public class DemoStoreController : MonoBehaviour {
 	}
 
 	public void SpawnObjectGuaranted(){
-		int r = UnityEngine.Random.Range (0, 100);
+		int r = UnityEngine.Random.Range (0, ProbabilityLegendary);
 		if (r < ProbabilityNormal) {
 			ChooseElementbyType ("Rare");
 		} else if (r < ProbabilityRare) {

@@ -50,7 +50,7 @@ public class UICombatController : MonoBehaviour
     float ActFA = 0f;
     [Header("IconsChest")]
     public RectTransform InitialPosition;
-    public Sprite BagNormal, BagRare, BagEncanted, BagDamned;
+    public Sprite BagNormal, BagRare, BagEncanted, BagDamned, BagDivine;
     public Image newBag;
 
     void Start()

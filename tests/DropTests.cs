@@ -83,6 +83,27 @@ namespace Tests
         }
 
         [Fact]
+        public void BagsRollUpToDivineAndTheLootScreenPagesThemByEight()
+        {
+            Crawl.Enter(0);
+            for (int i = 0; i < 20; i++) // as an item room's chest drops its bag
+                DungeonCombatController.instance._CC.DropElements(Vector3.zero, DropElementType.EQUIPMENT);
+            Play.Do("wait 3");
+            var found = AppController.instance._DropedElements;
+            Assert.Equal(20, found.Count);
+            Assert.Contains(found, e => e._Rarity == "Divine");
+            var bags = Play.Find("Combat/Bags").transform;
+            Assert.Equal(20, bags.childCount);
+            Assert.Contains(Enumerable.Range(0, 20), i => bags.GetChild(i).GetComponent<Image>().sprite.name == "BagDivine");
+
+            Play.Do("click CombatCanvas ActivePause", "click CombatCanvas Escape", "wait 3");
+            var pages = CombatGameController.instance._UICController.CDC.ListPages;
+            Assert.Equal(3, pages.Count); // 8 + 8 + 4
+            Assert.All(pages, p => Assert.Contains(p.GetComponentsInChildren<Transform>(), t => t.name == "ElementButton(Clone)"));
+            Assert.DoesNotContain("Exception", Play.Log);
+        }
+
+        [Fact]
         public void TheStartChestAndAnEnemyDropCoinsThatFlyToTheCounter()
         {
             Crawl.Enter(30, 1); // a second floor: its start room holds a chest
