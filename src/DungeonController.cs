@@ -180,7 +180,7 @@ public class DungeonController : MonoBehaviour
     private void GenerateDungeon()
     {
         //Determinamos cuantos cuartos se van a generar
-        currentDungeon.dungeonRoomMaxSize = Random.Range(mMinRoom, mMaxRoom);
+        currentDungeon.dungeonRoomMaxSize = Random.Range(mMinRoom, mMaxRoom + 1);
         currentDungeon.roomList = new DungeonRoom[currentDungeon.dungeonRoomMaxSize];
         //Creamos primero un cuarto con las posiciones del canvas adecuada
         CreateRoom(PositionCanvas.transform.localPosition);
@@ -456,6 +456,7 @@ public class DungeonController : MonoBehaviour
                         _DungeonRoom.transform.SetParent(CanvasPosition.transform.GetChild(1));
                         _DungeonRoom.transform.localScale = CanvasPosition.transform.localScale;
                         _DungeonRoom.transform.localPosition = _position;
+                        _DungeonRoom.IDType = 10;
                         _DungeonRoom.Element = _bossF[AppController.instance._DInf._Floor].Boss;
                         currentDungeon.bossRoomSize++;
                         break;
@@ -749,7 +750,7 @@ public class DungeonController : MonoBehaviour
     public void GenerateDungeonTutorial()
     {
         //Determinamos cuantos cuartos se van a generar
-        currentDungeon.dungeonRoomMaxSize = Random.Range(mMinRoom, mMaxRoom);
+        currentDungeon.dungeonRoomMaxSize = Random.Range(mMinRoom, mMaxRoom + 1);
         currentDungeon.roomList = new DungeonRoom[currentDungeon.dungeonRoomMaxSize];
         //Creamos primero un cuarto con las posiciones del canvas adecuada
         CreateRoomtutorial(PositionCanvas.transform.localPosition);

@@ -40,6 +40,7 @@ namespace Tests
         static void UntilEnemyAttacks(Enemy e)
         {
             var a = e.GetComponent<Animator>();
+            Game.RunUntil(() => !a.GetBool("isAttacking") && !a.GetBool("isAttacking2"), 10f); // its next attack
             Assert.True(Game.RunUntil(() => a.GetBool("isAttacking") || a.GetBool("isAttacking2"), 10f));
         }
 

@@ -106,7 +106,7 @@ namespace Tests
         public void FloorsFollowTheDungeonModel()
         {
             Enter(3);
-            for (int seed = 1; seed <= 6; seed++)
+            foreach (int seed in new[] { 1, 2, 3, 4, 5, 6, 21 }) // 21: the boss room comes from the random growth
             {
                 UnityEngine.Random.InitState(seed);
                 SceneManager.LoadScene("DungeonSimulator");
@@ -136,9 +136,10 @@ namespace Tests
             var m = Database.instance.dungeonModel;
             var rooms = D.roomList;
             int n = rooms.Length;
-            Assert.InRange(n, m.min_enemy_room + m.min_item_room + 2, m.max_enemy_room + m.max_item_room + 1);
+            Assert.InRange(n, m.min_enemy_room + m.min_item_room + 2, m.max_enemy_room + m.max_item_room + 2);
             Assert.IsType<DungeonRoomStart>(rooms[0]);
             Assert.IsType<DungeonRoomBoss>(rooms[n - 1]);
+            Assert.Equal(10, rooms[n - 1].IDType); // the boss mark, whichever way the room was grown
             var enemies = m.floor_list[0].enemies;
             Assert.Equal(enemies.Single(e => e.is_boss).asset_name, rooms[n - 1].Element);
             var common = enemies.Where(e => !e.is_boss).Select(e => e.asset_name).ToList();

@@ -31,7 +31,7 @@ namespace Tests
         public void ASessionIsTheSameAfterARestart()
         {
             // Home from the second floor of dungeon 1 (its start chest holds a potion), past the first tutorial.
-            Crawl.Enter(4, 1);
+            Crawl.Enter(24, 1);
             string folder = PlayerPrefs.Folder;
             PlayerPrefs.SetInt("Tutorial", 1);
             Play.Do("tap ChestStart(Clone)", "wait 5");
