@@ -20,6 +20,9 @@ public class PoleStick : Enemy
 
     protected override void DamageRecived(float dmg, int type, bool feedback, bool critic)
     {
+         // A broken pole stays 1.5 s before it goes; hits in that time do nothing.
+         if (Life <= 0)
+             return;
          CombatGameController.instance.PC.ExecuteParticleEnemy(type);
              if (type == 0)
              {

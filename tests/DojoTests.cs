@@ -56,9 +56,10 @@ namespace Tests
             Slash("up", 2);
             Assert.Equal("Swipe RIGHT 0/2", Text("BasicTutorial/Step"));
             var pole = Enemy;
-            Slash("right", 1); // the pole's last piece goes: a new pole comes
+            Play.Do("swipe right", "wait 0.8", "swipe up"); // the pole's last piece goes, then a hit on the broken pole
             Play.Do("wait 2");
-            Assert.True(pole == null);
+            Assert.DoesNotContain("Exception", Play.Log);
+            Assert.True(pole == null); // a new pole comes
             Assert.Equal("PoleStick(Clone)", Enemy.name);
             Assert.Equal("Swipe RIGHT 1/2", Text("BasicTutorial/Step"));
             Slash("left", 1); // a centre slash, but not the asked side
