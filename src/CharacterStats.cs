@@ -226,13 +226,14 @@ public class CharacterStats : Stats {
 	}
     
     public float Cure(float percent){
-        _CRRHP += _CRRHP * percent;
+        float before = _CRRHP;
+        _CRRHP += _VT * percent;
 
         if (_CRRHP > _VT) {
 			_CRRHP = _VT;
 		}
 
-        return _CRRHP * percent;
+        return _CRRHP - before;
     }
 
     public void Revive(float percent)
@@ -306,7 +307,7 @@ public class CharacterStats : Stats {
     }
 
 	public float getAttackCD (){
-		return _attackCd;
+		return _attackMaxCd;
 	}
 
 	public void resetCDAttack(){

@@ -76,10 +76,12 @@ public class Database : MonoBehaviour {
     }
 
     /// <summary>
-    /// The current floor's entry for the enemy of that asset name, or null.
+    /// The current floor's entry for the enemy of that asset name, or null (also with no dungeon loaded).
     /// </summary>
     public EnemyModel GetEnemyModel(string assetName)
     {
+        if (dungeonModel == null)
+            return null;
         List<EnemyModel> enemies = dungeonModel.floor_list[AppController.instance._DInf._Floor].enemies;
         for (int i = 0; i < enemies.Count; i++)
         {

@@ -27,7 +27,8 @@ public class Enemy : Character
     // Start is called before the first frame update
     protected void Start()
     {
-        Stats.ModifyStatsByLevel(Database.instance.dungeonModel.level);
+        if (Database.instance.dungeonModel != null)
+            Stats.ModifyStatsByLevel(Database.instance.dungeonModel.level);
         StopUpdate = true;
         Invoke("CooldownInitCombat", 1f);
         EnemyModel enemyModel = Database.instance.GetEnemyModel(NameEnemy);
@@ -293,8 +294,8 @@ public class Enemy : Character
         float Divider = 10;
         if (result >= 0)
         {
-            CombatGameController.instance.AddEXP((int)(30f * (1 - result*Mult/Divider)));
-            DungeonCombatController.instance.AddMoney((int)(MoneyBase * (1f - result * Mult/Divider)));
+            CombatGameController.instance.AddEXP((int)(30f * Mathf.Max(0f, 1 - result*Mult/Divider)));
+            DungeonCombatController.instance.AddMoney((int)(MoneyBase * Mathf.Max(0f, 1f - result * Mult/Divider)));
         }
         else
         {

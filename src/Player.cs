@@ -661,6 +661,7 @@ public class Player : Character
     void FinishIsBlocking()
     {
             Stats._isBlocking = false;
+            MakeBlockNormal = false;
     }
 
     #endregion

@@ -246,9 +246,9 @@ public class Tsukurite : Enemy {
         if (lvl >= 0)
         {
             // Example: player 3 levels above gives 40 × (1 − 0.3) = 28 EXP; 3 levels below gives
-            // 40 × 1.3 = 52. A gap over 10 levels makes this negative.
-            CombatGameController.instance.AddEXP((int)(40.0f * (1.0f - lvl * exp_PJ_Lvl_Min / exp_PJ_Lvl_Max)));
-            DungeonCombatController.instance.AddMoney((int)(MoneyBase * (1.0f - lvl * exp_PJ_Lvl_Min / exp_PJ_Lvl_Max)));
+            // 40 × 1.3 = 52. A gap of 10 levels or more gives nothing.
+            CombatGameController.instance.AddEXP((int)(40.0f * Mathf.Max(0f, 1.0f - lvl * exp_PJ_Lvl_Min / exp_PJ_Lvl_Max)));
+            DungeonCombatController.instance.AddMoney((int)(MoneyBase * Mathf.Max(0f, 1.0f - lvl * exp_PJ_Lvl_Min / exp_PJ_Lvl_Max)));
         }
         else
         {

@@ -134,7 +134,7 @@ namespace Tests
             Play.Do("wait 4.5");
             Assert.Equal(hp, Hp(ranpu));
             Play.Do("wait 1");
-            Assert.Equal(Math.Min(hp * 1.2f, ranpu.Stats._VT), Hp(ranpu), 2);
+            Assert.Equal(Math.Min(hp + ranpu.Stats._VT * 0.2f, ranpu.Stats._VT), Hp(ranpu), 2);
             for (int i = 0; i < 4; i++)
             {
                 Game.RunUntil(() => ranpu.StopUpdate, 10);
