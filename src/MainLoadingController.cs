@@ -115,10 +115,11 @@ public class MainLoadingController : MonoBehaviour {
     }
 
     /// <summary>
-    /// Nothing is done after a failed login, so the lobby scene is not loaded from this path.
+    /// A failed login goes on to the lobby scene with the offline save loaded in SuccessGetTime.
     /// </summary>
     void FailLogin()
     {
         Debug.Log("FailLogin, hay que poner popup de avisar q los datos no se guardaran en online y podria perder al cambiar de mobile");
+        SceneManager.LoadScene("ProvesChin");
     }
 }

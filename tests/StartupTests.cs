@@ -22,7 +22,7 @@ namespace Tests
         }
 
         [Fact]
-        public void BootStaysWhenTheServerTimeOrTheSignInFails()
+        public void BootStaysWhenTheServerTimeFails_AFailedSignInGoesOnOffline()
         {
             Play.Start(serverUp: false);
             Play.Do("wait 3");
@@ -38,7 +38,7 @@ namespace Tests
                 Assert.Contains("SuccessGetTime", Play.Log);
                 Assert.Contains("FailLogin", Play.Log);
                 Assert.DoesNotContain("GPS: reading", Play.Log);
-                Assert.Equal("Boot", SceneManager.GetActiveScene().name);
+                Assert.Equal("ProvesChin", SceneManager.GetActiveScene().name);
                 // The offline save was loaded before the sign-in.
                 Assert.Equal(1, AppController.instance.PlayerStats._LVL);
                 Assert.Equal(2, AppController.instance._Inventory.Count);
