@@ -329,6 +329,9 @@ public class ShopCrateController : MonoBehaviour
             case 3:
                 GlowColor.startColor = new Color(0.8f, 0.3f, 0.8f, 0.2f);
                 break;
+            case 4:
+                GlowColor.startColor = new Color(1, 0.85f, 0.2f, 0.2f);
+                break;
         }
         GameObject ins = Instantiate(rarityRevealExplosion[rarityItems[num]], gemsSpawnPos[num].position, Quaternion.identity);
         Destroy(instantiatedGems[num]);

@@ -44,6 +44,8 @@ namespace Tests
                 Play.Do("click ShopCrate RevealReward " + i);
                 Assert.Equal(items[i]._Name, Play.Find("Icon" + i).GetComponent<Image>().sprite.name);
                 Assert.Equal(items[i]._Rarity, Play.Find("Item" + i).GetComponent<SpriteRenderer>().sprite.name);
+                // Each rarity's own glow, also after the last purchase's faded out.
+                Assert.Equal(0.2f, scc.items[i].transform.GetChild(1).GetComponent<ParticleSystem>().main.startColor.color.a);
             }
             Play.Do("click ShopCrate Continue", "wait 2");
             Assert.NotNull(Play.Find("ButtonBuy"));
@@ -105,6 +107,7 @@ namespace Tests
             Assert.All(bought, e => Assert.InRange(e._LVL, 1, 2));
             Assert.Contains(bought, e => e._LVL == 2);
             Assert.Contains(bought, e => e._Rarity == "Normal");
+            Assert.Contains(bought, e => e._Rarity == "Divine");
             for (int i = 2; i < bought.Count; i += 3) Assert.NotEqual("Normal", bought[i]._Rarity);
             Assert.Equal(0, App._MoneyTotal);
         }
