@@ -163,7 +163,7 @@ public class TavernScreen : MonoBehaviour
         speed /= 15;
     }
 
-    void FixedUpdate()
+    void Update()
     {
         if (Movement)
         {
@@ -256,7 +256,7 @@ public class TavernScreen : MonoBehaviour
     {
         // Tutorial steps advance one way only; each Once flag keeps its SetState from firing again
         // on later frames.
-        if (!PopUpScroll.gameObject.activeSelf || ListPages.Count == 0)
+        if (!PopUpScroll.gameObject.activeSelf || ListPages.Count == 0 || ActElement == null)
         {
 
             //setnext
@@ -353,7 +353,9 @@ public class TavernScreen : MonoBehaviour
     //Equipar una eleccion concreta
     public void EquipEspecific()
     {
-        EquipAnalytics(ActElement.IDObject);
+        // Closing the popup re-equips the item worn before (CloseButton): no equip is reported.
+        if (ActElement != ElementBeforeEquip)
+            EquipAnalytics(ActElement.IDObject);
 
         int typeElement = ActElement.GetTypeID();
 
@@ -428,7 +430,7 @@ public class TavernScreen : MonoBehaviour
         }
 
         EquipStats[0].text = ActElement._Name.ToUpper();
-        EquipStats[1].text = ActElement.GetType().ToString().ToUpper();
+        EquipStats[1].text = ActElement.GetElementType().ToUpper();
         EquipStats[2].text = ActElement._LVL.ToString();
         EquipStats[4].text = "DMG: " + ActElement.getDMG();
         EquipStats[5].text = "DEF: " + ActElement.getDEF();

@@ -73,6 +73,9 @@ namespace Tests
             Assert.True(Shown("HintStep1"));
             Play.Do("click TavernCanvas ShowEquipStats 5", "wait 1");
             Assert.True(Shown("HintStep2") && !Shown("HintStep1"));
+            Play.Do("click TavernCanvas CloseButton", "wait 1", "click TavernCanvas ShowEquipStats 5", "wait 1"); // closed and opened again
+            Assert.DoesNotContain("Exception", Play.Log);
+            Assert.True(Shown("HintStep2"));
             Play.Do("tap Slot1/ItemButton(Clone)");
             Assert.True(Shown("HintStep3"));
             Play.Do("click TavernCanvas EquipEspecific", "wait 1");
