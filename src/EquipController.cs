@@ -95,7 +95,7 @@ public class EquipController : MonoBehaviour {
         materials[0] =  mesh.GetComponent<MeshRenderer>().sharedMaterials[0];
         // Second material slot is copied only when the source mesh has one. The target array must
         // also have at least two slots.
-        if(mesh.GetComponent<MeshRenderer>().materials.Length>1){
+        if(mesh.GetComponent<MeshRenderer>().sharedMaterials.Length>1){
         materials[1] = mesh.GetComponent<MeshRenderer>().sharedMaterials[1];
         }
         Weapon.GetComponent<MeshRenderer>().materials  = materials;

@@ -26,13 +26,13 @@ public class Swinging : MonoBehaviour {
 		else
 			currentAngle = objectSwing.transform.rotation.eulerAngles.x;
 
-		// Flipping only the sign keeps the speed constant; the angle can overshoot by one frame's
-		// step before it reverses.
+		// Past a limit the velocity is turned back toward the range, keeping the speed; the angle
+		// can overshoot by one frame's step before it returns.
 		if (currentAngle >= MaxAngle)
-			Velocity = Velocity * -1.0f;
+			Velocity = -Mathf.Abs(Velocity);
 		
 		else if (currentAngle <= -MaxAngle)
-			Velocity = Velocity * -1.0f;
+			Velocity = Mathf.Abs(Velocity);
 		
 		
 		objectSwing.transform.Rotate(Velocity * Time.deltaTime,0,0);

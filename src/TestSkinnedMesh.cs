@@ -92,12 +92,12 @@ public class TestSkinnedMesh : MonoBehaviour {
     /// </summary>
     void newStart() {
 		mesh = NewSkin.sharedMesh;
+		// Mesh.vertices returns a copy: the new coordinates go into this one, which mesh2 takes.
+		Vector3[] vertices = mesh.vertices;
 		
         // Iterate over the bone weights of each vertex of the mesh
         for(int bw=0; bw<mesh.vertexCount; ++bw)
         {
-            // Mesh.vertices returns a copy, so the assignment back to mesh.vertices[bw] below does
-            // not change the mesh.
             Vector3 v = mesh.vertices[bw];
 
             // Add parent's world position to the vertex coordinates
@@ -131,6 +131,7 @@ public class TestSkinnedMesh : MonoBehaviour {
             }
 
             // Finally, iterate over
+            v = Vector3.zero;
             foreach(Bone b in balls)
             {
                 // Calculate coordinates of the new vertex in the world space, while applying bone's coordinates and affected weights
@@ -138,12 +139,12 @@ public class TestSkinnedMesh : MonoBehaviour {
             }
 
             // Save the newly calculated vertex coordinates
-            mesh.vertices[bw] = v;
+            vertices[bw] = v;
         }
 		Mesh mesh2 = new Mesh();
 		
 		mesh2.Clear();
-		mesh2.vertices = mesh.vertices;
+		mesh2.vertices = vertices;
 		mesh2.uv = mesh.uv;
 		mesh2.triangles = mesh.triangles;
 		mesh2.RecalculateBounds();
