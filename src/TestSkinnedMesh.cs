@@ -98,7 +98,7 @@ public class TestSkinnedMesh : MonoBehaviour {
         // Iterate over the bone weights of each vertex of the mesh
         for(int bw=0; bw<mesh.vertexCount; ++bw)
         {
-            Vector3 v = mesh.vertices[bw];
+            Vector3 v = vertices[bw];
 
             // Add parent's world position to the vertex coordinates
             v = transform.TransformPoint(v);
