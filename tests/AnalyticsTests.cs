@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Job 16: AnalyticsData's counters and the events FireBaseAnalyticsController sends.</summary>
+    /// <summary>AnalyticsData's counters and the events FireBaseAnalyticsController sends.</summary>
     public class AnalyticsTests
     {
         static object Param(string ev, string name)

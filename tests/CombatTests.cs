@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Jobs 7 and 8: swipe combat, blocks, full counters and combos.</summary>
+    /// <summary>Swipe combat, blocks, full counters and combos.</summary>
     public class CombatTests
     {
         /// <summary>Keeps each new value a reading takes, frame by frame.</summary>

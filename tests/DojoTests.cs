@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Job 14: the dojo.</summary>
+    /// <summary>The dojo.</summary>
     public class DojoTests
     {
         static AppController App { get { return AppController.instance; } }

@@ -57,7 +57,7 @@ namespace Tests
         }
     }
 
-    /// <summary>Job 11: drops of enemies and chests.</summary>
+    /// <summary>Drops of enemies and chests.</summary>
     public class DropTests
     {
         [Fact]

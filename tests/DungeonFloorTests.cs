@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Job 6: the floor built from the dungeon model, the minimap and moving between rooms.</summary>
+    /// <summary>The floor built from the dungeon model, the minimap and moving between rooms.</summary>
     public class DungeonFloorTests
     {
         static Dungeon D { get { return DungeonController.instance.currentDungeon; } }

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Jobs 2 and 3: the map of dungeons and entering a dungeon.</summary>
+    /// <summary>The map of dungeons and entering a dungeon.</summary>
     public class LobbyTests
     {
         static MapMarker[] Markers()

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Job 12: potions on the bar and the shopkeeper.</summary>
+    /// <summary>Potions on the bar and the shopkeeper.</summary>
     public class PotionTests
     {
         static AppController App => AppController.instance;

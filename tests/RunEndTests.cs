@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Job 13: the end of a floor and of a run, and the loot screen of each end.</summary>
+    /// <summary>The end of a floor and of a run, and the loot screen of each end.</summary>
     public class RunEndTests
     {
         static AppController App => AppController.instance;

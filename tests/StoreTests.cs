@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Job 5: the store.</summary>
+    /// <summary>The store.</summary>
     public class StoreTests
     {
         static AppController App { get { return AppController.instance; } }

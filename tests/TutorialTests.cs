@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Job 15: the tutorial from the first start to the full-counter training.</summary>
+    /// <summary>The tutorial from the first start to the full-counter training.</summary>
     public class TutorialTests
     {
         static AppController App { get { return AppController.instance; } }
