@@ -123,12 +123,12 @@ public class CanvasDungeonController : MonoBehaviour {
         {
             // Integer division: elements 0–7 go to page 0 and 8–15 to page 1, each into child slot
             // i % 8.
-            int value = (int)Mathf.Floor(i/8);
+            int pageIndex = (int)Mathf.Floor(i/8);
 
            
                 GameObject ButtonTemp = Instantiate(ElementButton); // create the button
-                ButtonTemp.transform.parent = ListPages[value].transform.GetChild(i % 8); //Add the button as a child of the content
-                ButtonTemp.transform.position = ListPages[value].transform.GetChild(i % 8).position;
+                ButtonTemp.transform.parent = ListPages[pageIndex].transform.GetChild(i % 8); //Add the button as a child of the content
+                ButtonTemp.transform.position = ListPages[pageIndex].transform.GetChild(i % 8).position;
                 ButtonTemp.transform.localScale = new Vector3(1, 1, 1);
 
 

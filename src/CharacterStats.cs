@@ -241,8 +241,8 @@ public class CharacterStats : Stats {
         _CRRHP = _VT * percent;
     }
 
-	public void SetCurrentHP(float dmg){
-		_CRRHP = dmg;
+	public void SetCurrentHP(float hp){
+		_CRRHP = hp;
 	}
 
 	public bool CalculateCurrentHP(float dmg, int type){
@@ -376,18 +376,18 @@ public class CharacterStats : Stats {
 		
 		// Blocked damage multiplier falls as defence rises against attack and is clamped to 0 to
 		// 0.75; defence 100 against attack 200 gives 1.25, clamped to 0.75.
-		float a = 2 - ((getCalculateDEF() * 0.75f) / (ATEnemy/2f));
+		float blockMultiplier = 2 - ((getCalculateDEF() * 0.75f) / (ATEnemy/2f));
 
-        if (a < 0) {
-			a = 0;
+        if (blockMultiplier < 0) {
+			blockMultiplier = 0;
 		}
 
-		if(a > 0.75f)
+		if(blockMultiplier > 0.75f)
         {
-			a = 0.75f;
+			blockMultiplier = 0.75f;
 		}
 
-		return a * realDmg;
+		return blockMultiplier * realDmg;
 	}
 		
 	public int getLVL(){
@@ -512,19 +512,19 @@ public class CharacterStats : Stats {
         ExtraFullCounter = ext;
     }
 
-    public void ModifyStats(float stats)
+    public void ModifyStats(float growth)
     {
         // Each stat grows by the given fraction, truncated; 0.5 turns 30 into 45, and current HP
         // is refilled to the new maximum.
-        _STR = (int)(_STR * stats) + _STR;
-        _VT = (int)(_VT * stats) + _VT;
-        _DEF = (int)(_DEF * stats) + _DEF;
+        _STR = (int)(_STR * growth) + _STR;
+        _VT = (int)(_VT * growth) + _VT;
+        _DEF = (int)(_DEF * growth) + _DEF;
         _ARMDEF = _DEF;
-        _PR = (int)(_PR * stats) + _PR;
-        _AG = (int)(_AG * stats) + _AG;
-        _LCK = (int)(_LCK * stats) + _LCK;
-        _EV = (int)(_EV * stats) + _EV;
-        _MC = (int)(_MC * stats) + _MC;
+        _PR = (int)(_PR * growth) + _PR;
+        _AG = (int)(_AG * growth) + _AG;
+        _LCK = (int)(_LCK * growth) + _LCK;
+        _EV = (int)(_EV * growth) + _EV;
+        _MC = (int)(_MC * growth) + _MC;
         _CRRHP = _VT;
     }
 

@@ -112,9 +112,9 @@ public class ChestController : MonoBehaviour {
     void ChangeMaterialPotion()
     {
         InvokeObjects();
-        Material mat2;
-        mat2 = (Material)UnityEngine.Object.Instantiate(Resources.Load("Objects/" + NamePotion, typeof(Material)));
-        Potion.GetComponent<MeshRenderer>().sharedMaterial = mat2;
+        Material potionMaterial;
+        potionMaterial = (Material)UnityEngine.Object.Instantiate(Resources.Load("Objects/" + NamePotion, typeof(Material)));
+        Potion.GetComponent<MeshRenderer>().sharedMaterial = potionMaterial;
         UnityEngine.Object.Instantiate(Potion, new Vector3(InvokePosition.x, InvokePosition.y + 1.0f, InvokePosition.z), Quaternion.identity);
     }
 
@@ -186,11 +186,11 @@ public class ChestController : MonoBehaviour {
     IEnumerator DropCoins(int coin, DropElementType type)
     {
         yield return new WaitForSeconds(0.05f);
-        GameObject g = Resources.Load<GameObject>("Objects/Coins");
+        GameObject coinPrefab = Resources.Load<GameObject>("Objects/Coins");
         float randomx = Random.Range(-0.5f, 0.5f);
         float randomy = Random.Range(-0.5f, 0.5f);
         // The random x offset is also added to y, so height and horizontal spread are linked.
-        UnityEngine.Object.Instantiate(g, new Vector3(InvokePosition.x + randomx, InvokePosition.y + 2.0f + randomx, InvokePosition.z + randomy), Quaternion.identity);
+        UnityEngine.Object.Instantiate(coinPrefab, new Vector3(InvokePosition.x + randomx, InvokePosition.y + 2.0f + randomx, InvokePosition.z + randomy), Quaternion.identity);
         if (coin != 0)
         {
             coin--;
@@ -270,11 +270,11 @@ public class ChestController : MonoBehaviour {
             {
                 for (int j = 0; j < _SpawnablesList[i].Spawnables.Length; j++)
                 {
-                    ObjectsSpawnables o = new ObjectsSpawnables();
-                    o.Level = _SpawnablesList[i].Level;
-                    o.Set = _SpawnablesList[i].Set;
-                    o.Spawnable = _SpawnablesList[i].Spawnables[j];
-                    _ObjectsSpawnables.Add(o);
+                    ObjectsSpawnables spawnable = new ObjectsSpawnables();
+                    spawnable.Level = _SpawnablesList[i].Level;
+                    spawnable.Set = _SpawnablesList[i].Set;
+                    spawnable.Spawnable = _SpawnablesList[i].Spawnables[j];
+                    _ObjectsSpawnables.Add(spawnable);
                 }
             }
         }
@@ -371,16 +371,16 @@ public class ChestController : MonoBehaviour {
                 break;
 
             case "Trousers":
-                Trouser T = new Trouser();
-                T._Rarity = rarity;
-                T.SET = _ObjectFinalSpawn.Set;
-                T._LVL = _ObjectFinalSpawn.Level;
-                T.IDObject = Database.instance.RandomObjectBySET("trousers", T.SET);
-                T = AssignEquipementStats<Trouser>(T, rarity);
-                T._Name = Database.instance.GetName(T.IDObject, "trousers");
-                T.ID = AppController.instance.IDObject;
+                Trouser Trouser = new Trouser();
+                Trouser._Rarity = rarity;
+                Trouser.SET = _ObjectFinalSpawn.Set;
+                Trouser._LVL = _ObjectFinalSpawn.Level;
+                Trouser.IDObject = Database.instance.RandomObjectBySET("trousers", Trouser.SET);
+                Trouser = AssignEquipementStats<Trouser>(Trouser, rarity);
+                Trouser._Name = Database.instance.GetName(Trouser.IDObject, "trousers");
+                Trouser.ID = AppController.instance.IDObject;
                 AppController.instance.IDObject++;
-                AppController.instance._DropedElements.Add(T);
+                AppController.instance._DropedElements.Add(Trouser);
                 break;
 
 
@@ -498,32 +498,32 @@ public class ChestController : MonoBehaviour {
     /// </summary>
     void InvokePotions(string type)
     {
-        EquipableObject obj = new EquipableObject();
+        EquipableObject potion = new EquipableObject();
 
-        obj._function = "CureObject";
+        potion._function = "CureObject";
 
         switch (type)
         {
             case "Little":
-                obj._Name = "Potion";
-                obj.PW = 15;
+                potion._Name = "Potion";
+                potion.PW = 15;
                 break;
             case "Medium":
-                obj._Name = "UltraPotion";
-                obj.PW = 40;
+                potion._Name = "UltraPotion";
+                potion.PW = 40;
                 break;
             case "High":
-                obj._Name = "HiperPotion";
-                obj.PW = 80;
+                potion._Name = "HiperPotion";
+                potion.PW = 80;
                 break;
         }
 
         // Each potion gets a unique ID from the global counter, used later to remove it from
         // InventoryPotions.
-        obj.IDObject = AppController.instance.IDPotion;
+        potion.IDObject = AppController.instance.IDPotion;
         AppController.instance.IDPotion++;
-        ObjectManager.instance.AddObject(obj);
-        NamePotion = obj._Name;
+        ObjectManager.instance.AddObject(potion);
+        NamePotion = potion._Name;
     }
 
 

@@ -130,13 +130,13 @@ public class CombatGameController : MonoBehaviour
     }
     /// <summary>
     /// Marks the post phase, which blocks CanUseObject until CooldownEndCombo clears it, then opens
-    /// the swipe window for numb seconds.
+    /// the swipe window for the given seconds.
     /// </summary>
-    public void InitComboSystem(float numb)
+    public void InitComboSystem(float seconds)
     {
         instance.isInPost = true;
         _currentEnemy.GetComponent<Enemy>().InitComboEffect();
-        CSystem.InitCombo(numb);
+        CSystem.InitCombo(seconds);
     }
     public void BreakCombo()
     {
@@ -153,9 +153,9 @@ public class CombatGameController : MonoBehaviour
     /// <summary>
     /// Exactly one of the two main cameras is left active in either branch.
     /// </summary>
-    public void ActivatePostProcessing(bool boolea)
+    public void ActivatePostProcessing(bool active)
     {
-        if (boolea)
+        if (active)
         {
             _MainCamera.SetActive(false);
             _MainCameraPostProcesingActive.SetActive(true);
@@ -170,14 +170,14 @@ public class CombatGameController : MonoBehaviour
     /// Swaps between the particle camera and the main camera; the post-processing camera is left as
     /// it is.
     /// </summary>
-    public void ActiveParticleCamera(bool boolea)
+    public void ActiveParticleCamera(bool active)
     {
-        _MainCameraParticle.SetActive(boolea);
-        _MainCamera.SetActive(!boolea);
+        _MainCameraParticle.SetActive(active);
+        _MainCamera.SetActive(!active);
     }
-    public void setActiveCombo(bool boolea)
+    public void setActiveCombo(bool active)
     {
-        _CombatActive = boolea;
+        _CombatActive = active;
     }
     public bool getActive()
     {
@@ -187,9 +187,9 @@ public class CombatGameController : MonoBehaviour
     {
         return _CanAttack;
     }
-    public void setCantAttack(bool boolean)
+    public void setCantAttack(bool canAttack)
     {
-        _CanAttack = boolean;
+        _CanAttack = canAttack;
     }
     public void UpdateUI()
     {
@@ -199,9 +199,9 @@ public class CombatGameController : MonoBehaviour
     {
         return isInBattle;
     }
-    public void SetIsinBattle(bool boolean)
+    public void SetIsinBattle(bool inBattle)
     {
-        isInBattle = boolean;
+        isInBattle = inBattle;
     }
     public void RestartBattle()
     {
@@ -211,9 +211,9 @@ public class CombatGameController : MonoBehaviour
     {
         return isinDmgCombo;
     }
-    public void setDmgCombo(bool boolean)
+    public void setDmgCombo(bool inDmgCombo)
     {
-        isinDmgCombo = boolean;
+        isinDmgCombo = inDmgCombo;
     }
     public void AddEXP(int exp)
     {
@@ -354,7 +354,7 @@ public class CombatGameController : MonoBehaviour
     }
     /// <summary>
     /// Runs 1.5 s after CheckIsRoomBoss. On a boss room that is not the last floor in floor_list,
-    /// the player is asked about the final floor; on the last floor the dungeon ends as Winner (2).
+    /// the player is asked about the final floor; on the last floor the dungeon ends as Winner.
     /// </summary>
     private void CooldownCheckisBoss()
     {

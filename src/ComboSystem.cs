@@ -170,7 +170,7 @@ public class ComboSystem : MonoBehaviour
     }
     private bool CheckCombo(SwipeDirection _SwipeDirection)
     {
-        bool finish = false;
+        bool matched = false;
         for (int b = 0; b < _numberCombos; b++)
         {
             // Combos that are shorter than the current position are skipped without being broken.
@@ -178,7 +178,7 @@ public class ComboSystem : MonoBehaviour
             {
                 if (_ComboList[b]._Combo[_positionCombo] == _SwipeDirection)
                 {
-                    finish = true;
+                    matched = true;
                 }                
                 else
                 {
@@ -186,7 +186,7 @@ public class ComboSystem : MonoBehaviour
                 }
             }
         }
-        if (finish)
+        if (matched)
         {
             return true;
         }
@@ -224,9 +224,9 @@ public class ComboSystem : MonoBehaviour
         }
         return (present > 0);
     }
-    public void FadeBlack(bool boolean)
+    public void FadeBlack(bool fadeIn)
     {
-        if (boolean)
+        if (fadeIn)
         {
             StartCoroutine(FadeFunction(0, 1, 0.35f));
         }
@@ -235,9 +235,9 @@ public class ComboSystem : MonoBehaviour
             StartCoroutine(FadeFunction(1, 0, 0.35f));
         }
     }
-    private void FadeCombo(bool boolean)
+    private void FadeCombo(bool fadeIn)
     {
-        if (boolean)
+        if (fadeIn)
         {
             StartCoroutine(FadeFunction(0.7f, 1, 0.15f));
         }

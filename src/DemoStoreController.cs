@@ -124,8 +124,8 @@ public class DemoStoreController : MonoBehaviour {
 		return ProbabilityInvokeChest > r;
 	}
 
-	public void SEtProbabilityChest(int num){
-		ProbabilityInvokeChest = num;
+	public void SEtProbabilityChest(int percent){
+		ProbabilityInvokeChest = percent;
 	}
 
 	public void DropElements(Vector3 position){

@@ -29,11 +29,11 @@ public class DialogueMaster : MonoBehaviour {
             DungeonCombatController.instance._Money -= DS.GetPriceObject(name);
             // Adding zero only refreshes the money display after the direct subtraction.
             DungeonCombatController.instance.AddMoney(0);
-            EquipableObject O = new EquipableObject();
-            O._Name = name;
-            O.PW = DS.GetPowerObject(name);
-            O.IDObject = AppController.instance.IDPotion++;
-            ObjectManager.instance.AddObject(O);
+            EquipableObject potion = new EquipableObject();
+            potion._Name = name;
+            potion.PW = DS.GetPowerObject(name);
+            potion.IDObject = AppController.instance.IDPotion++;
+            ObjectManager.instance.AddObject(potion);
             CombatGameController.instance.OnceShoopKeeper = true;
         }
         Exit();

@@ -229,7 +229,7 @@ public class DungeonCombatController : MonoBehaviour
     public void InstantiateNPC(string name)
     {
 
-        GameObject enemy = Instantiate(Resources.Load<GameObject>(name)
+        GameObject npc = Instantiate(Resources.Load<GameObject>(name)
                         , _spawnEnemyPosition.position
                         , Resources.Load<GameObject>(name).transform.rotation);
         // NPCs are not registered as enemies. Only an action is added.

@@ -134,13 +134,13 @@ public class DungeonController : MonoBehaviour
 
             _EnemiesF[i].floor = i;
             _bossF[i].floor = i;
-            int a = 0;
+            int enemyIndex = 0;
             for (int x = 0; x < Database.instance.dungeonModel.floor_list[i].enemies.Count; x++)
             {
                 if (!Database.instance.dungeonModel.floor_list[i].enemies[x].is_boss)
                 {
-                    _EnemiesF[i].Enemies[a] = Database.instance.dungeonModel.floor_list[i].enemies[x].asset_name;
-                    a++;
+                    _EnemiesF[i].Enemies[enemyIndex] = Database.instance.dungeonModel.floor_list[i].enemies[x].asset_name;
+                    enemyIndex++;
                 }
                 else
                 {
@@ -165,11 +165,11 @@ public class DungeonController : MonoBehaviour
     {
         // Copies only the current floor's regular enemies; enemy rooms pick their element at
         // random from this array.
-        int a = AppController.instance._DInf._Floor;
-        Enemies = new string[_EnemiesF[a].Enemies.Length];
+        int floor = AppController.instance._DInf._Floor;
+        Enemies = new string[_EnemiesF[floor].Enemies.Length];
         for (int y = 0; y < Enemies.Length; y++)
         {
-            Enemies[y] = _EnemiesF[a].Enemies[y];
+            Enemies[y] = _EnemiesF[floor].Enemies[y];
 
         }
     }
@@ -377,8 +377,8 @@ public class DungeonController : MonoBehaviour
     void CreateRoomsRandomsAdjecentsPosition()
     {
         //Tomamos dos numeros aleatorios, el y numero de progenitor con los cuales generaremos cuartos
-        int RoomSize = Random.Range(currentDungeon.currentRoomSize - (int)Mathf.Floor(currentDungeon.currentRoomSize / 2), currentDungeon.currentRoomSize);
-        DungeonRoom _Fathers = currentDungeon.roomList[RoomSize];
+        int parentIndex = Random.Range(currentDungeon.currentRoomSize - (int)Mathf.Floor(currentDungeon.currentRoomSize / 2), currentDungeon.currentRoomSize);
+        DungeonRoom _Fathers = currentDungeon.roomList[parentIndex];
         bool[] validAdjRom = new bool[4];
         for (int i = 0; i < 4; i++)
         {
@@ -710,11 +710,11 @@ public class DungeonController : MonoBehaviour
             CombatGameController.instance.UIDectector.EnableInputFunction(true);
         }
     }
-    public void ShowMiniMap(bool boolean)
+    public void ShowMiniMap(bool show)
     {
         // Both animator flags are set each time, so one of Activate or Desactivate is always true
         // and the other false.
-        if (boolean) {
+        if (show) {
             _MiniMap.GetComponent<Animator>().SetBool("Desactivate", false);
             _MiniMap.GetComponent<Animator>().SetBool("Activate", true);
             // The attack cooldown HUD is hidden while the minimap is shown.

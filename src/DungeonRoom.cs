@@ -8,7 +8,7 @@ public class DungeonRoom : MonoBehaviour {
 
 	public int id = 0;
 	public Transform[] transformList;
-    private DungeonDoor[] dungeonRoomsList;
+    private DungeonDoor[] doorList;
 
     public DungeonDoor dungeonDoorPrefabVertical;
     public DungeonDoor dungeonDoorPrefabHorizontal;
@@ -23,7 +23,7 @@ public class DungeonRoom : MonoBehaviour {
     void Awake() {
         // Sized 4 to match the four door sides; CreateRoom indexes it by the enum value, so the
         // enum must stay within 0..3.
-        dungeonRoomsList = new DungeonDoor[4];
+        doorList = new DungeonDoor[4];
     }
 	// Use this for initialization
 	void Start () {
@@ -48,29 +48,29 @@ public class DungeonRoom : MonoBehaviour {
 	public void CreateRoom(RoomTransformEnum roomTrans) {
 		switch (roomTrans) {
 			case RoomTransformEnum.TOP_TRANS:
-                DungeonDoor g = Instantiate(dungeonDoorPrefabVertical, transformList[(int)roomTrans].position, Quaternion.identity);
+                DungeonDoor topDoor = Instantiate(dungeonDoorPrefabVertical, transformList[(int)roomTrans].position, Quaternion.identity);
                 // Parenting to the room makes the door move and get destroyed with it.
-                g.transform.parent = this.transform;
+                topDoor.transform.parent = this.transform;
 
-                dungeonRoomsList[(int)roomTrans] = g;
+                doorList[(int)roomTrans] = topDoor;
                 break;
 			case RoomTransformEnum.LEFT_TRANS:
-                DungeonDoor g2 = Instantiate(dungeonDoorPrefabHorizontal, transformList[(int)roomTrans].position, Quaternion.identity);
-                g2.transform.parent = this.transform;
+                DungeonDoor leftDoor = Instantiate(dungeonDoorPrefabHorizontal, transformList[(int)roomTrans].position, Quaternion.identity);
+                leftDoor.transform.parent = this.transform;
 
-                dungeonRoomsList[(int)roomTrans] = g2;
+                doorList[(int)roomTrans] = leftDoor;
                 break;
 			case RoomTransformEnum.RIGHT_TRANS:
-                DungeonDoor g3 = Instantiate(dungeonDoorPrefabHorizontal, transformList[(int)roomTrans].position, Quaternion.identity);
-                g3.transform.parent = this.transform;
+                DungeonDoor rightDoor = Instantiate(dungeonDoorPrefabHorizontal, transformList[(int)roomTrans].position, Quaternion.identity);
+                rightDoor.transform.parent = this.transform;
 
-                dungeonRoomsList[(int)roomTrans] = g3;
+                doorList[(int)roomTrans] = rightDoor;
                 break;
 			case RoomTransformEnum.BOTTOM_TRANS:
-                DungeonDoor g4 = Instantiate(dungeonDoorPrefabVertical, transformList[(int)roomTrans].position, Quaternion.identity);
-                g4.transform.parent = this.transform;
+                DungeonDoor bottomDoor = Instantiate(dungeonDoorPrefabVertical, transformList[(int)roomTrans].position, Quaternion.identity);
+                bottomDoor.transform.parent = this.transform;
 
-                dungeonRoomsList[(int)roomTrans] = g4;
+                doorList[(int)roomTrans] = bottomDoor;
                 break;
 		
 		}

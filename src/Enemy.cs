@@ -283,24 +283,24 @@ public class Enemy : Character
 
     protected virtual void ChangeColorDificulty()
     {
-        Material color = Instantiate(Resources.Load("EnemiesMaterial/" + NameEnemy + "/" + Dificulty.ToString(), typeof(Material))) as Material;
-        Skeleton.GetComponent<SkinnedMeshRenderer>().sharedMaterial = color;
+        Material material = Instantiate(Resources.Load("EnemiesMaterial/" + NameEnemy + "/" + Dificulty.ToString(), typeof(Material))) as Material;
+        Skeleton.GetComponent<SkinnedMeshRenderer>().sharedMaterial = material;
     }
 
     protected virtual void AddEXP()
     {
-        float result = AppController.instance.PlayerStats._LVL - Stats._LVL;
+        float levelGap = AppController.instance.PlayerStats._LVL - Stats._LVL;
         float Mult = 1f;
         float Divider = 10;
-        if (result >= 0)
+        if (levelGap >= 0)
         {
-            CombatGameController.instance.AddEXP((int)(30f * Mathf.Max(0f, 1 - result*Mult/Divider)));
-            DungeonCombatController.instance.AddMoney((int)(MoneyBase * Mathf.Max(0f, 1f - result * Mult/Divider)));
+            CombatGameController.instance.AddEXP((int)(30f * Mathf.Max(0f, 1 - levelGap*Mult/Divider)));
+            DungeonCombatController.instance.AddMoney((int)(MoneyBase * Mathf.Max(0f, 1f - levelGap * Mult/Divider)));
         }
         else
         {
-            CombatGameController.instance.AddEXP((int)(30f *(1 + result*-1 * Mult/Divider)));
-            DungeonCombatController.instance.AddMoney((int)(MoneyBase * (1f + result * -1 * Mult/Divider)));
+            CombatGameController.instance.AddEXP((int)(30f *(1 + levelGap*-1 * Mult/Divider)));
+            DungeonCombatController.instance.AddMoney((int)(MoneyBase * (1f + levelGap * -1 * Mult/Divider)));
         }
     }
 

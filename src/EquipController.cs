@@ -45,7 +45,7 @@ public class EquipController : MonoBehaviour {
     {
         int pos = ObtainPosition(Type,SET);
         UnEquip(Type);
-        if (Type == 1)
+        if (Type == (int)EquipType.Helmet)
             Hair.SetActive(false);
         Elements[Type] = Equip(pos);
     }
@@ -56,20 +56,20 @@ public class EquipController : MonoBehaviour {
     public void EquipWeapon()
     {
         Weapon.SetActive(true);
-        GameObject mesh = Instantiate(Resources.Load("Armory/Weapon/" + AppController.instance._Elements[5]._Name + "/Weapon", typeof(GameObject))) as GameObject;
-        Weapon.GetComponent<MeshFilter>().sharedMesh = mesh.GetComponent<MeshFilter>().sharedMesh;
+        GameObject weaponSource = Instantiate(Resources.Load("Armory/Weapon/" + AppController.instance._Elements[(int)EquipType.Weapon]._Name + "/Weapon", typeof(GameObject))) as GameObject;
+        Weapon.GetComponent<MeshFilter>().sharedMesh = weaponSource.GetComponent<MeshFilter>().sharedMesh;
         
-        Weapon.GetComponent<MeshRenderer>().sharedMaterial = mesh.GetComponent<MeshRenderer>().sharedMaterial;
-        Destroy(mesh);
+        Weapon.GetComponent<MeshRenderer>().sharedMaterial = weaponSource.GetComponent<MeshRenderer>().sharedMaterial;
+        Destroy(weaponSource);
         Sheath.SetActive(true);
-        GameObject mesh2 = Instantiate(Resources.Load("Armory/Weapon/" + AppController.instance._Elements[5]._Name + "/Sheath", typeof(GameObject))) as GameObject;
-        Sheath.GetComponent<MeshFilter>().sharedMesh = mesh2.GetComponent<MeshFilter>().sharedMesh;
+        GameObject sheathSource = Instantiate(Resources.Load("Armory/Weapon/" + AppController.instance._Elements[(int)EquipType.Weapon]._Name + "/Sheath", typeof(GameObject))) as GameObject;
+        Sheath.GetComponent<MeshFilter>().sharedMesh = sheathSource.GetComponent<MeshFilter>().sharedMesh;
         // Only material slot 0 of the sheath is replaced, so any other slots keep their current
         // materials.
         Material[] materials = Sheath.GetComponent<MeshRenderer>().materials;
-        materials[0] = mesh2.GetComponent<MeshRenderer>().sharedMaterials[0];
+        materials[0] = sheathSource.GetComponent<MeshRenderer>().sharedMaterials[0];
         Sheath.GetComponent<MeshRenderer>().materials = materials;
-        Destroy(mesh2);
+        Destroy(sheathSource);
     }
     public void PreviewElement(Element _element)
     {
@@ -89,24 +89,24 @@ public class EquipController : MonoBehaviour {
     }
     void PreviewWeapon(string name) {
         Weapon.SetActive(true);
-        GameObject mesh = Instantiate(Resources.Load("Armory/Weapon/" + name + "/Weapon", typeof(GameObject))) as GameObject;
-        Weapon.GetComponent<MeshFilter>().sharedMesh = mesh.GetComponent<MeshFilter>().sharedMesh;
+        GameObject weaponSource = Instantiate(Resources.Load("Armory/Weapon/" + name + "/Weapon", typeof(GameObject))) as GameObject;
+        Weapon.GetComponent<MeshFilter>().sharedMesh = weaponSource.GetComponent<MeshFilter>().sharedMesh;
         Material[] materials = Weapon.GetComponent<MeshRenderer>().materials;
-        materials[0] =  mesh.GetComponent<MeshRenderer>().sharedMaterials[0];
+        materials[0] =  weaponSource.GetComponent<MeshRenderer>().sharedMaterials[0];
         // Second material slot is copied only when the source mesh has one. The target array must
         // also have at least two slots.
-        if(mesh.GetComponent<MeshRenderer>().sharedMaterials.Length>1){
-        materials[1] = mesh.GetComponent<MeshRenderer>().sharedMaterials[1];
+        if(weaponSource.GetComponent<MeshRenderer>().sharedMaterials.Length>1){
+        materials[1] = weaponSource.GetComponent<MeshRenderer>().sharedMaterials[1];
         }
         Weapon.GetComponent<MeshRenderer>().materials  = materials;
-        Destroy(mesh);
+        Destroy(weaponSource);
         Sheath.SetActive(true);
-        GameObject mesh2 = Instantiate(Resources.Load("Armory/Weapon/" + name + "/Sheath", typeof(GameObject))) as GameObject;
-        Sheath.GetComponent<MeshFilter>().sharedMesh = mesh2.GetComponent<MeshFilter>().sharedMesh;
-        Material[] materials2 = Sheath.GetComponent<MeshRenderer>().materials;
-        materials2[0] = mesh2.GetComponent<MeshRenderer>().sharedMaterials[0];
-        Sheath.GetComponent<MeshRenderer>().materials = materials2;
-        Destroy(mesh2);
+        GameObject sheathSource = Instantiate(Resources.Load("Armory/Weapon/" + name + "/Sheath", typeof(GameObject))) as GameObject;
+        Sheath.GetComponent<MeshFilter>().sharedMesh = sheathSource.GetComponent<MeshFilter>().sharedMesh;
+        Material[] sheathMaterials = Sheath.GetComponent<MeshRenderer>().materials;
+        sheathMaterials[0] = sheathSource.GetComponent<MeshRenderer>().sharedMaterials[0];
+        Sheath.GetComponent<MeshRenderer>().materials = sheathMaterials;
+        Destroy(sheathSource);
     }
     /// <summary>
     /// Example: type 2, SET 3 looks for ID 23. With no match it returns 0, which silently equips
@@ -144,12 +144,12 @@ public class EquipController : MonoBehaviour {
     /// </summary>
     public void UnEquip(int equipementType)
     {
-        if (equipementType != 5)
+        if (equipementType != (int)EquipType.Weapon)
         {
             if (Elements[equipementType] == null)
                 return;
             Destroy(Elements[equipementType]);
-            if (equipementType == 1)
+            if (equipementType == (int)EquipType.Helmet)
                 Hair.SetActive(true);
         }
         else
@@ -179,7 +179,7 @@ public class EquipController : MonoBehaviour {
     /// </summary>
     public void ChangeMaterialArmour(int Type,string typename,string name,int SET)
     {
-        Material index = Instantiate(Resources.Load("Armory/" + typename + "/SET" + SET.ToString() + "/" + name, typeof(Material))) as Material;
-        Elements[Type].GetComponent<SkinnedMeshRenderer>().sharedMaterial = index;
+        Material material = Instantiate(Resources.Load("Armory/" + typename + "/SET" + SET.ToString() + "/" + name, typeof(Material))) as Material;
+        Elements[Type].GetComponent<SkinnedMeshRenderer>().sharedMaterial = material;
     }
 }

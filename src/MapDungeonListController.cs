@@ -113,13 +113,13 @@ public class MapDungeonListController : MonoBehaviour {
         mapMarkerList[pos].gameObject.SetActive(false);
     }
     /// <summary>
-    /// pos is a dungeon id, not an array index; every marker with that id is shown.
+    /// Takes a dungeon id, not an array index; every marker with that id is shown.
     /// </summary>
-    public void ShowMapMarker(int pos)
+    public void ShowMapMarker(int idDungeon)
     {
         for (int i = 0; i < mapMarkerList.Length; i++)
         {
-            if (mapMarkerList[i].idDungeon == pos)
+            if (mapMarkerList[i].idDungeon == idDungeon)
             {
                 mapMarkerList[i].gameObject.SetActive(true);
             }

@@ -89,9 +89,9 @@ public class PayaSako : Enemy
         StopUpdate = false;
     }
 
-    public void SetWeak(bool boolean)
+    public void SetWeak(bool weak)
     {
-        Weak = boolean;
+        Weak = weak;
     }
     public void SetWeakTrue()
     {

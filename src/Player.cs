@@ -756,7 +756,7 @@ public class Player : Character
 
     private bool BlockNormal(float dmg, int type)
     {
-        bool muerte = false;
+        bool damageTaken = false;
         GetComponent<Animator>().speed = 1f;
         if (dmg > 0)
         {
@@ -770,7 +770,7 @@ public class Player : Character
                 {
                 }
                 PaintDamage(-calculate, false);
-                    muerte = true;
+                    damageTaken = true;
                 CheckisDead();
             }
         }
@@ -779,7 +779,7 @@ public class Player : Character
         AddBonusBlocking();
 
         // Returns false when any damage got through the block.
-        if (muerte)
+        if (damageTaken)
             return false;
         return true;
     }

@@ -82,10 +82,10 @@ public class PoleStick : Enemy
         {
             CilinderParts[positionCilinder].GetComponent<Rigidbody>().isKinematic = false;
             CilinderParts[positionCilinder].GetComponent<Rigidbody>().AddForce(new Vector3(450f * mult, 450f * mult, 0));
-            float rand = Random.Range(50f, 300f);
-            CilinderParts[positionCilinder].GetComponent<Rigidbody>().AddExplosionForce(rand * mult, transform.position, 5000);
-            float rand2 = Random.Range(20f, 120f);
-            CilinderParts[positionCilinder].GetComponent<Rigidbody>().AddTorque(new Vector3(rand2 * mult, 0, 0));
+            float randExplosion = Random.Range(50f, 300f);
+            CilinderParts[positionCilinder].GetComponent<Rigidbody>().AddExplosionForce(randExplosion * mult, transform.position, 5000);
+            float randTorque = Random.Range(20f, 120f);
+            CilinderParts[positionCilinder].GetComponent<Rigidbody>().AddTorque(new Vector3(randTorque * mult, 0, 0));
             positionCilinder++;
         }
     }

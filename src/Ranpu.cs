@@ -29,9 +29,9 @@ public class Ranpu : Enemy {
         {
             // Range(0, 100) gives 0 to 99, so at 100 it always attacks and at 50 about half the
             // turns are Bright.
-            int num = Random.Range(0, 100);
+            int roll = Random.Range(0, 100);
 
-            if (num < probabilityAttack)
+            if (roll < probabilityAttack)
             {
                 AddAttack();
             }

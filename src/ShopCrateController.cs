@@ -254,7 +254,7 @@ public class ShopCrateController : MonoBehaviour
     {
         instantiatedGems[itemShowCounter] = Instantiate(rarityGems[rarityItems[itemShowCounter]], gemsSpawnPos[itemShowCounter].position, Quaternion.identity);
         instantiatedGems[itemShowCounter].transform.rotation = gemsSpawnPos[itemShowCounter].rotation;
-        GameObject ins = Instantiate(rarityRevealExplosion[rarityItems[itemShowCounter]], gemsSpawnPos[itemShowCounter].position, Quaternion.identity);
+        Instantiate(rarityRevealExplosion[rarityItems[itemShowCounter]], gemsSpawnPos[itemShowCounter].position, Quaternion.identity);
         revealItemsBT[itemShowCounter].SetActive(true);
         itemShowCounter += 1;
     }
@@ -305,17 +305,17 @@ public class ShopCrateController : MonoBehaviour
     }
 
     /// <summary>
-    /// num is the reward slot 0..2 tied to revealItemsBT; Continue appears only once all three are
+    /// slot is the reward slot 0..2 tied to revealItemsBT; Continue appears only once all three are
     /// revealed.
     /// </summary>
-    public void RevealReward(int num)
+    public void RevealReward(int slot)
     {
-        items[num].gameObject.SetActive(true);
-        icons[num].gameObject.SetActive(true);
-        icons[num].gameObject.GetComponent<Animator>().Play("FadeIn", -1, 0);
-        items[num].gameObject.GetComponent<Animator>().Play("ItemRevealAnim", -1, 0);
-        var GlowColor = items[num].transform.GetChild(1).GetComponent<ParticleSystem>().main;
-        switch (rarityItems[num])
+        items[slot].gameObject.SetActive(true);
+        icons[slot].gameObject.SetActive(true);
+        icons[slot].gameObject.GetComponent<Animator>().Play("FadeIn", -1, 0);
+        items[slot].gameObject.GetComponent<Animator>().Play("ItemRevealAnim", -1, 0);
+        var GlowColor = items[slot].transform.GetChild(1).GetComponent<ParticleSystem>().main;
+        switch (rarityItems[slot])
         {
             case 0:
                 GlowColor.startColor = new Color(1, 1, 1, 0.2f);
@@ -333,9 +333,9 @@ public class ShopCrateController : MonoBehaviour
                 GlowColor.startColor = new Color(1, 0.85f, 0.2f, 0.2f);
                 break;
         }
-        GameObject ins = Instantiate(rarityRevealExplosion[rarityItems[num]], gemsSpawnPos[num].position, Quaternion.identity);
-        Destroy(instantiatedGems[num]);
-        revealItemsBT[num].SetActive(false);
+        Instantiate(rarityRevealExplosion[rarityItems[slot]], gemsSpawnPos[slot].position, Quaternion.identity);
+        Destroy(instantiatedGems[slot]);
+        revealItemsBT[slot].SetActive(false);
         itemsRevealedCounter += 1;
         if (itemsRevealedCounter >= 3)
         {

@@ -35,10 +35,10 @@ public class SpiderWood : Enemy {
         // Melee power is 10; a shot sets 5 in Shooting, so the last attack chosen decides the
         // stat.
         Stats.setPW(10);
-        int num = Random.Range(0, 100);
+        int roll = Random.Range(0, 100);
         // Resets the player's counter count before every attack.
         CombatGameController.instance._player.GetComponent<Player>().setNumberCounter(0);
-        if (num < probabilityAttack)
+        if (roll < probabilityAttack)
         {
             AddAttack();
         }
@@ -69,8 +69,8 @@ public class SpiderWood : Enemy {
         if (Shooted)
         {
             Shooted = false;
-            int num = Random.Range(0, 100);
-            if (num < ProbabilityState) _target.GetComponent<Character>().CheckState(ASName);
+            int roll = Random.Range(0, 100);
+            if (roll < ProbabilityState) _target.GetComponent<Character>().CheckState(ASName);
         }
     }
 

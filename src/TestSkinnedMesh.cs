@@ -92,7 +92,7 @@ public class TestSkinnedMesh : MonoBehaviour {
     /// </summary>
     void newStart() {
 		mesh = NewSkin.sharedMesh;
-		// Mesh.vertices returns a copy: the new coordinates go into this one, which mesh2 takes.
+		// Mesh.vertices returns a copy: the new coordinates go into this one, which newMesh takes.
 		Vector3[] vertices = mesh.vertices;
 		
         // Iterate over the bone weights of each vertex of the mesh
@@ -141,19 +141,19 @@ public class TestSkinnedMesh : MonoBehaviour {
             // Save the newly calculated vertex coordinates
             vertices[bw] = v;
         }
-		Mesh mesh2 = new Mesh();
+		Mesh newMesh = new Mesh();
 		
-		mesh2.Clear();
-		mesh2.vertices = vertices;
-		mesh2.uv = mesh.uv;
-		mesh2.triangles = mesh.triangles;
-		mesh2.RecalculateBounds();
-		mesh2.RecalculateNormals();
-		mesh2.RecalculateNormals();
-		mesh2.bindposes = mesh.bindposes;
-		mesh2.normals = mesh.normals;
-		mesh2.tangents = mesh.tangents;
-		skin.sharedMesh = mesh2;
+		newMesh.Clear();
+		newMesh.vertices = vertices;
+		newMesh.uv = mesh.uv;
+		newMesh.triangles = mesh.triangles;
+		newMesh.RecalculateBounds();
+		newMesh.RecalculateNormals();
+		newMesh.RecalculateNormals();
+		newMesh.bindposes = mesh.bindposes;
+		newMesh.normals = mesh.normals;
+		newMesh.tangents = mesh.tangents;
+		skin.sharedMesh = newMesh;
 	}
 
 	/// <summary>

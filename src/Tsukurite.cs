@@ -59,9 +59,9 @@ public class Tsukurite : Enemy {
     {
         // Range gives 0 to 99; with probabilityAttack 60, values 0 to 59 pick the normal attack
         // and 60 to 99 the fast one.
-        int num = Random.Range(0, 100);
+        int roll = Random.Range(0, 100);
         CombatGameController.instance._player.GetComponent<Player>().setNumberCounter(0);
-        if (num < probabilityAttack)
+        if (roll < probabilityAttack)
         {
             AddAttack();
         }
@@ -238,22 +238,22 @@ public class Tsukurite : Enemy {
 
     protected override void AddEXP()
     {
-        // lvl is player level minus enemy level; each level of gap shifts the reward by 10
+        // levelGap is player level minus enemy level; each level of gap shifts the reward by 10
         // percent.
-        float lvl = AppController.instance.PlayerStats._LVL - Stats._LVL;
+        float levelGap = AppController.instance.PlayerStats._LVL - Stats._LVL;
         float exp_PJ_Lvl_Min = 1.0f;
         float exp_PJ_Lvl_Max = 10.0f;
-        if (lvl >= 0)
+        if (levelGap >= 0)
         {
             // Example: player 3 levels above gives 40 × (1 − 0.3) = 28 EXP; 3 levels below gives
             // 40 × 1.3 = 52. A gap of 10 levels or more gives nothing.
-            CombatGameController.instance.AddEXP((int)(40.0f * Mathf.Max(0f, 1.0f - lvl * exp_PJ_Lvl_Min / exp_PJ_Lvl_Max)));
-            DungeonCombatController.instance.AddMoney((int)(MoneyBase * Mathf.Max(0f, 1.0f - lvl * exp_PJ_Lvl_Min / exp_PJ_Lvl_Max)));
+            CombatGameController.instance.AddEXP((int)(40.0f * Mathf.Max(0f, 1.0f - levelGap * exp_PJ_Lvl_Min / exp_PJ_Lvl_Max)));
+            DungeonCombatController.instance.AddMoney((int)(MoneyBase * Mathf.Max(0f, 1.0f - levelGap * exp_PJ_Lvl_Min / exp_PJ_Lvl_Max)));
         }
         else
         {
-            CombatGameController.instance.AddEXP((int)(40.0f * (1.0f + lvl * -1 * exp_PJ_Lvl_Min / exp_PJ_Lvl_Max)));
-            DungeonCombatController.instance.AddMoney((int)(MoneyBase * (1.0f + lvl * -1 * exp_PJ_Lvl_Min / exp_PJ_Lvl_Max)));
+            CombatGameController.instance.AddEXP((int)(40.0f * (1.0f + levelGap * -1 * exp_PJ_Lvl_Min / exp_PJ_Lvl_Max)));
+            DungeonCombatController.instance.AddMoney((int)(MoneyBase * (1.0f + levelGap * -1 * exp_PJ_Lvl_Min / exp_PJ_Lvl_Max)));
         }
     }
 

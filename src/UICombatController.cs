@@ -71,9 +71,9 @@ public class UICombatController : MonoBehaviour
         {
             // Each step removes one fiftieth of the lost fraction; a drop from 0.8 to 0.6 moves
             // the red bar 0.004 per step.
-            float a = DifferenceFA / 50;
-            LifeRed.fillAmount -= a;
-            ActFA += a;
+            float drainStep = DifferenceFA / 50;
+            LifeRed.fillAmount -= drainStep;
+            ActFA += drainStep;
             if (ActFA >= DifferenceFA)
             {
                 // Snapping to the green value absorbs float drift from the repeated subtraction.
@@ -167,15 +167,15 @@ public class UICombatController : MonoBehaviour
         UpdatingBar = true;
     }
 
-    public void SetActiveLife(bool boolean)
+    public void SetActiveLife(bool active)
     {
-        _Life.SetActive(boolean);
+        _Life.SetActive(active);
     }
 
-    public void ActivateFadeLife(bool boolean)
+    public void ActivateFadeLife(bool active)
     {
-        _FeedbackLifeBackground.gameObject.SetActive(boolean);
-        FeedbackLifeBool = boolean;
+        _FeedbackLifeBackground.gameObject.SetActive(active);
+        FeedbackLifeBool = active;
     }
 
     void FadeBackground()
@@ -211,9 +211,9 @@ public class UICombatController : MonoBehaviour
         FadingLifeBackground = !FadingLifeBackground;
     }
 
-    public void Fading(bool boolean)
+    public void Fading(bool fadeIn)
     {
-        if (boolean)
+        if (fadeIn)
         {
             _Fading.CrossFadeAlpha(1f, 1f, false);
         }
@@ -290,11 +290,11 @@ public class UICombatController : MonoBehaviour
         // Icons sit 20 units apart, and the newest drop takes the last slot, so the drop list must
         // already contain it.
         Vector3 Positio = new Vector3((AppController.instance._DropedElements.Count - 1) * 20f, 0, InitialPosition.localPosition.z);
-        Image OBJ = Instantiate(newBag, InitialPosition);
-        OBJ.rectTransform.localPosition = Positio;
-        OBJ.transform.SetParent(InitialPosition);
-        OBJ.gameObject.SetActive(true);
-        OBJ.transform.localScale = new Vector3(1, 1, 1);
+        Image icon = Instantiate(newBag, InitialPosition);
+        icon.rectTransform.localPosition = Positio;
+        icon.transform.SetParent(InitialPosition);
+        icon.gameObject.SetActive(true);
+        icon.transform.localScale = new Vector3(1, 1, 1);
     }
 
     /// <summary>
@@ -307,11 +307,11 @@ public class UICombatController : MonoBehaviour
             string Rarity = AppController.instance._DropedElements[I]._Rarity;
             Vector3 Positio = new Vector3(I*20, 0, InitialPosition.localPosition.z);
             newBag.sprite = (Sprite)GetType().GetField("Bag" + Rarity).GetValue(this);
-            Image OBJ = Instantiate(newBag, Positio, Quaternion.identity);
-            OBJ.transform.SetParent(InitialPosition);
-            OBJ.rectTransform.localPosition = Positio;
-            OBJ.gameObject.SetActive(true);
-            OBJ.transform.localScale = new Vector3(1, 1, 1);
+            Image icon = Instantiate(newBag, Positio, Quaternion.identity);
+            icon.transform.SetParent(InitialPosition);
+            icon.rectTransform.localPosition = Positio;
+            icon.gameObject.SetActive(true);
+            icon.transform.localScale = new Vector3(1, 1, 1);
         }
     }
 
@@ -329,9 +329,9 @@ public class UICombatController : MonoBehaviour
     /// </summary>
     void CooldownSucces()
     {
-        float current2 = CombatGameController.instance._player.GetComponent<Character>().Stats._currAttackCd / (CombatGameController.instance._player.GetComponent<Character>().Stats.getTimeCDAttack() * CombatGameController.instance._player.GetComponent<Character>().Stats.getMultiplyCD());
-        print(current2);
-        if (current2 > 0.01f)
+        float current = CombatGameController.instance._player.GetComponent<Character>().Stats._currAttackCd / (CombatGameController.instance._player.GetComponent<Character>().Stats.getTimeCDAttack() * CombatGameController.instance._player.GetComponent<Character>().Stats.getMultiplyCD());
+        print(current);
+        if (current > 0.01f)
         {
             _CooldownAttack1.sprite = BarGrey;
             _CooldownAttack2.sprite = BarGrey;

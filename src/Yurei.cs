@@ -22,11 +22,11 @@ public class Yurei : Enemy {
     /// </summary>
     protected override void ChangeColorDificulty()
     {
-        Material[] Material = new Material[2];
+        Material[] materials = new Material[2];
         // Path is EnemiesMaterial/<NameEnemy>/<Dificulty>; a missing asset makes Instantiate fail.
-        Material[0] = Instantiate(Resources.Load("EnemiesMaterial/" + NameEnemy + "/" + Dificulty.ToString(), typeof(Material))) as Material;
-        Material[1] = Instantiate(Resources.Load("EnemiesMaterial/" + NameEnemy + "/" + Dificulty.ToString(), typeof(Material))) as Material;
-        Skeleton.GetComponent<SkinnedMeshRenderer>().materials = Material;
+        materials[0] = Instantiate(Resources.Load("EnemiesMaterial/" + NameEnemy + "/" + Dificulty.ToString(), typeof(Material))) as Material;
+        materials[1] = Instantiate(Resources.Load("EnemiesMaterial/" + NameEnemy + "/" + Dificulty.ToString(), typeof(Material))) as Material;
+        Skeleton.GetComponent<SkinnedMeshRenderer>().materials = materials;
     }
 
     protected override void EnemyAttack()

@@ -115,23 +115,23 @@ public class UIdetector : MonoBehaviour
         }
     }
 
-    public void EnableInputFunction(bool boolean)
+    public void EnableInputFunction(bool enable)
     {
-        EnableInput = boolean;
+        EnableInput = enable;
     }
 
     private void Swipe(Touch touch)
     {
         var distX = Mathf.Abs(touch.position.x - _oldPos.x);
         var distY = Mathf.Abs(touch.position.y - _oldPos.y);
-        var swipeNotBeingMade = Mathf.Sign(touch.position.x - _oldPos.x);
-        var swipeNotBeingMadeY = Mathf.Sign(touch.position.y - _oldPos.y);
+        var signX = Mathf.Sign(touch.position.x - _oldPos.x);
+        var signY = Mathf.Sign(touch.position.y - _oldPos.y);
         if (distX >= distY && distX > _minSwipeDistX)
         {
-            if (swipeNotBeingMade > 0)
+            if (signX > 0)
             {
                 swipeDirection = SwipeDirection.RIGHT;
-            }else if (swipeNotBeingMade < 0)
+            }else if (signX < 0)
             {
                 swipeDirection = SwipeDirection.LEFT;
             }
@@ -139,11 +139,11 @@ public class UIdetector : MonoBehaviour
             ComboSystemAdd();
         }else if(distX < distY && distY > _minSwipeDistY)
         {
-            if(swipeNotBeingMadeY > 0)
+            if(signY > 0)
             {
                 swipeDirection = SwipeDirection.UP;
             }
-            else if (swipeNotBeingMadeY < 0)
+            else if (signY < 0)
             {
                 swipeDirection = SwipeDirection.DOWN;
             }
