@@ -333,7 +333,7 @@ public class CanvasDungeonController : MonoBehaviour {
     IEnumerator CooldownLeave()
     {
         yield return new WaitForSeconds(0.25f);
-        CombatGameController.instance.SetStateDungeon((int)0);
+        CombatGameController.instance.SetStateDungeon((int)DungeonState.GoHome);
     }
     /// <summary>
     /// Advances Speed XP per second. EXPCounter is capped by the gain left and by the room left in
@@ -477,7 +477,7 @@ public class CanvasDungeonController : MonoBehaviour {
         PauseGameObject.SetActive(false);
         CombatGameController.instance.Paused = false;
         CombatGameController.instance.EndDungeon = true;
-        CombatGameController.instance.SetStateDungeon(4);
+        CombatGameController.instance.SetStateDungeon((int)DungeonState.Leave);
 
     }
 

@@ -268,7 +268,7 @@ public class Character : MonoBehaviour {
         int printDmg = (int)dmg;
         // Sets the value on the prefab before copying it; needs a DamageNumbPos child.
         _DamageNumb.GetComponent<MovingText>()._text = printDmg;
-        GameObject _text = Instantiate(_DamageNumb, transform.Find("DamageNumbPos").position, transform.Find("DamageNumbPos").localRotation) as GameObject;
+        GameObject _text = Instantiate(_DamageNumb, transform.Find("DamageNumbPos").position, transform.Find("DamageNumbPos").localRotation);
         _text.transform.localScale = transform.Find("DamageNumbPos").transform.localScale;
         _text.GetComponent<MovingText>().critic = critic;
     }

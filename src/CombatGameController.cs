@@ -367,7 +367,7 @@ public class CombatGameController : MonoBehaviour
             }
             else
             {
-                SetStateDungeon(2);
+                SetStateDungeon((int)DungeonState.Winner);
             }
         }
     }

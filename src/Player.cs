@@ -601,7 +601,7 @@ public class Player : Character
 
     void ActiveScreendDead()
     {
-        CombatGameController.instance.SetStateDungeon(1);
+        CombatGameController.instance.SetStateDungeon((int)DungeonState.Dead);
     }
 
     #endregion

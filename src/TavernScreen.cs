@@ -267,7 +267,7 @@ public class TavernScreen : MonoBehaviour
             }
         }
         //Si estoy en la pestaña del weapono y esta equipado entonces next
-        else if (ActElement._Equipped && ActElement.GetTypeID() == 5)
+        else if (ActElement._Equipped && ActElement.GetTypeID() == (int)EquipType.Weapon)
         {
             if (!OnceTutorial2)
             {
@@ -278,7 +278,7 @@ public class TavernScreen : MonoBehaviour
         //Si me muestran las stats y no estoy viendo las mias a si que mano para desmostrar el unequip
         else if (EquipmentStatsGO.activeSelf)
         {
-            if (ActElement.GetTypeID() == 5 && !ActElement._Equipped)
+            if (ActElement.GetTypeID() == (int)EquipType.Weapon && !ActElement._Equipped)
             {
                 if (!OnceTutorial3)
                 {
@@ -591,7 +591,7 @@ public class TavernScreen : MonoBehaviour
     {
         // One page holds ten buttons, so the page count rounds up, e.g. 23 items of this type give
         // 3 pages and 10 give 1. With no items of the type no page is made.
-        int numberPages = (int)Mathf.Ceil(getCalculateNumberElementsType() / (float)10f);
+        int numberPages = (int)Mathf.Ceil(getCalculateNumberElementsType() / 10f);
         for (int i = 0; i < numberPages; i++)
         {
             GameObject PageTemp = Instantiate(Page);
@@ -637,7 +637,7 @@ public class TavernScreen : MonoBehaviour
                     // Button slot mapping: position 13 goes to page 1 (13 / 10 floored), child 3
                     // (13 % 10). The pages must already exist in ListPages, so InitPages has to
                     // run before this coroutine.
-                    int posZero = (int)Mathf.Floor(position / (float)10);
+                    int posZero = (int)Mathf.Floor(position / 10f);
 
                     GameObject ButtonTemp = Instantiate(ElementButton);
 
@@ -677,7 +677,7 @@ public class TavernScreen : MonoBehaviour
             {
                 if (!AppController.instance._Inventory[i]._Equipped)
                 {
-                    int posZero = (int)Mathf.Floor(position / (float)10);
+                    int posZero = (int)Mathf.Floor(position / 10f);
 
                     GameObject ButtonTemp = Instantiate(ElementButton);
 
@@ -793,22 +793,22 @@ public class TavernScreen : MonoBehaviour
             //Cambiar el icono en funcion del tipo de pieza
             switch (type)
             {
-                case 5:
+                case (int)EquipType.Weapon:
                     ElementsButtons[type].transform.GetChild(0).GetComponent<Image>().sprite = Resources.Load<Sprite>("Icons/Tavern/Weapon");
                     break;
-                case 1:
+                case (int)EquipType.Head:
                     ElementsButtons[type].transform.GetChild(0).GetComponent<Image>().sprite = Resources.Load<Sprite>("Icons/Tavern/Head");
                     break;
-                case 3:
+                case (int)EquipType.Legs:
                     ElementsButtons[type].transform.GetChild(0).GetComponent<Image>().sprite = Resources.Load<Sprite>("Icons/Tavern/Legs");
                     break;
-                case 0:
+                case (int)EquipType.Chest:
                     ElementsButtons[type].transform.GetChild(0).GetComponent<Image>().sprite = Resources.Load<Sprite>("Icons/Tavern/Chest");
                     break;
-                case 4:
+                case (int)EquipType.Arms:
                     ElementsButtons[type].transform.GetChild(0).GetComponent<Image>().sprite = Resources.Load<Sprite>("Icons/Tavern/Arms");
                     break;
-                case 2:
+                case (int)EquipType.Feet:
                     ElementsButtons[type].transform.GetChild(0).GetComponent<Image>().sprite = Resources.Load<Sprite>("Icons/Tavern/Waist");
                     break;
             }
@@ -1024,7 +1024,7 @@ public class TavernScreen : MonoBehaviour
 
         // Slot 5 also starts the weapon preview pose, which the close, equip and sell paths switch
         // off again.
-        if (type == 5)
+        if (type == (int)EquipType.Weapon)
         {
             Player.GetComponent<Animator>().SetBool("bPreviewWeapon", true);
         }
